@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public class RewardForPlayer : MonoBehaviour {
+
+   public float AddCloneDmg;
+
+   public void lvlUnlocked()
+   {
+      PlayerScript.cloneDmg += AddCloneDmg;
+
+      // Saves the new total so the added clone damage survives a restart.
+      PlayerPrefs.SetFloat("CloneDmg", PlayerScript.cloneDmg);
+      PlayerPrefs.Save();
+   }
+}
