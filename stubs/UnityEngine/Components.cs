@@ -255,7 +255,7 @@ namespace UnityEngine
 
 	/// <summary>Legacy animation: states by clip name that run forwards or backwards with their speed,
 	/// stop at their ends and send their clip's events when playback passes them.</summary>
-	public class Animation : Behaviour
+	public class Animation : Behaviour, System.Collections.IEnumerable
 	{
 		Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
 		List<string> queued = new List<string>();
@@ -293,6 +293,7 @@ namespace UnityEngine
 		public void Rewind() { foreach (var s in states.Values) s.time = 0f; }
 		public void Rewind(string name) { this[name].time = 0f; }
 		public void Sample() { }
+		public System.Collections.IEnumerator GetEnumerator() { return new List<AnimationState>(states.Values).GetEnumerator(); }
 
 		internal void Step(float dt)
 		{

@@ -160,10 +160,16 @@ namespace UnityEngine
 		}
 		public T GetComponentInChildren<T>() where T : Component
 		{
+			T found = FindInChildren<T>();
+			if (found == null && PlayerLoop.MadeOnAccess(typeof(T))) return AddComponent<T>();
+			return found;
+		}
+		T FindInChildren<T>() where T : Component
+		{
 			foreach (Component c in components) if (c is T && !c.destroyed) return (T)c;
 			foreach (Transform child in transform.children)
 			{
-				T found = child.gameObject.GetComponentInChildren<T>();
+				T found = child.gameObject.FindInChildren<T>();
 				if (found != null) return found;
 			}
 			return null;

@@ -13,7 +13,7 @@ using System.Reflection;
 [assembly: System.Reflection.AssemblyCompanyAttribute("UnityEngine")]
 [assembly: System.Reflection.AssemblyConfigurationAttribute("Debug")]
 [assembly: System.Reflection.AssemblyFileVersionAttribute("1.0.0.0")]
-[assembly: System.Reflection.AssemblyInformationalVersionAttribute("1.0.0+676e67bcbb323ae15ad47a18ee3f92444d114bf4")]
+[assembly: System.Reflection.AssemblyInformationalVersionAttribute("1.0.0+ff68f920cd2584236ffd8014374bde0501554e6a")]
 [assembly: System.Reflection.AssemblyProductAttribute("UnityEngine")]
 [assembly: System.Reflection.AssemblyTitleAttribute("UnityEngine")]
 [assembly: System.Reflection.AssemblyVersionAttribute("1.0.0.0")]

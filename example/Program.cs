@@ -1,0 +1,102 @@
+// The start: runs the game's frame loop from the first scene ("PrepareScene", or the scene named as
+// argument) and reads one command a line from standard input (see README).
+using System;
+using System.Globalization;
+using System.Linq;
+using UnityEngine;
+
+public static class Program
+{
+	public static void Main(string[] args)
+	{
+		CultureInfo.DefaultThreadCurrentCulture = CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+		Scenes.Register();
+		PlayerLoop.realTime = true;
+		PlayerLoop.LoadLevel(args.Length > 0 ? args[0] : "PrepareScene");
+		PlayerLoop.Frame();
+		string line;
+		while (!PlayerLoop.quit && (line = Console.ReadLine()) != null)
+		{
+			Command(line);
+		}
+		PlayerPrefs.Save();
+	}
+
+	public static void Command(string line)
+	{
+		string[] w = line.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+		if (w.Length == 0) return;
+		switch (w[0] + "/" + w.Length)
+		{
+			case "wait/2": PlayerLoop.Run(float.Parse(w[1])); break;
+			case "tap/2": Tap(w[1]); break;
+			case "hold/2": PlayerLoop.Press(w[1]); PlayerLoop.Frame(); break;
+			case "release/2": PlayerLoop.Release(w[1]); PlayerLoop.Frame(); break;
+			case "aim/3": PlayerLoop.Aim(float.Parse(w[1]), float.Parse(w[2])); PlayerLoop.Frame(); break;
+			case "hit/3": Hit(w[1], w[2]); break;
+			case "moga/2": Moga(w[1]); break;
+			case "show/2": Show(w[1]); break;
+			case "pref/2": Pref(w[1]); break;
+			case "quit/1": PlayerLoop.quit = true; break;
+			default: Console.WriteLine("unknown command: " + line); break;
+		}
+	}
+
+	/// <summary>A finger down over the object's screen point, up the next frame.</summary>
+	static void Tap(string name)
+	{
+		GameObject target = GameObject.Find(name);
+		if (target == null) { Console.WriteLine("no " + name); return; }
+		Vector3 p = Camera.main.WorldToScreenPoint(target.transform.position);
+		PlayerLoop.Aim(p.x, p.y);
+		PlayerLoop.Press("mouse0");
+		PlayerLoop.Frame();
+		PlayerLoop.Release("mouse0");
+		PlayerLoop.Frame();
+	}
+
+	/// <summary>A projectile's particle collision: a blank object with the tag.</summary>
+	static void Hit(string name, string tag)
+	{
+		GameObject target = GameObject.Find(name);
+		if (target == null) { Console.WriteLine("no " + name); return; }
+		GameObject projectile = PlayerLoop.Prefab("Projectile");
+		projectile.tag = tag;
+		target.SendMessage("OnParticleCollision", projectile, SendMessageOptions.DontRequireReceiver);
+		PlayerLoop.Frame();
+	}
+
+	static void Moga(string what)
+	{
+		if (what == "on" || what == "off")
+		{
+			Moga_Input.Connect(what == "on");
+		}
+		else
+		{
+			PlayerLoop.Press("moga " + what);
+			PlayerLoop.Frame();
+			PlayerLoop.Release("moga " + what);
+		}
+		PlayerLoop.Frame();
+	}
+
+	static void Show(string name)
+	{
+		GameObject go = GameObject.Find(name);
+		if (go == null) { Console.WriteLine(name + ": none"); return; }
+		Renderer r = go.renderer;
+		TextMesh text = go.GetComponent<TextMesh>();
+		string playing = string.Join(",", go.animation.Cast<AnimationState>().Where(s => s.enabled).Select(s => s.name));
+		Console.WriteLine(name + ": position " + go.transform.position + ", enabled " + r.enabled
+			+ ", material " + r.sharedMaterial.name + ", texture " + (r.sharedMaterial.mainTexture == null ? "none" : r.sharedMaterial.mainTexture.name)
+			+ ", text \"" + (text.text != "" ? text.text : go.guiText.text) + "\", playing " + (playing == "" ? "none" : playing));
+	}
+
+	static void Pref(string key)
+	{
+		string value = !PlayerPrefs.HasKey(key) ? "(none)"
+			: PlayerPrefs.GetString(key, null) ?? (PlayerPrefs.GetInt(key, int.MinValue) != int.MinValue ? PlayerPrefs.GetInt(key).ToString() : PlayerPrefs.GetFloat(key).ToString());
+		Console.WriteLine(key + " = " + value);
+	}
+}
