@@ -13,7 +13,7 @@ using System.Reflection;
 [assembly: System.Reflection.AssemblyCompanyAttribute("UnityEngine")]
 [assembly: System.Reflection.AssemblyConfigurationAttribute("Debug")]
 [assembly: System.Reflection.AssemblyFileVersionAttribute("1.0.0.0")]
-[assembly: System.Reflection.AssemblyInformationalVersionAttribute("1.0.0+ff68f920cd2584236ffd8014374bde0501554e6a")]
+[assembly: System.Reflection.AssemblyInformationalVersionAttribute("1.0.0+9dddd53e10db997fe29db7b0513a9ccf23ace705")]
 [assembly: System.Reflection.AssemblyProductAttribute("UnityEngine")]
 [assembly: System.Reflection.AssemblyTitleAttribute("UnityEngine")]
 [assembly: System.Reflection.AssemblyVersionAttribute("1.0.0.0")]
