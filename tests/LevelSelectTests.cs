@@ -1,0 +1,91 @@
+using UnityEngine;
+using Xunit;
+
+public class LevelSelectTests
+{
+	/// <summary>A later launch with stages 1 and 2 passed with 3 and 2 stars.</summary>
+	static void StartWithTwoStagesPassed(string stars)
+	{
+		Game.Start();
+		Assert.True(Game.Until(() => Application.loadedLevelName == "LevelSelectScene"));
+		PlayerPrefs.SetInt("stageReached", 2);
+		PlayerPrefs.SetString("starsOnLevels", stars);
+		PlayerPrefs.Save();
+		Game.Start(freshPrefs: false);
+		Assert.True(Game.Until(() => Application.loadedLevelName == "LevelSelectScene"));
+		Game.Do("wait 2");
+	}
+
+	static string Material(string name) { return GameObject.Find(name).renderer.sharedMaterial.name; }
+
+	[Fact]
+	public void TheMapShowsStagesAndAnUnlockedStageStartsPlaying()
+	{
+		StartWithTwoStagesPassed("3;2");
+		Assert.Equal("UnlockedMaterial", Material("stageButton1"));
+		Assert.Equal("UnlockedMaterial", Material("stageButton2"));
+		Assert.Equal("UnlockedMaterial", Material("stageButton3"));
+		Assert.Equal("lockedMaterial", Material("stageButton4"));
+		Transform stars2 = GameObject.Find("Stage2").transform.GetChild(2);
+		Assert.Equal(new[] { "starFullMaterial", "starFullMaterial", "starEmptyMaterial" },
+			new[] { stars2.GetChild(0).renderer.sharedMaterial.name, stars2.GetChild(1).renderer.sharedMaterial.name, stars2.GetChild(2).renderer.sharedMaterial.name });
+		Assert.True(GameObject.Find("Stage5").transform.GetChild(0).GetChild(0).renderer.enabled);
+		Assert.False(GameObject.Find("Stage6").transform.GetChild(0).GetChild(0).renderer.enabled);
+
+		Game.Do("tap StartButton", "wait 4");
+		Game.Do("tap stageButton9", "wait 2");
+		Assert.Equal("LevelSelectScene", Application.loadedLevelName);
+
+		Game.Do("tap stageButton2");
+		Assert.Equal(2, LevelManager.Stage);
+		Assert.True(Game.Until(() => Application.loadedLevelName == "LoadingScene"));
+		Assert.True(Game.Until(() => Application.loadedLevelName == "PlayScene"));
+	}
+
+	[Fact]
+	public void ButtonsDragAndTheControllerWorkOnceTheButtonsPoppedIn()
+	{
+		StartWithTwoStagesPassed("3;2");
+		Transform camera = GameObject.Find("Main Camera").transform;
+		float x = camera.position.x;
+		Game.Do("aim 900 360", "hold mouse0", "aim 700 360", "wait 0.2", "release mouse0");
+		Assert.Equal(x, camera.position.x);
+
+		Game.Do("tap StartButton", "wait 4", "aim 900 360", "hold mouse0", "aim 700 360", "wait 0.2", "release mouse0");
+		Assert.True(camera.position.x > x);
+		Game.Do("hold mouse0", "aim 1280 360", "wait 0.1", "aim 1280 360", "release mouse0", "wait 1");
+		Assert.True(camera.position.x - 5 * 16 / 9f >= -7.5f - 0.2f);
+
+		bool sound = SoundManager.soundOn;
+		Game.Do("tap SoundButton", "tap MusicButton");
+		Assert.Equal(!sound, SoundManager.soundOn);
+		Assert.Equal(sound ? "SoundOffMesh" : "SoundOnMesh", GameObject.Find("SoundButton").GetComponent<MeshFilter>().mesh.name);
+		Game.Do("tap SoundButton", "tap MusicButton");
+		Assert.Equal(sound, SoundManager.soundOn);
+
+		Game.Do("moga on", "moga DPadRight");
+		Assert.Equal(GameObject.Find("Stage4").transform.position, GameObject.Find("selector").transform.position);
+		Game.Do("moga A", "wait 2");
+		Assert.Equal("LevelSelectScene", Application.loadedLevelName);
+		Game.Do("moga DPadLeft", "moga A", "moga off");
+		Assert.Equal(3, LevelManager.Stage);
+		Assert.True(Game.Until(() => Application.loadedLevelName == "PlayScene"));
+	}
+
+	[Fact]
+	public void QuitDeletesTheLastSceneAndEndsTheRun()
+	{
+		StartWithTwoStagesPassed("3;2");
+		Assert.Equal("LevelSelectScene", PlayerPrefs.GetString("LastLoadedScene"));
+		Game.Do("tap StartButton", "wait 4", "tap QuitButton");
+		Assert.False(PlayerPrefs.HasKey("LastLoadedScene"));
+		Assert.True(PlayerLoop.quit);
+	}
+
+	[Fact]
+	public void AStarEntryThatDoesNotParseIsResetToOne()
+	{
+		StartWithTwoStagesPassed("3;x");
+		Assert.Equal("3;1", PlayerPrefs.GetString("starsOnLevels"));
+	}
+}
