@@ -69,7 +69,7 @@ public static class Scenes
 	/// <summary>PlayScene, and StoryScene, which holds the same scripts.</summary>
 	static void Play()
 	{
-		MainCamera(null);
+		MainCamera(null, -30);
 		Overlay();
 		GameObject pivot = new GameObject("pivot");
 		new GameObject("turet").transform.parent = pivot.transform;
@@ -147,9 +147,9 @@ public static class Scenes
 		new GameObject("HomingParticles").AddComponent<HomingSystem>();
 	}
 
-	static GameObject MainCamera(Transform holder)
+	static GameObject MainCamera(Transform holder, float z = -10)
 	{
-		GameObject camera = Place(new GameObject("Main Camera"), 0, 0, -10, holder);
+		GameObject camera = Place(new GameObject("Main Camera"), 0, 0, z, holder);
 		camera.AddComponent<Camera>();
 		return camera;
 	}

@@ -1,0 +1,59 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class PlayTests
+{
+	/// <summary>A first launch that goes from the map to the given stage.</summary>
+	public static void StartStage(int stage)
+	{
+		Game.Start();
+		Assert.True(Game.Until(() => Application.loadedLevelName == "LevelSelectScene"));
+		Game.Do("wait 2", "tap StartButton", "wait 4");
+		LevelManager.Stage = stage;
+		LoadingManager.nextLevel = "PlayScene";
+		GameObject.Find("quadLoading").animation["transition"].speed = -1;
+		GameObject.Find("quadLoading").animation["transition"].normalizedTime = 1;
+		GameObject.Find("quadLoading").animation.Play("transition");
+		Assert.True(Game.Until(() => Application.loadedLevelName == "PlayScene"));
+	}
+
+	static GameObject[] Enemies() { return GameObject.FindGameObjectsWithTag("Enemy"); }
+
+	[Fact]
+	public void AStageRunsFromTheTutorialToLevelPassed()
+	{
+		Game.Start();
+		Assert.True(Game.Until(() => Application.loadedLevelName == "LevelSelectScene"));
+		Game.Do("wait 2", "tap StartButton", "wait 4", "tap stageButton1");
+		Assert.True(Game.Until(() => Application.loadedLevelName == "PlayScene"));
+		Game.Do("wait 2");
+		Assert.True(GameObject.Find("cardTutorijal").animation.IsPlaying("CardAnimation"));
+		Assert.Empty(Enemies());
+		Game.Do("tap pivot", "wait 1");
+		Assert.Equal("Stage 1", GameObject.Find("NewWave").GetComponentInChildren<TextMesh>().text);
+		Game.Do("wait 3");
+		Assert.Equal("Final wave", GameObject.Find("NewWave").GetComponentInChildren<TextMesh>().text);
+		Assert.Equal("100%", GameObject.Find("Text").transform.FindChild("HealthText").GetComponent<TextMesh>().text);
+		Assert.True(Game.Until(() =>
+		{
+			if (Enemies().Length > 0) Game.Do("hit aswarmer(Clone) Player");
+			foreach (GameObject dying in GameObject.FindGameObjectsWithTag("Untagged").Where(g => g.name == "aswarmer(Clone)")) dying.SetActive(false);
+			return LevelManager.LevelFinished;
+		}, 30));
+		Assert.InRange(LevelManager.maxEnemys, 3, 4);
+		Assert.Equal(LevelManager.maxEnemys, PlayerScript.enemysKilled);
+		Assert.True(Game.Until(() => GameObject.Find("CardsLevelUp").transform.position.z == -12f, 30));
+		Game.Do("wait 1", "tap cardDamage");
+		Assert.Equal(23, PlayerScript.playerDamage);
+		Assert.Equal(23, PlayerPrefs.GetInt("playerDamage"));
+		Assert.True(Game.Until(() => PlayerScript.cloneDmg == 50f, 30));
+		Game.Do("wait 1", "tap pivot");
+		Assert.True(Game.Until(() => PlayerPrefs.GetInt("stageReached") == 1, 30));
+		Assert.Equal("3", PlayerPrefs.GetString("starsOnLevels"));
+		Assert.Equal(2, PlayerScript.playerLevel);
+		Game.Do("wait 3", "tap NextButton");
+		Assert.Equal(2, LevelManager.Stage);
+		Assert.True(Game.Until(() => Application.loadedLevelName == "LoadingScene"));
+	}
+}
