@@ -56,4 +56,32 @@ public class PlayTests
 		Assert.Equal(2, LevelManager.Stage);
 		Assert.True(Game.Until(() => Application.loadedLevelName == "LoadingScene"));
 	}
+
+	[Fact]
+	public void GameOverRunsOnceAndRepeatAndMenuWork()
+	{
+		StartStage(1);
+		int repeats = LevelManager.repeat;
+		Game.Do("wait 1");
+		GameObject.Find("pivot").SendMessage("Hit", 500);
+		Game.Do("wait 1");
+		GameObject.Find("pivot").SendMessage("Hit", 500);
+		Assert.True(Game.Until(() => GameObject.Find("EndLevelButtons").animation.IsPlaying("UpadaEndButtons")));
+		Assert.Equal(repeats + 1, LevelManager.repeat);
+		Assert.True(GameObject.Find("BabyCry01").particleSystem.isPlaying);
+		Assert.False(GameObject.Find("NextButton").collider.enabled);
+		Assert.True(Game.Logged("currentActivity.Call(ShowAd)"));
+		Game.Do("tap NextButton", "wait 2");
+		Assert.Equal("PlayScene", Application.loadedLevelName);
+
+		Game.Do("tap RepeatButton");
+		Assert.True(Game.Until(() => Application.loadedLevelName == "LoadingScene"));
+		Assert.True(Game.Until(() => Application.loadedLevelName == "PlayScene"));
+		Assert.Equal(1, LevelManager.Stage);
+		GameObject.Find("pivot").SendMessage("Hit", 500);
+		Assert.True(Game.Until(() => GameObject.Find("EndLevelButtons").animation.IsPlaying("UpadaEndButtons")));
+		Assert.Equal(repeats + 2, LevelManager.repeat);
+		Game.Do("tap MenuButton");
+		Assert.True(Game.Until(() => Application.loadedLevelName == "LevelSelectScene"));
+	}
 }
