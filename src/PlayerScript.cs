@@ -1256,7 +1256,7 @@ public class PlayerScript : MonoBehaviour
 								}
 							}
 					}
-				}else{
+				}else if(!Input.GetKey("t")){
 					WeaponOn = false;
 					if(babyHead.renderer.material.mainTexture != zatvoreneOci){
 						babyHead.renderer.material.mainTexture = idleOci;

@@ -5,10 +5,11 @@ using Xunit;
 public class PlayTests
 {
 	/// <summary>A first launch that goes from the map to the given stage.</summary>
-	public static void StartStage(int stage)
+	public static void StartStage(int stage, System.Action before = null)
 	{
 		Game.Start();
 		Assert.True(Game.Until(() => Application.loadedLevelName == "LevelSelectScene"));
+		if (before != null) before();
 		Game.Do("wait 2", "tap StartButton", "wait 4");
 		LevelManager.Stage = stage;
 		LoadingManager.nextLevel = "PlayScene";
