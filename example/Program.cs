@@ -60,6 +60,10 @@ public static class Program
 	{
 		GameObject target = GameObject.Find(name);
 		if (target == null) { Console.WriteLine("no " + name); return; }
+		Hit(target, tag);
+	}
+	public static void Hit(GameObject target, string tag)
+	{
 		GameObject projectile = PlayerLoop.Prefab("Projectile");
 		projectile.tag = tag;
 		target.SendMessage("OnParticleCollision", projectile, SendMessageOptions.DontRequireReceiver);

@@ -111,8 +111,14 @@ public static class Scenes
 		manager.DoplerHard = Enemy<DoplerScriptHard>("DoplerPrefabHard", "Enemy");
 		manager.MothershipHard = Enemy<MothershipScriptHard>("MothershipHard", "Enemy");
 		Fill(manager);
-		manager.Dirigible.GetComponent<DirigibleScript>().smallennemy = Enemy<DirigibleMinion>("DirigibleMinion", "Enemy");
-		manager.HammerFish.GetComponent<SecondBossScript>().minion = Enemy<SecondsBossMinion>("SecondsBossMinion", "Enemy");
+		Part<ProBomberDmg>(manager.ProBombers, "Driller");
+		Part<ProBomberDmg>(manager.ProBombersHard, "Driller");
+		foreach (GameObject mothership in new[] { manager.Dopler, manager.MothershipHard })
+		{
+			foreach (string part in new[] { "leftSide1", "rightSide1", "BodyHead" }) Part<MothershipPartsScript>(mothership, "BAM1_group/" + part);
+		}
+		manager.Dirigible.GetComponent<DirigibleScript>().smallennemy = Part<ProBomberDmg>(Enemy<DirigibleMinion>("DirigibleMinion", "Enemy"), "Driller");
+		manager.HammerFish.GetComponent<SecondBossScript>().minion = Part<ProBomberDmg>(Enemy<SecondsBossMinion>("SecondsBossMinion", "Enemy"), "Driller");
 		manager.Octopod.GetComponent<OctopodScript>().tenticle = manager.TenticleHard;
 		GameObject spawningPoints = new GameObject("SpawningPoints");
 		Place(new GameObject("SpawnPoint0"), 12, 7, 0, spawningPoints.transform);
@@ -199,6 +205,13 @@ public static class Scenes
 		script.Moneyy.AddComponent<PointsScript>();
 		script.chest = PlayerLoop.Prefab("RewardChestHolder");
 		Fill(script);
+		return enemy;
+	}
+
+	/// <summary>A part of an enemy that hands its hits to the enemy.</summary>
+	static GameObject Part<T>(GameObject enemy, string path) where T : MonoBehaviour
+	{
+		enemy.transform.Find(path).gameObject.AddComponent<T>();
 		return enemy;
 	}
 

@@ -1,6 +1,9 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Collections.Generic;
+using System.Reflection;
+using System.Runtime.CompilerServices;
 using UnityEngine;
 using Xunit;
 
@@ -19,9 +22,32 @@ static class Game
 			Prefs = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid() + ".txt");
 		}
 		PlayerLoop.Reset(Prefs);
+		UnityEngine.Random.seed = 7;
+		NewProcess();
 		Scenes.Register();
 		PlayerLoop.LoadLevel(scene);
 		PlayerLoop.Frame();
+	}
+
+	/// <summary>The game's static fields as a new process has them, taken before any test runs.</summary>
+	static readonly Dictionary<FieldInfo, object> fresh = new Dictionary<FieldInfo, object>();
+
+	[ModuleInitializer]
+	internal static void TakeFreshStatics()
+	{
+		PlayerLoop.Reset(Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid() + ".txt"));
+		foreach (Type type in typeof(PlayerScript).Assembly.GetTypes().Where(t => !t.IsGenericTypeDefinition))
+		{
+			foreach (FieldInfo f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+			{
+				if (!f.IsLiteral && !f.IsInitOnly) fresh[f] = f.GetValue(null) is Array a ? a.Clone() : f.GetValue(null);
+			}
+		}
+	}
+
+	static void NewProcess()
+	{
+		foreach (var pair in fresh) pair.Key.SetValue(null, pair.Value is Array a ? a.Clone() : pair.Value);
 	}
 
 	public static void Do(params string[] commands)
