@@ -116,10 +116,17 @@ public static class Scenes
 		foreach (GameObject mothership in new[] { manager.Dopler, manager.MothershipHard })
 		{
 			foreach (string part in new[] { "leftSide1", "rightSide1", "BodyHead" }) Part<MothershipPartsScript>(mothership, "BAM1_group/" + part);
+			MothershipScript script = mothership.GetComponent<MothershipScript>();
+			script.smallennemy = manager.Swarmers;
+			script.biggerennemy = manager.Copters;
+			script.Chargerennemy = manager.Direktor;
+			script.DefPath = script.DefPath2 = TopPath();
 		}
+		manager.DoplerHard.GetComponent<DoplerScriptHard>().DefPath = manager.DoplerHard.GetComponent<DoplerScriptHard>().DefPath2 = TopPath();
 		manager.Dirigible.GetComponent<DirigibleScript>().smallennemy = Part<ProBomberDmg>(Enemy<DirigibleMinion>("DirigibleMinion", "Enemy"), "Driller");
 		manager.HammerFish.GetComponent<SecondBossScript>().minion = Part<ProBomberDmg>(Enemy<SecondsBossMinion>("SecondsBossMinion", "Enemy"), "Driller");
 		manager.Octopod.GetComponent<OctopodScript>().tenticle = manager.TenticleHard;
+		manager.Octopod.transform.position = new Vector3(0, 3, 0);
 		GameObject spawningPoints = new GameObject("SpawningPoints");
 		Place(new GameObject("SpawnPoint0"), 12, 7, 0, spawningPoints.transform);
 		Place(new GameObject("SpawnPoint1"), 12, -7, 0, spawningPoints.transform);
@@ -208,6 +215,15 @@ public static class Scenes
 		return enemy;
 	}
 
+	/// <summary>A flight path of one curve across the top of the screen, clear of the planet.</summary>
+	static GameObject TopPath()
+	{
+		GameObject path = PlayerLoop.Prefab("TopPath");
+		float[] x = { -4, -2, 2, 4 }, y = { 4, 6, 6, 4 };
+		for (int i = 0; i < 4; i++) path.transform.GetChild(0).GetChild(i).position = new Vector3(x[i], y[i], 0);
+		return path;
+	}
+
 	/// <summary>A part of an enemy that hands its hits to the enemy.</summary>
 	static GameObject Part<T>(GameObject enemy, string path) where T : MonoBehaviour
 	{
@@ -215,7 +231,8 @@ public static class Scenes
 		return enemy;
 	}
 
-	/// <summary>The inspector: each empty public prefab, material, texture and mesh field gets a blank.</summary>
+	/// <summary>The inspector: each empty public prefab, material, texture and mesh field gets a blank,
+	/// and a particle system field a child of that name.</summary>
 	static void Fill(MonoBehaviour script)
 	{
 		foreach (FieldInfo f in script.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
@@ -229,6 +246,7 @@ public static class Scenes
 			else if (t == typeof(Texture)) blank = new Texture2D(64, 64) { name = f.Name };
 			else if (t == typeof(Texture[])) blank = Enumerable.Range(0, 3).Select(i => (Texture)new Texture2D(64, 64) { name = f.Name + i }).ToArray();
 			else if (t == typeof(Mesh)) blank = new Mesh { name = f.Name };
+			else if (t == typeof(ParticleSystem)) blank = script.transform.FindChild(f.Name).gameObject.AddComponent<ParticleSystem>();
 			if (blank != null) f.SetValue(script, blank);
 		}
 	}
