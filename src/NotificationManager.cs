@@ -13,6 +13,7 @@ public class NotificationManager : MonoBehaviour {
 		using (AndroidJavaClass jc = new AndroidJavaClass ("com.unity3d.player.UnityPlayer")) {
 			using(AndroidJavaObject jo = 
 			       jc.GetStatic<AndroidJavaObject> ("currentActivity")) {
+				jo.Call ("SendNotification", notificationText, seconds, notificationCode);
 			}
 		}
 	}
@@ -22,6 +23,7 @@ public class NotificationManager : MonoBehaviour {
 		      new AndroidJavaClass ("com.unity3d.player.UnityPlayer")) {
 			using(AndroidJavaObject jo = 
 			      jc.GetStatic<AndroidJavaObject> ("currentActivity")) {
+				jo.Call ("CancelNotification", notificationCode);
 			}
 		}
 	}

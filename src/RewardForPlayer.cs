@@ -9,7 +9,7 @@ public class RewardForPlayer : MonoBehaviour {
       PlayerScript.cloneDmg += AddCloneDmg;
 
       // Saves the new total so the added clone damage survives a restart.
-      PlayerPrefs.SetFloat("CloneDmg", PlayerScript.cloneDmg);
+      PlayerPrefs.SetFloat("cloneDmg", PlayerScript.cloneDmg);
       PlayerPrefs.Save();
    }
 }
