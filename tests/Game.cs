@@ -22,6 +22,7 @@ static class Game
 			Prefs = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid() + ".txt");
 		}
 		PlayerLoop.Reset(Prefs);
+		PlayerLoop.realTime = false;
 		UnityEngine.Random.seed = 7;
 		NewProcess();
 		Scenes.Register();
