@@ -9,7 +9,7 @@ public class BossTests
 	[Fact]
 	public void TheDirigibleComesOnItsStageAndItsDeathBringsTheTurretChest()
 	{
-		PlayTests.StartStage(5, () => { PlayerPrefs.SetInt("tutorijal", 1); PlayerScript.MaxHP = 100000; });
+		Game.StartStage(5, () => { PlayerPrefs.SetInt("tutorijal", 1); PlayerScript.MaxHP = 100000; });
 		Assert.True(Game.Until(() => Tagged("BossEnemy", "DirigiblePrefab(Clone)").Length == 1, 30));
 		Assert.False(LevelManager.claimChest);
 		Assert.True(Game.Until(() => Tagged("Enemy", "DirigibleMinion(Clone)").Length > 0, 30));
@@ -32,14 +32,14 @@ public class BossTests
 	[Fact]
 	public void TheHammerfishAndTheOctopodBringTheirMinionsAndTakeHits()
 	{
-		PlayTests.StartStage(10, () => { PlayerPrefs.SetInt("tutorijal", 1); PlayerScript.MaxHP = 100000; });
+		Game.StartStage(10, () => { PlayerPrefs.SetInt("tutorijal", 1); PlayerScript.MaxHP = 100000; });
 		Assert.True(Game.Until(() => Tagged("Enemy", "SecondsBossMinion(Clone)").Length > 0, 30));
 		SecondBossScript hammerfish = Tagged("BossEnemy", "SecondsBossPrefab(Clone)")[0].GetComponent<SecondBossScript>();
 		float life = hammerfish.lifePoints;
 		Program.Hit(hammerfish.gameObject, "Laser");
 		Assert.Equal(life - 100, hammerfish.lifePoints);
 
-		PlayTests.StartStage(25, () => { PlayerPrefs.SetInt("tutorijal", 1); PlayerScript.MaxHP = 100000; });
+		Game.StartStage(25, () => { PlayerPrefs.SetInt("tutorijal", 1); PlayerScript.MaxHP = 100000; });
 		Assert.True(Game.Until(() => Tagged("Tenticle", "TenticlePrefab(Clone)").Length > 0, 30));
 		TentacleMinionScript tentacle = Tagged("Tenticle", "TenticlePrefab(Clone)")[0].GetComponent<TentacleMinionScript>();
 		Game.Do("wait 0.1");
@@ -52,7 +52,7 @@ public class BossTests
 	[Fact]
 	public void TheMothershipsSpawnHelpersMirrorThemselvesAndTakeHitsThroughTheirParts()
 	{
-		PlayTests.StartStage(1, () => { PlayerPrefs.SetInt("tutorijal", 1); PlayerScript.MaxHP = 100000; PlayerScript.playerDamage = 150; });
+		Game.StartStage(1, () => { PlayerPrefs.SetInt("tutorijal", 1); PlayerScript.MaxHP = 100000; PlayerScript.playerDamage = 150; });
 		GameObject.Find("Manager").SendMessage("DoplerSpawn");
 		Assert.True(Game.Until(() => Tagged("Enemy", "Copter(Clone)").Length > 0, 30));
 		Game.Do("hit leftSide1 Player", "wait 0.1", "hit rightSide1 Player", "wait 0.1");

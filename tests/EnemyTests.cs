@@ -9,7 +9,7 @@ public class EnemyTests
 	[Fact]
 	public void ARegularEnemyFliesInTakesHitsAndDiesOrHitsThePlanet()
 	{
-		PlayTests.StartStage(1, () => PlayerPrefs.SetInt("tutorijal", 1));
+		Game.StartStage(1, () => PlayerPrefs.SetInt("tutorijal", 1));
 		Assert.True(Game.Until(() => Enemies("aswarmer(Clone)").Length > 0));
 		GameObject first = Enemies("aswarmer(Clone)")[0];
 		SwarmerScript swarmer = first.GetComponent<SwarmerScript>();
@@ -39,7 +39,7 @@ public class EnemyTests
 	[Fact]
 	public void HitsFollowTheirTagAndOnlyCountOnceTheEnemyIsSeen()
 	{
-		PlayTests.StartStage(8, () => { PlayerPrefs.SetInt("tutorijal", 1); PlayerScript.criticalChance = 100; });
+		Game.StartStage(8, () => { PlayerPrefs.SetInt("tutorijal", 1); PlayerScript.criticalChance = 100; });
 		Assert.True(Game.Until(() => Enemies("aswarmer(Clone)").Length > 0 && Enemies("NewEnemyPrefab(Clone)").Length > 0, 30));
 		Game.Do("wait 0.1");
 		GameObject charger = Enemies("NewEnemyPrefab(Clone)").OrderByDescending(c => c.transform.position.magnitude).First();
@@ -59,7 +59,7 @@ public class EnemyTests
 	[Fact]
 	public void AProBomberTakesHitsThroughItsDrillerAndShowsItsPoints()
 	{
-		PlayTests.StartStage(12, () => { PlayerPrefs.SetInt("tutorijal", 1); PlayerScript.playerDamage = 1000; });
+		Game.StartStage(12, () => { PlayerPrefs.SetInt("tutorijal", 1); PlayerScript.playerDamage = 1000; });
 		Assert.True(Game.Until(() => Enemies("ProBomber(Clone)").Length > 0, 30));
 		Game.Do("wait 0.1");
 		int kills = PlayerScript.enemysKilled;

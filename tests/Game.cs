@@ -51,6 +51,21 @@ static class Game
 		foreach (var pair in fresh) pair.Key.SetValue(null, pair.Value is Array a ? a.Clone() : pair.Value);
 	}
 
+	/// <summary>A first launch that goes from the map to the given stage.</summary>
+	public static void StartStage(int stage, System.Action before = null)
+	{
+		Game.Start();
+		Assert.True(Until(() => Application.loadedLevelName == "LevelSelectScene"));
+		if (before != null) before();
+		Do("wait 2", "tap StartButton", "wait 4");
+		LevelManager.Stage = stage;
+		LoadingManager.nextLevel = "PlayScene";
+		GameObject.Find("quadLoading").animation["transition"].speed = -1;
+		GameObject.Find("quadLoading").animation["transition"].normalizedTime = 1;
+		GameObject.Find("quadLoading").animation.Play("transition");
+		Assert.True(Until(() => Application.loadedLevelName == "PlayScene"));
+	}
+
 	public static void Do(params string[] commands)
 	{
 		foreach (string c in commands) Program.Command(c);

@@ -16,7 +16,7 @@ public class PauseTests
 	[Fact]
 	public void ThePauseMenuPausesResumesRestartsAndGoesToTheMap()
 	{
-		PlayTests.StartStage(1, () => PlayerPrefs.SetInt("tutorijal", 1));
+		Game.StartStage(1, () => PlayerPrefs.SetInt("tutorijal", 1));
 		Game.Do("wait 1.5", "hold escape", "release escape");
 		Paused();
 		Game.Do("tap Resume");
@@ -43,7 +43,7 @@ public class PauseTests
 	[Fact]
 	public void SoundAndMusicSettingsAreSavedAndReadAtTheNextStart()
 	{
-		PlayTests.StartStage(1, () => PlayerPrefs.SetInt("tutorijal", 1));
+		Game.StartStage(1, () => PlayerPrefs.SetInt("tutorijal", 1));
 		Game.Do("tap ButtonPause", "wait 0.5", "tap SettingsSound");
 		Assert.False(SoundManager.soundOn);
 		Assert.Equal(0, PlayerPrefs.GetInt("soundOn", -1));

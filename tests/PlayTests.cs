@@ -4,21 +4,6 @@ using Xunit;
 
 public class PlayTests
 {
-	/// <summary>A first launch that goes from the map to the given stage.</summary>
-	public static void StartStage(int stage, System.Action before = null)
-	{
-		Game.Start();
-		Assert.True(Game.Until(() => Application.loadedLevelName == "LevelSelectScene"));
-		if (before != null) before();
-		Game.Do("wait 2", "tap StartButton", "wait 4");
-		LevelManager.Stage = stage;
-		LoadingManager.nextLevel = "PlayScene";
-		GameObject.Find("quadLoading").animation["transition"].speed = -1;
-		GameObject.Find("quadLoading").animation["transition"].normalizedTime = 1;
-		GameObject.Find("quadLoading").animation.Play("transition");
-		Assert.True(Game.Until(() => Application.loadedLevelName == "PlayScene"));
-	}
-
 	static GameObject[] Enemies() { return GameObject.FindGameObjectsWithTag("Enemy"); }
 
 	[Fact]
@@ -61,7 +46,7 @@ public class PlayTests
 	[Fact]
 	public void GameOverRunsOnceAndRepeatAndMenuWork()
 	{
-		StartStage(1);
+		Game.StartStage(1);
 		int repeats = LevelManager.repeat;
 		Game.Do("wait 1");
 		GameObject.Find("pivot").SendMessage("Hit", 500);

@@ -7,7 +7,7 @@ public class PowerTests
 	/// waits follow.</summary>
 	static void StartWithAllPowers()
 	{
-		PlayTests.StartStage(1, () =>
+		Game.StartStage(1, () =>
 		{
 			PlayerPrefs.SetInt("tutorijal", 1);
 			PlayerScript.cloneDmg = 50;

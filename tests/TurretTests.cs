@@ -8,7 +8,7 @@ public class TurretTests
 	[Fact]
 	public void TheTurretAimsAndFiresAtItsFireRate()
 	{
-		PlayTests.StartStage(1);
+		Game.StartStage(1);
 		Transform pivot = GameObject.Find("pivot").transform;
 		Game.Do("aim 1280 360", "hold t", "wait 2");
 		Assert.Equal(270f, pivot.eulerAngles.z, 1);
@@ -25,7 +25,7 @@ public class TurretTests
 	[Fact]
 	public void GunsLaserHitsCombosAndSavingFollowTheRules()
 	{
-		PlayTests.StartStage(1, () => PlayerScript.equipped = 2);
+		Game.StartStage(1, () => PlayerScript.equipped = 2);
 		Assert.Equal(3, GameObject.Find("turet").transform.childCount);
 		Game.Do("aim 640 720", "hold t", "wait 1.2");
 		Assert.Equal(Shots(), GameObject.Find("turet").transform.GetChild(2).particleSystem.particleCount);
