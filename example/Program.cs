@@ -22,22 +22,25 @@ public static class Program
 		PlayerPrefs.Save();
 	}
 
+	/// <summary>One command; a name may hold spaces ("show Main Camera").</summary>
 	public static void Command(string line)
 	{
-		string[] w = line.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+		string[] w = line.Trim().Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
 		if (w.Length == 0) return;
-		switch (w[0] + "/" + w.Length)
+		string rest = w.Length > 1 ? w[1].Trim() : "";
+		string[] xy = rest.Split(' ');
+		switch (w[0])
 		{
-			case "wait/2": PlayerLoop.Run(float.Parse(w[1])); break;
-			case "tap/2": Tap(w[1]); break;
-			case "hold/2": PlayerLoop.Press(w[1]); PlayerLoop.Frame(); break;
-			case "release/2": PlayerLoop.Release(w[1]); PlayerLoop.Frame(); break;
-			case "aim/3": PlayerLoop.Aim(float.Parse(w[1]), float.Parse(w[2])); PlayerLoop.Frame(); break;
-			case "hit/3": Hit(w[1], w[2]); break;
-			case "moga/2": Moga(w[1]); break;
-			case "show/2": Show(w[1]); break;
-			case "pref/2": Pref(w[1]); break;
-			case "quit/1": PlayerLoop.quit = true; break;
+			case "wait": PlayerLoop.Run(float.Parse(rest)); break;
+			case "tap": Tap(rest); break;
+			case "hold": PlayerLoop.Press(rest); PlayerLoop.Frame(); break;
+			case "release": PlayerLoop.Release(rest); PlayerLoop.Frame(); break;
+			case "aim": PlayerLoop.Aim(float.Parse(xy[0]), float.Parse(xy[xy.Length - 1])); PlayerLoop.Frame(); break;
+			case "hit": Hit(rest.Substring(0, Math.Max(0, rest.LastIndexOf(' '))), xy[xy.Length - 1]); break;
+			case "moga": Moga(rest); break;
+			case "show": Show(rest); break;
+			case "pref": Pref(rest); break;
+			case "quit": PlayerLoop.quit = true; break;
 			default: Console.WriteLine("unknown command: " + line); break;
 		}
 	}
