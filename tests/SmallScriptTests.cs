@@ -50,15 +50,14 @@ public class SmallScriptTests
 		Assert.True(Game.Until(() => GameObject.FindGameObjectsWithTag("Enemy").Length >= 6, 30));
 		Spy[] spies = GameObject.FindGameObjectsWithTag("Enemy").Select(e => e.AddComponent<Spy>()).ToArray();
 		foreach (Spy spy in spies) spy.GetComponent<EnemyScript>().Speed = 0;
-		Object.Destroy(spies[1].gameObject);
-		Game.Do("wait 0.1");
 		GameObject chain = GameObject.Find("chainLighting");
 		chain.SendMessage("FireChain");
+		Object.Destroy(spies[1].gameObject);
 		Game.Do("wait 0.1");
 		chain.SendMessage("FireChain");
 		Assert.True(Game.Until(() => spies[4].chained == 1, 10));
-		Assert.Equal(new[] { 1, 1, 1, 1 }, new[] { 0, 2, 3, 4 }.Select(i => spies[i].chained));
-		Assert.Equal(0, spies[5].chained);
+		Game.Do("wait 1");
+		Assert.Equal(new[] { 1, 1, 1, 1, 0 }, new[] { 0, 2, 3, 4, 5 }.Select(i => spies[i].chained));
 	}
 
 	[Fact]
