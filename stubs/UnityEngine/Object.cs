@@ -321,6 +321,7 @@ namespace UnityEngine
 		}
 		internal void SetParentKeepLocal(Transform value)
 		{
+			if (ReferenceEquals(value, parentTransform)) return;
 			if (parentTransform != null) parentTransform.children.Remove(this);
 			parentTransform = value;
 			if (value != null) value.children.Add(this);
