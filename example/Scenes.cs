@@ -153,7 +153,7 @@ public static class Scenes
 		Button("MenuButton", -3, -2, 0, endButtons.transform);
 		GameObject cards = Place(new GameObject("CardsLevelUp"), 0, 100, 0, null);
 		string[] cardNames = { "cardDamage", "cardSpeed", "cardHP" };
-		for (int i = 0; i < 3; i++) Button(cardNames[i], 3 * i - 3, 0, 0, new GameObject("cardHolder" + i) { transform = { parent = cards.transform } }.transform);
+		for (int i = 0; i < 3; i++) Button(cardNames[i], 3 * i - 3, 0, 0, Place(new GameObject("cardHolder" + i), 0, 0, 0, cards.transform).transform);
 
 		new GameObject("HUDFPS").AddComponent<GUIText>().gameObject.AddComponent<HUDFPS>();
 		new GameObject("background").AddComponent<BlendingSkripta>();
