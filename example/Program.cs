@@ -95,7 +95,7 @@ public static class Program
 		Renderer r = go.renderer;
 		TextMesh text = go.GetComponent<TextMesh>();
 		string playing = string.Join(",", go.animation.Cast<AnimationState>().Where(s => s.enabled).Select(s => s.name));
-		Console.WriteLine(name + ": position " + go.transform.position + ", enabled " + r.enabled
+		Console.WriteLine(name + ": position " + go.transform.position + ", rotation " + go.transform.eulerAngles + ", enabled " + r.enabled
 			+ ", material " + r.sharedMaterial.name + ", texture " + (r.sharedMaterial.mainTexture == null ? "none" : r.sharedMaterial.mainTexture.name)
 			+ ", mesh " + (go.GetComponent<MeshFilter>().mesh == null ? "none" : go.GetComponent<MeshFilter>().mesh.name)
 			+ ", text \"" + (text.text != "" ? text.text : go.guiText.text) + "\", playing " + (playing == "" ? "none" : playing));
