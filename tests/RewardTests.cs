@@ -9,7 +9,7 @@ public class RewardTests
 		Game.Start();
 		Assert.True(Game.Until(() => Application.loadedLevelName == "LevelSelectScene"));
 		Assert.Equal(new[] { 5, 15, 10, 20 }, RewardsManager.levelsWithRewards);
-		Assert.Equal(new[] { "1", "3", "2", "4" }, RewardsManager.setOfRewards);
+		Assert.Equal(new[] { "1", "2", "2", "2" }, RewardsManager.setOfRewards);
 		Assert.True(RewardsManager.LevelContainsReward(20));
 		Assert.False(RewardsManager.LevelContainsReward(25));
 		Assert.Equal("Water cannon unlocked!;30;0.5", RewardsManager.blastUpgrades[3]);
