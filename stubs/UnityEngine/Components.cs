@@ -87,13 +87,11 @@ namespace UnityEngine
 	public class MeshFilter : Component
 	{
 		public Mesh mesh;
-		public Mesh sharedMesh { get { return mesh; } set { mesh = value; } }
 	}
 
 	public class Collider : Component
 	{
 		public bool enabled = true;
-		public bool isTrigger;
 	}
 
 	public class Collision

@@ -72,7 +72,7 @@ namespace UnityEngine
 		{
 			foreach (GameObject go in objects.ToArray()) DestroyNow(go);
 			objects.Clear(); destroyedNames.Clear(); routines.Clear(); invokes.Clear(); destroys.Clear(); input.Clear(); log.Clear();
-			Input.held.Clear(); Input.axes.Clear(); Input.EndFrame(); Input.mouse = Vector3.zero; Input.MakeTouches();
+			Input.held.Clear(); Input.EndFrame(); Input.mouse = Vector3.zero; Input.MakeTouches();
 			pendingLevel = null; loadedLevelName = ""; quit = false;
 			Time.time = 0; Time.frameCount = 0; Time.timeScale = 1f;
 			PlayerPrefs.file = prefsFile;
@@ -83,7 +83,6 @@ namespace UnityEngine
 		public static void Press(string key) { input.Add(() => { if (Input.held.Add(key)) Input.down.Add(key); }); }
 		public static void Release(string key) { input.Add(() => { if (Input.held.Remove(key)) Input.up.Add(key); }); }
 		public static void Aim(float x, float y) { input.Add(() => Input.mouse = new Vector3(x, y, 0)); }
-		public static void SetAxis(string axis, float value) { input.Add(() => Input.axes[axis] = value); }
 
 		/// <summary>Runs frames for the given seconds of game time at full speed.</summary>
 		public static void Run(float seconds)

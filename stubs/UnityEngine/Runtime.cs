@@ -66,7 +66,6 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object message) { PlayerLoop.Write(Convert.ToString(message, CultureInfo.InvariantCulture)); }
-		public static void LogWarning(object message) { PlayerLoop.Write("Warning: " + message); }
 		public static void LogError(object message) { PlayerLoop.Write("Error: " + message); }
 		public static void LogException(Exception exception) { PlayerLoop.Write("Exception: " + exception); }
 	}
@@ -76,19 +75,15 @@ namespace UnityEngine
 
 	public struct Touch
 	{
-		public int fingerId;
 		public Vector2 position;
-		public Vector2 deltaPosition;
 		public TouchPhase phase;
-		public int tapCount;
 	}
 
-	/// <summary>Keys, mouse, touches and axes as the example's commands and the tests set them through
+	/// <summary>Keys, mouse and touches as the example's commands and the tests set them through
 	/// PlayerLoop; a change shows from the next frame on.</summary>
 	public static class Input
 	{
 		internal static readonly HashSet<string> held = new HashSet<string>(), down = new HashSet<string>(), up = new HashSet<string>();
-		internal static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
 		internal static Vector3 mouse;
 		static Vector2 lastTouch;
 		static Touch[] touchArray = new Touch[0];
@@ -104,10 +99,10 @@ namespace UnityEngine
 		public static bool GetMouseButton(int button) { return GetKey("mouse" + button); }
 		public static bool GetMouseButtonDown(int button) { return GetKeyDown("mouse" + button); }
 		public static bool GetMouseButtonUp(int button) { return GetKeyUp("mouse" + button); }
-		public static float GetAxis(string axisName) { float v; return axes.TryGetValue(axisName, out v) ? v : 0f; }
+		/// <summary>No stick is moved here: every axis rests at 0.</summary>
+		public static float GetAxis(string axisName) { return 0f; }
 		public static int touchCount { get { return touchArray.Length; } }
 		public static Touch[] touches { get { return (Touch[])touchArray.Clone(); } }
-		public static Touch GetTouch(int index) { return touchArray[index]; }
 
 		/// <summary>A phone's finger follows mouse button 0.</summary>
 		internal static void MakeTouches()
@@ -118,7 +113,7 @@ namespace UnityEngine
 			else if (up.Contains("mouse0")) phase = TouchPhase.Ended;
 			else if (held.Contains("mouse0")) phase = p == lastTouch ? TouchPhase.Stationary : TouchPhase.Moved;
 			else { touchArray = new Touch[0]; return; }
-			touchArray = new[] { new Touch { position = p, deltaPosition = p - lastTouch, phase = phase, tapCount = 1 } };
+			touchArray = new[] { new Touch { position = p, phase = phase } };
 			lastTouch = p;
 		}
 		internal static void EndFrame() { down.Clear(); up.Clear(); }
