@@ -1,5 +1,5 @@
 // Stand-in for the MOGA controller SDK (a device): disconnected unless the example or a test
-// connects it. Its buttons and axes read the engine's input under "moga " names, so a press shows
+// connects it. Its buttons read the engine's input under "moga " names, so a press shows
 // for one frame as on the device.
 using UnityEngine;
 
