@@ -31,7 +31,7 @@ namespace UnityEngine
 		/// and components; the copy's behaviours are woken at once.</summary>
 		public static Object Instantiate(Object original)
 		{
-			GameObject source = original is GameObject ? (GameObject)original : ((Component)original).gameObject;
+			GameObject source = GameObjectOf(original);
 			var map = new Dictionary<Object, Object>();
 			GameObject copy = source.CopyTree(null, map);
 			copy.name = source.name + "(Clone)";
@@ -50,7 +50,7 @@ namespace UnityEngine
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
 		{
 			Object o = Instantiate(original);
-			Transform t = o is GameObject ? ((GameObject)o).transform : ((Component)o).transform;
+			Transform t = GameObjectOf(o).transform;
 			t.position = position;
 			t.rotation = rotation;
 			return o;
@@ -73,9 +73,9 @@ namespace UnityEngine
 		public static void DontDestroyOnLoad(Object target)
 		{
 			if (IsNull(target)) return;
-			GameObject go = target is GameObject ? (GameObject)target : ((Component)target).gameObject;
-			go.transform.root.gameObject.kept = true;
+			GameObjectOf(target).transform.root.gameObject.kept = true;
 		}
+		static GameObject GameObjectOf(Object o) { return o is GameObject ? (GameObject)o : ((Component)o).gameObject; }
 	}
 
 	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
