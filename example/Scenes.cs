@@ -55,6 +55,8 @@ public static class Scenes
 			GameObject stars = Place(new GameObject("stars"), 0, -1.2f, 0, stage.transform);
 			for (int j = 0; j < 3; j++) Place(new GameObject("star" + j), j - 1, 0, 0, stars.transform);
 		}
+		// The map holds Stage1 to Stage30 only: the names beside them are found as null.
+		foreach (int i in new[] { 0, 31 }) new GameObject("Stage" + i).SetActive(false);
 		Place(new GameObject("MenuMapLeftEnd01"), -5, 0, 0, null).transform.localScale = new Vector3(5, 1, 1);
 		Place(new GameObject("MenuMapRightEnd01"), 92, 0, 0, null).transform.localScale = new Vector3(5, 1, 1);
 	}

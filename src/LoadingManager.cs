@@ -7,8 +7,10 @@ using UnityEngine;
 /// </summary>
 public class LoadingManager : MonoBehaviour
 {
-	public static string nextLevel;
+	static string next;
 	public static string previousLevel;
+	/// <summary>Each scene sets it just before it leaves, so the scene it is set in becomes the previous one.</summary>
+	public static string nextLevel { get { return next; } set { previousLevel = Application.loadedLevelName; next = value; } }
 
 	void Start()
 	{

@@ -3,12 +3,12 @@ using Xunit;
 
 public class LevelSelectTests
 {
-	/// <summary>A later launch with stages 1 and 2 passed with 3 and 2 stars.</summary>
-	static void StartWithTwoStagesPassed(string stars)
+	/// <summary>A later launch with the stages up to the given one passed, with the given stars.</summary>
+	static void StartWithStagesPassed(string stars, int reached = 2)
 	{
 		Game.Start();
 		Assert.True(Game.Until(() => Application.loadedLevelName == "LevelSelectScene"));
-		PlayerPrefs.SetInt("stageReached", 2);
+		PlayerPrefs.SetInt("stageReached", reached);
 		PlayerPrefs.SetString("starsOnLevels", stars);
 		PlayerPrefs.Save();
 		Game.Start(freshPrefs: false);
@@ -21,7 +21,7 @@ public class LevelSelectTests
 	[Fact]
 	public void TheMapShowsStagesAndAnUnlockedStageStartsPlaying()
 	{
-		StartWithTwoStagesPassed("3;2");
+		StartWithStagesPassed("3;2");
 		Assert.Equal("UnlockedMaterial", Material("stageButton1"));
 		Assert.Equal("UnlockedMaterial", Material("stageButton2"));
 		Assert.Equal("UnlockedMaterial", Material("stageButton3"));
@@ -40,12 +40,32 @@ public class LevelSelectTests
 		Assert.Equal(2, LevelManager.Stage);
 		Assert.True(Game.Until(() => Application.loadedLevelName == "LoadingScene"));
 		Assert.True(Game.Until(() => Application.loadedLevelName == "PlayScene"));
+
+		Game.Do("wait 1.5", "tap ButtonPause", "wait 0.5", "tap MainMenu");
+		Assert.True(Game.Until(() => Application.loadedLevelName == "LevelSelectScene"));
+		Game.Do("wait 2");
+		AssertFocus(GameObject.Find("Stage2").transform.position);
+	}
+
+	/// <summary>The selector stands on the stage and the camera shows it.</summary>
+	static void AssertFocus(Vector3 stage)
+	{
+		Assert.Equal(stage, GameObject.Find("selector").transform.position);
+		Assert.InRange(GameObject.Find("Main Camera").transform.position.x - stage.x, -5 * 16 / 9f, 5 * 16 / 9f);
+	}
+
+	[Fact]
+	public void AFinishedGameFocusesTheLastStageAtTheMapsRightEnd()
+	{
+		StartWithStagesPassed(string.Join(";", new string[30]).Replace(";", "3;") + "3", 30);
+		AssertFocus(GameObject.Find("Stage30").transform.position);
+		Assert.Equal(94.5f - 5 * 16 / 9f - 1, GameObject.Find("Main Camera").transform.position.x, 3);
 	}
 
 	[Fact]
 	public void ButtonsDragAndTheControllerWorkOnceTheButtonsPoppedIn()
 	{
-		StartWithTwoStagesPassed("3;2");
+		StartWithStagesPassed("3;2");
 		Transform camera = GameObject.Find("Main Camera").transform;
 		float x = camera.position.x;
 		Game.Do("aim 900 360", "hold mouse0", "aim 700 360", "wait 0.2", "release mouse0");
@@ -75,7 +95,7 @@ public class LevelSelectTests
 	[Fact]
 	public void QuitDeletesTheLastSceneAndEndsTheRun()
 	{
-		StartWithTwoStagesPassed("3;2");
+		StartWithStagesPassed("3;2");
 		Assert.Equal("LevelSelectScene", PlayerPrefs.GetString("LastLoadedScene"));
 		Game.Do("tap StartButton", "wait 4", "tap QuitButton");
 		Assert.False(PlayerPrefs.HasKey("LastLoadedScene"));
@@ -85,7 +105,7 @@ public class LevelSelectTests
 	[Fact]
 	public void AStarEntryThatDoesNotParseIsResetToOne()
 	{
-		StartWithTwoStagesPassed("3;x");
+		StartWithStagesPassed("3;x");
 		Assert.Equal("3;1", PlayerPrefs.GetString("starsOnLevels"));
 	}
 }
