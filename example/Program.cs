@@ -58,18 +58,21 @@ public static class Program
 		PlayerLoop.Frame();
 	}
 
-	/// <summary>A projectile's particle collision: a blank object with the tag.</summary>
+	/// <summary>A shot's particle collision: a blank projectile under the turret, where the game's
+	/// emitters stand, strikes an object of that name whose collider is on.</summary>
 	static void Hit(string name, string tag)
 	{
-		GameObject target = GameObject.Find(name);
+		GameObject target = GameObject.FindObjectsOfType(typeof(GameObject)).Cast<GameObject>().FirstOrDefault(g => g.name == name && g.collider.enabled);
 		if (target == null) { Console.WriteLine("no " + name); return; }
 		Hit(target, tag);
 	}
 	public static void Hit(GameObject target, string tag)
 	{
-		GameObject projectile = PlayerLoop.Prefab("Projectile");
+		GameObject projectile = new GameObject("Projectile");
+		projectile.transform.parent = GameObject.Find("pivot").transform.FindChild("turet");
 		projectile.tag = tag;
 		target.SendMessage("OnParticleCollision", projectile, SendMessageOptions.DontRequireReceiver);
+		GameObject.Destroy(projectile);
 		PlayerLoop.Frame();
 	}
 

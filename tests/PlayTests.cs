@@ -24,7 +24,6 @@ public class PlayTests
 		Assert.True(Game.Until(() =>
 		{
 			if (Enemies().Length > 0) Game.Do("hit aswarmer(Clone) Player");
-			foreach (GameObject dying in GameObject.FindGameObjectsWithTag("Untagged").Where(g => g.name == "aswarmer(Clone)")) dying.SetActive(false);
 			return LevelManager.LevelFinished;
 		}, 30));
 		Assert.InRange(LevelManager.maxEnemys, 3, 4);

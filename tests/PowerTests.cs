@@ -43,7 +43,11 @@ public class PowerTests
 		Game.Do("tap CloneImg");
 		Assert.True(Game.Until(() => GameObject.Find("turet(Clone)") != null, 2));
 		Assert.False(Ready("CloneImg"));
-		Game.Do("wait 5.1");
+		SwarmerScript swarmer = Target().GetComponent<SwarmerScript>();
+		float life = swarmer.lifePoints, hit = PlayerScript.getDmg() * PlayerScript.cloneDmg / 100f * PlayerScript.GetScater();
+		Program.Hit(swarmer.gameObject, "Player");
+		Assert.Contains(life - swarmer.lifePoints, new[] { hit, 2 * hit });
+		Game.Do("wait 4.9");
 		Assert.Null(GameObject.Find("turet(Clone)"));
 
 		Assert.True(Game.Until(() => Ready("MegaImg"), 5));

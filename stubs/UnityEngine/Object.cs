@@ -3,6 +3,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 
 namespace UnityEngine
@@ -74,6 +75,11 @@ namespace UnityEngine
 		{
 			if (IsNull(target)) return;
 			GameObjectOf(target).transform.root.gameObject.kept = true;
+		}
+		public static Object[] FindObjectsOfType(Type type)
+		{
+			return PlayerLoop.objects.Where(go => go.inScene && go.activeInHierarchy)
+				.SelectMany(go => new Object[] { go }.Concat(go.components)).Where(o => type.IsInstanceOfType(o) && !o.IsDestroyed).ToArray();
 		}
 		static GameObject GameObjectOf(Object o) { return o is GameObject ? (GameObject)o : ((Component)o).gameObject; }
 	}
