@@ -19,7 +19,7 @@ public static class Program
 		{
 			Command(line);
 		}
-		PlayerPrefs.Save();
+		PlayerLoop.Leave();
 	}
 
 	/// <summary>One command; a name may hold spaces ("show Main Camera").</summary>

@@ -39,7 +39,17 @@ public class PlayTests
 		Assert.Equal(2, PlayerScript.playerLevel);
 		Game.Do("wait 3", "tap NextButton");
 		Assert.Equal(2, LevelManager.Stage);
-		Assert.True(Game.Until(() => Application.loadedLevelName == "LoadingScene"));
+		Assert.True(Game.Until(() => Application.loadedLevelName == "PlayScene"));
+		Assert.True(Game.Until(() =>
+		{
+			if (Enemies().Length > 0) Game.Do("hit aswarmer(Clone) Player");
+			return PlayerScript.enemysKilled == 2;
+		}, 30));
+		int experience = PlayerScript.expiriance;
+		Game.Do("quit");
+		PlayerLoop.Leave();
+		Game.Start(freshPrefs: false);
+		Assert.Equal(experience, PlayerPrefs.GetInt("expiriance"));
 	}
 
 	[Fact]

@@ -79,6 +79,13 @@ namespace UnityEngine
 			PlayerPrefs.Reload();
 		}
 
+		/// <summary>The player leaves the game: the scene's behaviours are paused, then the prefs written.</summary>
+		public static void Leave()
+		{
+			foreach (MonoBehaviour b in Behaviours()) Call(b, "OnApplicationPause", true, true);
+			PlayerPrefs.Save();
+		}
+
 		// Input, applied at the start of the next frame.
 		public static void Press(string key) { input.Add(() => { if (Input.held.Add(key)) Input.down.Add(key); }); }
 		public static void Release(string key) { input.Add(() => { if (Input.held.Remove(key)) Input.up.Add(key); }); }
