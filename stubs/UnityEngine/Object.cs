@@ -78,8 +78,7 @@ namespace UnityEngine
 		}
 		public static Object[] FindObjectsOfType(Type type)
 		{
-			return PlayerLoop.objects.Where(go => go.inScene && go.activeInHierarchy)
-				.SelectMany(go => new Object[] { go }.Concat(go.components)).Where(o => type.IsInstanceOfType(o) && !o.IsDestroyed).ToArray();
+			return PlayerLoop.SceneObjects().SelectMany(go => new Object[] { go }.Concat(go.components)).Where(o => type.IsInstanceOfType(o) && !o.IsDestroyed).ToArray();
 		}
 		static GameObject GameObjectOf(Object o) { return o is GameObject ? (GameObject)o : ((Component)o).gameObject; }
 	}
@@ -242,9 +241,7 @@ namespace UnityEngine
 		}
 		public static GameObject[] FindGameObjectsWithTag(string tag)
 		{
-			var list = new List<GameObject>();
-			foreach (GameObject go in PlayerLoop.objects) if (go.tag == tag && go.inScene && go.activeInHierarchy) list.Add(go);
-			return list.ToArray();
+			return PlayerLoop.SceneObjects().Where(go => go.tag == tag).ToArray();
 		}
 
 		internal GameObject CopyTree(Transform parent, Dictionary<Object, Object> map)

@@ -169,7 +169,7 @@ namespace UnityEngine
 			foreach (MonoBehaviour b in Behaviours()) Wake(b);
 		}
 
-		static List<GameObject> SceneObjects() { return objects.Where(go => go.inScene && go.activeInHierarchy).ToList(); }
+		internal static List<GameObject> SceneObjects() { return objects.Where(go => go.inScene && go.activeInHierarchy).ToList(); }
 		static List<MonoBehaviour> Behaviours()
 		{
 			var list = new List<MonoBehaviour>();
