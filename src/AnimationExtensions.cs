@@ -120,7 +120,7 @@ internal static class AnimationExtensions
 
                 // Play, Sample and Stop each frame pose the clip at the reversed time without
                 // letting it advance forward on its own.
-                animation.Play();
+                animation.Play(clipName);
                 // Runs from 1 down to 0; e.g. 0.1 s into a 0.5 s clip gives normalizedTime 0.8.
                 _currState.normalizedTime = 1.0F - (_progressTime / _currState.length);
                 animation.Sample();

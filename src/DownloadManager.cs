@@ -7,6 +7,8 @@ public class DownloadManager : MonoBehaviour {
 	/// Static flag readable by other scripts while any download coroutine is still running.
 	/// </summary>
 	public static bool loading = false;
+	/// <summary>Download coroutines still running.</summary>
+	static int running = 0;
 
 	public static AssetBundle bundle = null;
 	string Space2Bundle = "https://bundles.example/u/000000000/golemo.unity3d";
@@ -23,12 +25,14 @@ public class DownloadManager : MonoBehaviour {
 		
 		public void DownloadAssets( string what )
 		{
+		running++;
 		loading = true;
 		StartCoroutine( DownloadAndCache( what ) );
 
 		}
 	public void PrepareAssets( string what )
 	{
+		running++;
 		loading = true;
 		StartCoroutine( DownloadAndCacheAndBundle( what ) );
 		
@@ -63,13 +67,13 @@ public class DownloadManager : MonoBehaviour {
 			{
 				// The flag is cleared before throwing, otherwise it would stay set forever after a
 				// failed download.
-				loading = false;
+				loading = --running > 0;
 				throw new System.Exception("WWW download had an error:" + www.error);
 			}    
 
 			// This path only fills the cache; the bundle itself is not kept.
 			www.Dispose();
-			loading = false;
+			loading = --running > 0;
 		}		
 	}
 	
@@ -100,16 +104,19 @@ public class DownloadManager : MonoBehaviour {
 			yield return www;
 			if (www.error != null)
 			{
-				loading = false;
+				loading = --running > 0;
 				throw new System.Exception("WWW download had an error:" + www.error);
 			}    
 
 			// The bundle is stored in a static field so other scenes can load from it after this
-			// download finishes.
+			// download finishes. One held from an earlier call is unloaded first, as the same
+			// files can't be loaded twice.
+			if (bundle != null)
+				bundle.Unload(false);
 			bundle = www.assetBundle;
 			
 			www.Dispose();
-			loading = false;
+			loading = --running > 0;
 		}		
 	}
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Xml.Linq;
 using System.Linq;
 using UnityEngine;
@@ -128,14 +129,14 @@ public static class EnemyStats
         // life multiplier, speed, speed divider, max speed, damage, damage divider, start level,
         // end level, min number, max number, number divider. This order differs from the field
         // declaration order above.
-        swarmerStartLife = float.Parse(elements.ElementAt(0).Value);
-        swarmerLifeDivider = float.Parse(elements.ElementAt(1).Value);
-        swarmerLifeMultiplierPerStage = float.Parse(elements.ElementAt(2).Value);
-        swarmerStartSpeed = float.Parse(elements.ElementAt(3).Value);
-        swarmerSpeedDividerPerStage = float.Parse(elements.ElementAt(4).Value);
-        swarmerMaxSpeed = float.Parse(elements.ElementAt(5).Value);
-        swarmerStartDamage = float.Parse(elements.ElementAt(6).Value);
-        swarmerDamageDividerPerStage = float.Parse(elements.ElementAt(7).Value);
+        swarmerStartLife = float.Parse(elements.ElementAt(0).Value, CultureInfo.InvariantCulture);
+        swarmerLifeDivider = float.Parse(elements.ElementAt(1).Value, CultureInfo.InvariantCulture);
+        swarmerLifeMultiplierPerStage = float.Parse(elements.ElementAt(2).Value, CultureInfo.InvariantCulture);
+        swarmerStartSpeed = float.Parse(elements.ElementAt(3).Value, CultureInfo.InvariantCulture);
+        swarmerSpeedDividerPerStage = float.Parse(elements.ElementAt(4).Value, CultureInfo.InvariantCulture);
+        swarmerMaxSpeed = float.Parse(elements.ElementAt(5).Value, CultureInfo.InvariantCulture);
+        swarmerStartDamage = float.Parse(elements.ElementAt(6).Value, CultureInfo.InvariantCulture);
+        swarmerDamageDividerPerStage = float.Parse(elements.ElementAt(7).Value, CultureInfo.InvariantCulture);
         // Start and end level have no initializer, so they stay 0 unless this load runs.
         swarmerStartLevel = int.Parse(elements.ElementAt(8).Value);
         swarmerEndLevel = int.Parse(elements.ElementAt(9).Value);
@@ -144,14 +145,14 @@ public static class EnemyStats
         swarmerNumberDivider = int.Parse(elements.ElementAt(12).Value);
 
         elements = systemList.ElementAt(1).Elements();
-        copterStartLife = float.Parse(elements.ElementAt(0).Value);
-        copterLifeDivider = float.Parse(elements.ElementAt(1).Value);
-        copterLifeMultiplierPerStage = float.Parse(elements.ElementAt(2).Value);
-        copterStartSpeed = float.Parse(elements.ElementAt(3).Value);
-        copterSpeedDividerPerStage = float.Parse(elements.ElementAt(4).Value);
-        copterMaxSpeed = float.Parse(elements.ElementAt(5).Value);
-        copterStartDamage = float.Parse(elements.ElementAt(6).Value);
-        copterDamageDividerPerStage = float.Parse(elements.ElementAt(7).Value);
+        copterStartLife = float.Parse(elements.ElementAt(0).Value, CultureInfo.InvariantCulture);
+        copterLifeDivider = float.Parse(elements.ElementAt(1).Value, CultureInfo.InvariantCulture);
+        copterLifeMultiplierPerStage = float.Parse(elements.ElementAt(2).Value, CultureInfo.InvariantCulture);
+        copterStartSpeed = float.Parse(elements.ElementAt(3).Value, CultureInfo.InvariantCulture);
+        copterSpeedDividerPerStage = float.Parse(elements.ElementAt(4).Value, CultureInfo.InvariantCulture);
+        copterMaxSpeed = float.Parse(elements.ElementAt(5).Value, CultureInfo.InvariantCulture);
+        copterStartDamage = float.Parse(elements.ElementAt(6).Value, CultureInfo.InvariantCulture);
+        copterDamageDividerPerStage = float.Parse(elements.ElementAt(7).Value, CultureInfo.InvariantCulture);
         copterStartLevel = int.Parse(elements.ElementAt(8).Value);
         copterEndLevel = int.Parse(elements.ElementAt(9).Value);
         copterMinNumber = int.Parse(elements.ElementAt(10).Value);
@@ -159,14 +160,14 @@ public static class EnemyStats
         copterNumberDivider = int.Parse(elements.ElementAt(12).Value);
 
         elements = systemList.ElementAt(2).Elements();
-        chargerStartLife = float.Parse(elements.ElementAt(0).Value);
-        chargerLifeDivider = float.Parse(elements.ElementAt(1).Value);
-        chargerLifeMultiplierPerStage = float.Parse(elements.ElementAt(2).Value);
-        chargerStartSpeed = float.Parse(elements.ElementAt(3).Value);
-        chargerSpeedDividerPerStage = float.Parse(elements.ElementAt(4).Value);
-        chargerMaxSpeed = float.Parse(elements.ElementAt(5).Value);
-        chargerStartDamage = float.Parse(elements.ElementAt(6).Value);
-        chargerDamageDividerPerStage = float.Parse(elements.ElementAt(7).Value);
+        chargerStartLife = float.Parse(elements.ElementAt(0).Value, CultureInfo.InvariantCulture);
+        chargerLifeDivider = float.Parse(elements.ElementAt(1).Value, CultureInfo.InvariantCulture);
+        chargerLifeMultiplierPerStage = float.Parse(elements.ElementAt(2).Value, CultureInfo.InvariantCulture);
+        chargerStartSpeed = float.Parse(elements.ElementAt(3).Value, CultureInfo.InvariantCulture);
+        chargerSpeedDividerPerStage = float.Parse(elements.ElementAt(4).Value, CultureInfo.InvariantCulture);
+        chargerMaxSpeed = float.Parse(elements.ElementAt(5).Value, CultureInfo.InvariantCulture);
+        chargerStartDamage = float.Parse(elements.ElementAt(6).Value, CultureInfo.InvariantCulture);
+        chargerDamageDividerPerStage = float.Parse(elements.ElementAt(7).Value, CultureInfo.InvariantCulture);
         chargerStartLevel = int.Parse(elements.ElementAt(8).Value);
         chargerEndLevel = int.Parse(elements.ElementAt(9).Value);
         chargerMinNumber = int.Parse(elements.ElementAt(10).Value);
@@ -174,14 +175,14 @@ public static class EnemyStats
         chargerNumberDivider = int.Parse(elements.ElementAt(12).Value);
 
         elements = systemList.ElementAt(3).Elements();
-        proBomberStartLife = float.Parse(elements.ElementAt(0).Value);
-        proBomberLifeDivider = float.Parse(elements.ElementAt(1).Value);
-        proBomberLifeMultiplierPerStage = float.Parse(elements.ElementAt(2).Value);
-        proBomberStartSpeed = float.Parse(elements.ElementAt(3).Value);
-        proBomberSpeedDividerPerStage = float.Parse(elements.ElementAt(4).Value);
-        proBomberMaxSpeed = float.Parse(elements.ElementAt(5).Value);
-        proBomberStartDamage = float.Parse(elements.ElementAt(6).Value);
-        proBomberDamageDividerPerStage = float.Parse(elements.ElementAt(7).Value);
+        proBomberStartLife = float.Parse(elements.ElementAt(0).Value, CultureInfo.InvariantCulture);
+        proBomberLifeDivider = float.Parse(elements.ElementAt(1).Value, CultureInfo.InvariantCulture);
+        proBomberLifeMultiplierPerStage = float.Parse(elements.ElementAt(2).Value, CultureInfo.InvariantCulture);
+        proBomberStartSpeed = float.Parse(elements.ElementAt(3).Value, CultureInfo.InvariantCulture);
+        proBomberSpeedDividerPerStage = float.Parse(elements.ElementAt(4).Value, CultureInfo.InvariantCulture);
+        proBomberMaxSpeed = float.Parse(elements.ElementAt(5).Value, CultureInfo.InvariantCulture);
+        proBomberStartDamage = float.Parse(elements.ElementAt(6).Value, CultureInfo.InvariantCulture);
+        proBomberDamageDividerPerStage = float.Parse(elements.ElementAt(7).Value, CultureInfo.InvariantCulture);
         proBomberStartLevel = int.Parse(elements.ElementAt(8).Value);
         proBomberEndLevel = int.Parse(elements.ElementAt(9).Value);
         proBomberMinNumber = int.Parse(elements.ElementAt(10).Value);
@@ -216,31 +217,31 @@ public static class EnemyStats
         values = elements.ElementAt(3).Value.Split(';');
         for (int i = 0; i < dirigibleNumberOfAppearances; i++)
         {
-            dirigibleDamage[i] = float.Parse(values[i]);
+            dirigibleDamage[i] = float.Parse(values[i], CultureInfo.InvariantCulture);
         }
         dirigibleNumberToSpawn = new float[dirigibleNumberOfAppearances];
         values = elements.ElementAt(4).Value.Split(';');
         for (int i = 0; i < dirigibleNumberOfAppearances; i++)
         {
-            dirigibleNumberToSpawn[i] = float.Parse(values[i]);
+            dirigibleNumberToSpawn[i] = float.Parse(values[i], CultureInfo.InvariantCulture);
         }
         dirigibleCoolDownAfterAction = new float[dirigibleNumberOfAppearances];
         values = elements.ElementAt(5).Value.Split(';');
         for (int i = 0; i < dirigibleNumberOfAppearances; i++)
         {
-            dirigibleCoolDownAfterAction[i] = float.Parse(values[i]);
+            dirigibleCoolDownAfterAction[i] = float.Parse(values[i], CultureInfo.InvariantCulture);
         }
         dirigibleMinionDamage = new float[dirigibleNumberOfAppearances];
         values = elements.ElementAt(6).Value.Split(';');
         for (int i = 0; i < dirigibleNumberOfAppearances; i++)
         {
-            dirigibleMinionDamage[i] = float.Parse(values[i]);
+            dirigibleMinionDamage[i] = float.Parse(values[i], CultureInfo.InvariantCulture);
         }
         dirigibleMinionSpeed = new float[dirigibleNumberOfAppearances];
         values = elements.ElementAt(7).Value.Split(';');
         for (int i = 0; i < dirigibleNumberOfAppearances; i++)
         {
-            dirigibleMinionSpeed[i] = float.Parse(values[i]);
+            dirigibleMinionSpeed[i] = float.Parse(values[i], CultureInfo.InvariantCulture);
         }
         dirigibleMinionLife = new int[dirigibleNumberOfAppearances];
         values = elements.ElementAt(8).Value.Split(';');
@@ -279,31 +280,31 @@ public static class EnemyStats
         values = elements.ElementAt(3).Value.Split(';');
         for (int i = 0; i < hammerFishNumberOfAppearances; i++)
         {
-            hammerFishDamage[i] = float.Parse(values[i]);
+            hammerFishDamage[i] = float.Parse(values[i], CultureInfo.InvariantCulture);
         }
         hammerFishNumberToSpawn = new float[hammerFishNumberOfAppearances];
         values = elements.ElementAt(4).Value.Split(';');
         for (int i = 0; i < hammerFishNumberOfAppearances; i++)
         {
-            hammerFishNumberToSpawn[i] = float.Parse(values[i]);
+            hammerFishNumberToSpawn[i] = float.Parse(values[i], CultureInfo.InvariantCulture);
         }
         hammerFishSpeed = new float[hammerFishNumberOfAppearances];
         values = elements.ElementAt(5).Value.Split(';');
         for (int i = 0; i < hammerFishNumberOfAppearances; i++)
         {
-            hammerFishSpeed[i] = float.Parse(values[i]);
+            hammerFishSpeed[i] = float.Parse(values[i], CultureInfo.InvariantCulture);
         }
         hammerFishMinionDamage = new float[hammerFishNumberOfAppearances];
         values = elements.ElementAt(6).Value.Split(';');
         for (int i = 0; i < hammerFishNumberOfAppearances; i++)
         {
-            hammerFishMinionDamage[i] = float.Parse(values[i]);
+            hammerFishMinionDamage[i] = float.Parse(values[i], CultureInfo.InvariantCulture);
         }
         hammerFishMinionSpeed = new float[hammerFishNumberOfAppearances];
         values = elements.ElementAt(7).Value.Split(';');
         for (int i = 0; i < hammerFishNumberOfAppearances; i++)
         {
-            hammerFishMinionSpeed[i] = float.Parse(values[i]);
+            hammerFishMinionSpeed[i] = float.Parse(values[i], CultureInfo.InvariantCulture);
         }
         hammerFishMinionLife = new int[hammerFishNumberOfAppearances];
         values = elements.ElementAt(8).Value.Split(';');
@@ -342,7 +343,7 @@ public static class EnemyStats
         values = elements.ElementAt(3).Value.Split(';');
         for (int i = 0; i < octopodNumberOfAppearances; i++)
         {
-            octopodDamage[i] = float.Parse(values[i]);
+            octopodDamage[i] = float.Parse(values[i], CultureInfo.InvariantCulture);
         }
         // The octopod spawn field is kept as raw strings rather than parsed, so its per-entry
         // format is left to whatever reads it.
@@ -358,13 +359,13 @@ public static class EnemyStats
         values = elements.ElementAt(5).Value.Split(';');
         for (int i = 0; i < octopodNumberOfAppearances; i++)
         {
-            octopodMinionDamage[i] = float.Parse(values[i]);
+            octopodMinionDamage[i] = float.Parse(values[i], CultureInfo.InvariantCulture);
         }
         octopodMinionCoolDown = new float[octopodNumberOfAppearances];
         values = elements.ElementAt(6).Value.Split(';');
         for (int i = 0; i < octopodNumberOfAppearances; i++)
         {
-            octopodMinionCoolDown[i] = float.Parse(values[i]);
+            octopodMinionCoolDown[i] = float.Parse(values[i], CultureInfo.InvariantCulture);
         }
         octopodMinionLife = new int[octopodNumberOfAppearances];
         values = elements.ElementAt(7).Value.Split(';');

@@ -38,7 +38,7 @@ public class FireParticle : MonoBehaviour {
 			}
 			// The turret must have at least gunNumber plus the equipped item's GunNum children, or
 			// GetChild throws.
-			for(int i = 0; i < PlayerScript.gunNumber + PlayerScript.Invertory[PlayerScript.equipped].GunNum; i++ ){
+			for(int i = 0; i < PlayerScript.gunNumber + (PlayerScript.equipped > -1 ? PlayerScript.Invertory[PlayerScript.equipped].GunNum : 0); i++ ){
 				turret.transform.GetChild(i).particleSystem.startRotation = angle;
 				turret.transform.GetChild(i).particleSystem.Emit(1);
 			}

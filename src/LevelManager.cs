@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Globalization;
 using System.Collections;
 
 /// <summary>
@@ -379,7 +380,7 @@ public class LevelManager : MonoBehaviour
 
         // Health share at the end, against base MaxHP plus the equipped item's health. For
         // example, 300 / (250 + 50) = 1.0.
-        float healthPercentage = plscript.GetLife() / (PlayerScript.MaxHP + PlayerScript.Invertory[PlayerScript.equipped].Health);
+        float healthPercentage = plscript.GetLife() / (PlayerScript.MaxHP + (PlayerScript.equipped > -1 ? PlayerScript.Invertory[PlayerScript.equipped].Health : 0));
         bool gainedLevel = false;
         yield return new WaitForSeconds(2f);
         // Waits until the statistics panel has finished animating. It checks every second frame.
@@ -624,7 +625,7 @@ public class LevelManager : MonoBehaviour
                 yield return StartCoroutine(UnlockedPower());
             }
             PlayerScript.expiriance += expToAdd;
-            Debug.Log(plscript.GetLife() + "/" + PlayerScript.MaxHP + "+" + PlayerScript.Invertory[PlayerScript.equipped].Health + "rez:" + healthPercentage);
+            Debug.Log(plscript.GetLife() + "/" + PlayerScript.MaxHP + "+" + (PlayerScript.equipped > -1 ? PlayerScript.Invertory[PlayerScript.equipped].Health : 0) + "rez:" + healthPercentage);
             yield return new WaitForSeconds(0.5f);
             //perfect
             if (healthPercentage > 0.95f)
@@ -761,9 +762,9 @@ public class LevelManager : MonoBehaviour
             card.transform.GetChild(0).GetChild(0).GetComponentInChildren<TextMesh>().AdjustFontSplitRows(true);
             card.transform.GetChild(0).GetChild(0).animation.Play("CardAnimation");
             card.transform.GetChild(0).GetChild(0).animation.PlayQueued("CardAwardPartOne01", QueueMode.CompleteOthers);
-            PlayerScript.laserCoolDown = float.Parse(text[1]);
-            PlayerScript.laserDuration = float.Parse(text[2]);
-            PlayerScript.iceDmg = float.Parse(text[3]);
+            PlayerScript.laserCoolDown = float.Parse(text[1], CultureInfo.InvariantCulture);
+            PlayerScript.laserDuration = float.Parse(text[2], CultureInfo.InvariantCulture);
+            PlayerScript.iceDmg = float.Parse(text[3], CultureInfo.InvariantCulture);
             PlayerScript.savePlayer();
             waitForClick = true;
             while (waitForClick)
@@ -783,9 +784,9 @@ public class LevelManager : MonoBehaviour
                 card.transform.GetChild(0).GetChild(0).GetComponentInChildren<TextMesh>().AdjustFontSplitRows(true);
                 card.transform.GetChild(0).GetChild(0).animation.Play("CardAnimation");
                 card.transform.GetChild(0).GetChild(0).animation.PlayQueued("CardAwardPartOne01", QueueMode.CompleteOthers);
-                PlayerScript.cloneCoolDown = float.Parse(text[1]);
-                PlayerScript.cloneDuration = float.Parse(text[2]);
-                PlayerScript.cloneDmg = float.Parse(text[3]);
+                PlayerScript.cloneCoolDown = float.Parse(text[1], CultureInfo.InvariantCulture);
+                PlayerScript.cloneDuration = float.Parse(text[2], CultureInfo.InvariantCulture);
+                PlayerScript.cloneDmg = float.Parse(text[3], CultureInfo.InvariantCulture);
                 PlayerScript.savePlayer();
                 waitForClick = true;
                 while (waitForClick)
@@ -805,8 +806,8 @@ public class LevelManager : MonoBehaviour
                     card.transform.GetChild(0).GetChild(0).GetComponentInChildren<TextMesh>().AdjustFontSplitRows(true);
                     card.transform.GetChild(0).GetChild(0).animation.Play("CardAnimation");
                     card.transform.GetChild(0).GetChild(0).animation.PlayQueued("CardAwardPartOne01", QueueMode.CompleteOthers);
-                    PlayerScript.megaCoolDown = float.Parse(text[1]);
-                    PlayerScript.chargedBlast = float.Parse(text[2]);
+                    PlayerScript.megaCoolDown = float.Parse(text[1], CultureInfo.InvariantCulture);
+                    PlayerScript.chargedBlast = float.Parse(text[2], CultureInfo.InvariantCulture);
                     PlayerScript.savePlayer();
                     while (waitForClick)
                     {
@@ -831,7 +832,7 @@ public class LevelManager : MonoBehaviour
         }
         // Health share is read before the end menu runs. A MaxHP card picked during the menu does
         // not change the stars.
-        float healthPercentage = plscript.GetLife() / (PlayerScript.MaxHP + PlayerScript.Invertory[PlayerScript.equipped].Health);
+        float healthPercentage = plscript.GetLife() / (PlayerScript.MaxHP + (PlayerScript.equipped > -1 ? PlayerScript.Invertory[PlayerScript.equipped].Health : 0));
         repeat = 0;
         GameObject.Find("LevelTextCurrent").GetComponent<TextMesh>().text = PlayerScript.playerLevel.ToString();
         GameObject.Find("LevelTextNext").GetComponent<TextMesh>().text = (PlayerScript.playerLevel + 1).ToString();

@@ -134,11 +134,11 @@ public class LevelSelectScript : MonoBehaviour {
 		clickSound=GameObject.Find("BlopSound");
 		clickNoSound=GameObject.Find("ClicksLockedSound");
 		// Coming back from a stage focuses that stage. Otherwise the focus is the stage after the
-		// highest one reached.
+		// highest one reached, or the last stage once every stage is passed.
 		if(LoadingManager.previousLevel=="PlayScene"){
 			levelToFocus=LevelManager.Stage;
 		}else{
-		levelToFocus=PlayerScript.stageReached+1;
+		levelToFocus=Mathf.Min(PlayerScript.stageReached+1,PlayerScript.totalStages);
 		}
 		// Set only after the check above, so the next scene sees this scene as the previous one.
 		LoadingManager.previousLevel=Application.loadedLevelName;
@@ -250,7 +250,7 @@ public class LevelSelectScript : MonoBehaviour {
 						}
 						starsPref=starsPref.Remove(starsPref.Length-1);
 						PlayerPrefs.SetString("starsOnLevels",starsPref);
-						stagesHolder.transform.GetChild(i).GetChild(1).renderer.material=starEmptyMaterial;
+						stagesHolder.transform.GetChild(i).GetChild(1).renderer.material=UnlockedMaterial;
 					}
 					for(int j=0;j<3;j++){
 						if(j<currentNumberOfStars){
@@ -450,8 +450,8 @@ public class LevelSelectScript : MonoBehaviour {
 				
 				timeScrolled = Time.time;
 					levelToFocus--;
-					if(levelToFocus<0){
-						levelToFocus=0;	
+					if(levelToFocus<1){
+						levelToFocus=1;	
 					}
 					Debug.Log("LEFT"+levelToFocus);
 					ReFocusLevels();
@@ -465,7 +465,7 @@ public class LevelSelectScript : MonoBehaviour {
 					levelToFocus++;
 					Debug.Log("Right");
 					if(levelToFocus>PlayerScript.totalStages){
-						levelToFocus=PlayerScript.totalStages-1;	
+						levelToFocus=PlayerScript.totalStages;	
 					}
 					ReFocusLevels();
 				

@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Globalization;
 using System.Collections;
 using System.Collections.Generic;
 
@@ -52,7 +53,7 @@ public class OctopodScript : EnemyScript {
 
 		for(int i=0;i<4;i++)
 		{
-			spawnNumber[i]=float.Parse(tempString[i]);
+			spawnNumber[i]=float.Parse(tempString[i], CultureInfo.InvariantCulture);
 		}
 
 		lifePoints=EnemyStats.octopodStartLife[index];

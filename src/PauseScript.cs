@@ -55,7 +55,7 @@ public class PauseScript : MonoBehaviour {
 							if(settings){
 								GameObject.Find("PauseMenu").animation.Play("PauseSettings");
 								GameObject.Find("PauseMenu").animation["PauseSettings"].speed = -1;
-								GameObject.Find("PauseMenu").animation["PauseSettings"].time = 0;
+								GameObject.Find("PauseMenu").animation["PauseSettings"].time = GameObject.Find("PauseMenu").animation["PauseSettings"].length;
 							}
 							settings = false;
 							transform.position = new Vector3(0,10,-2);
@@ -130,12 +130,11 @@ public class PauseScript : MonoBehaviour {
 							settings=!settings;
 							if(settings){
 								GameObject.Find("PauseMenu").animation["PauseSettings"].speed = 1;
-								// Speed 1 from time = length starts past the end of the clip,
-								// while speed -1 from 0 starts before its start.
-								GameObject.Find("PauseMenu").animation["PauseSettings"].time = GameObject.Find("PauseMenu").animation["PauseSettings"].length;
+								// Speed 1 runs from the clip's start, speed -1 back from its end.
+								GameObject.Find("PauseMenu").animation["PauseSettings"].time = 0;
 							}else {
 								GameObject.Find("PauseMenu").animation["PauseSettings"].speed = -1;
-								GameObject.Find("PauseMenu").animation["PauseSettings"].time = 0;
+								GameObject.Find("PauseMenu").animation["PauseSettings"].time = GameObject.Find("PauseMenu").animation["PauseSettings"].length;
 							}
 							GameObject.Find("PauseMenu").animation.Play("PauseSettings");
 						}

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections;
+using System.Globalization;
 
 using System.Linq;
 using System.Xml.Linq;
@@ -526,23 +527,23 @@ public class PlayerScript : MonoBehaviour
 		yield return null;
 		var xmls = xmlNov.Elements(); 
 		
-		laserCoolDown = float.Parse(xmls.ElementAt(0).Value);
-		cloneCoolDown = float.Parse(xmls.ElementAt(1).Value);
-		megaCoolDown = float.Parse(xmls.ElementAt(2).Value);
+		laserCoolDown = float.Parse(xmls.ElementAt(0).Value, CultureInfo.InvariantCulture);
+		cloneCoolDown = float.Parse(xmls.ElementAt(1).Value, CultureInfo.InvariantCulture);
+		megaCoolDown = float.Parse(xmls.ElementAt(2).Value, CultureInfo.InvariantCulture);
 		playerSpeed = int.Parse(xmls.ElementAt(3).Value);
-		fireRate = float.Parse(xmls.ElementAt(4).Value);
+		fireRate = float.Parse(xmls.ElementAt(4).Value, CultureInfo.InvariantCulture);
 		gunNumber = int.Parse(xmls.ElementAt(5).Value);
 		playerDamage = int.Parse(xmls.ElementAt(6).Value);
-		MaxHP = float.Parse(xmls.ElementAt(7).Value);
-		iceDmg = float.Parse(xmls.ElementAt(8).Value);
-		iceDur = float.Parse(xmls.ElementAt(9).Value);
-		criticalChance = float.Parse(xmls.ElementAt(10).Value);
-		stunChance = float.Parse(xmls.ElementAt(11).Value);
-		cloneDuration =  float.Parse(xmls.ElementAt(12).Value);
-		cloneDmg = float.Parse(xmls.ElementAt(13).Value);
-		chargedBlast = float.Parse(xmls.ElementAt(14).Value);
-		scaterPercent = float.Parse(xmls.ElementAt(15).Value);
-		laserDuration = float.Parse(xmls.ElementAt(16).Value);
+		MaxHP = float.Parse(xmls.ElementAt(7).Value, CultureInfo.InvariantCulture);
+		iceDmg = float.Parse(xmls.ElementAt(8).Value, CultureInfo.InvariantCulture);
+		iceDur = float.Parse(xmls.ElementAt(9).Value, CultureInfo.InvariantCulture);
+		criticalChance = float.Parse(xmls.ElementAt(10).Value, CultureInfo.InvariantCulture);
+		stunChance = float.Parse(xmls.ElementAt(11).Value, CultureInfo.InvariantCulture);
+		cloneDuration =  float.Parse(xmls.ElementAt(12).Value, CultureInfo.InvariantCulture);
+		cloneDmg = float.Parse(xmls.ElementAt(13).Value, CultureInfo.InvariantCulture);
+		chargedBlast = float.Parse(xmls.ElementAt(14).Value, CultureInfo.InvariantCulture);
+		scaterPercent = float.Parse(xmls.ElementAt(15).Value, CultureInfo.InvariantCulture);
+		laserDuration = float.Parse(xmls.ElementAt(16).Value, CultureInfo.InvariantCulture);
 		
 		var xmlHelp =  xmls.ElementAt(17).Elements();
 		
@@ -748,11 +749,10 @@ public class PlayerScript : MonoBehaviour
 		if (equipped>-1)
 		{
 			Debug.Log(equipped.ToString()+"  turrets/RubberRing"+Invertory[equipped].Name);
-			// Only slots 0, 1 and 2 choose an emitter here. Other slots keep whatever
-			// projectileEmitter already held.
+			// Slots 1 and 2 shoot ice and fire; the default slot and every other one water.
 			switch(equipped)
 			{
-			case 0:{
+			case 0: default:{
 					projectileEmitter=projectileEmitterWater;
 					break;}
 			case 1:{
@@ -769,14 +769,15 @@ public class PlayerScript : MonoBehaviour
 		}
 		else
 		{
+			projectileEmitter=projectileEmitterWater;
 			turret.GetComponent<MeshRenderer>().material.mainTexture=Resources.Load("turrets/turretsDefault") as Texture;
 			turret.transform.GetChild(0).renderer.material.mainTexture = Resources.Load("turrets/turretsDefaultGun") as Texture;
 			turret.transform.GetChild(1).renderer.material.mainTexture = Resources.Load("turrets/turretsDefaultGun") as Texture;
 		}
 
-		if(Invertory[equipped].Name.Contains("Damage")){
+		if(equipped>-1 && Invertory[equipped].Name.Contains("Damage")){
 			shootingSound = GameObject.Find("shooting2Sound");
-		}else if(Invertory[equipped].Name.Contains("Speed")){
+		}else if(equipped>-1 && Invertory[equipped].Name.Contains("Speed")){
 			shootingSound = GameObject.Find("shootingSound");
 		}else{
 			shootingSound = GameObject.Find("shooting3Sound");
@@ -790,10 +791,10 @@ public class PlayerScript : MonoBehaviour
 
 		
 		string designNumber = "Default";
-		if(Invertory[equipped].Name.Contains("Speed")){
+		if(equipped>-1 && Invertory[equipped].Name.Contains("Speed")){
 			designNumber = "Speed";
 		}
-		if(Invertory[equipped].Name.Contains("Damage")){
+		if(equipped>-1 && Invertory[equipped].Name.Contains("Damage")){
 			designNumber = "Damage";
 		}
 		if(Application.loadedLevelName == "StoryScene"){
@@ -1302,7 +1303,7 @@ public class PlayerScript : MonoBehaviour
 			StartCoroutine("FireShield");
 			try{
 				if(som!=null && som.transform.parent != null && som.transform.parent.GetComponent<EnemyScript>() != null){
-				life = Mathf.Clamp(life-	som.transform.parent.GetComponent<EnemyScript>().getWeaponDmg(), 0, MaxHP+Invertory[equipped].Health);
+				life = Mathf.Clamp(life-	som.transform.parent.GetComponent<EnemyScript>().getWeaponDmg(), 0, MaxHP+((equipped > -1) ? Invertory[equipped].Health : 0));
 				}
 				enemysInaRow = 0;
 				multiplier = 1;
@@ -1311,7 +1312,7 @@ public class PlayerScript : MonoBehaviour
 				multiplier = 1;
 				enemysInaRow = 0;
 				multiplier = 1;
-				life = Mathf.Clamp(life - 2, 0, MaxHP+Invertory[equipped].Health);
+				life = Mathf.Clamp(life - 2, 0, MaxHP+((equipped > -1) ? Invertory[equipped].Health : 0));
 				if(SoundManager.soundOn){
 					enemiesHitPlanetSound.audio.Play();
 				}
@@ -1320,7 +1321,7 @@ public class PlayerScript : MonoBehaviour
 			StartCoroutine("FireShield");
 			try{
 				if(som!=null && som.transform.parent != null && som.transform.parent.GetComponent<EnemyScript>() != null){
-					life = Mathf.Clamp(life-	som.transform.parent.GetComponent<EnemyScript>().getWeaponDmg(), 0, MaxHP+Invertory[equipped].Health);
+					life = Mathf.Clamp(life-	som.transform.parent.GetComponent<EnemyScript>().getWeaponDmg(), 0, MaxHP+((equipped > -1) ? Invertory[equipped].Health : 0));
 				}
 				if(SoundManager.soundOn){
 					enemiesHitPlanetSound.audio.Play();
@@ -1342,7 +1343,7 @@ public class PlayerScript : MonoBehaviour
 		if(!Gameover){
 			StartCoroutine("FireShield");
 			if(Application.loadedLevelName != "StoryScene"){
-				life = Mathf.Clamp(life - x, 0, MaxHP+Invertory[equipped].Health);
+				life = Mathf.Clamp(life - x, 0, MaxHP+((equipped > -1) ? Invertory[equipped].Health : 0));
 			}else{
 				if(life - x > 0){
 					life -= x;

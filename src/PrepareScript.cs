@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Globalization;
 using System.Collections;
 using System;
 using System.Xml.Linq;
@@ -117,25 +118,24 @@ public class PrepareScript : MonoBehaviour {
 		yield return null;
 		IEnumerable<XElement> xmls = xmlNov.Elements();
 
-		// float.Parse and int.Parse use the current culture. Decimal values in the XML must match
-		// the device's decimal separator.
-		PlayerScript.laserCoolDown = float.Parse(xmls.ElementAt<XElement>(0).Value);
-		PlayerScript.cloneCoolDown = float.Parse(xmls.ElementAt<XElement>(1).Value);
-		PlayerScript.megaCoolDown = float.Parse(xmls.ElementAt<XElement>(2).Value);
+		// Decimals in the XML use a dot whatever the device's culture.
+		PlayerScript.laserCoolDown = float.Parse(xmls.ElementAt<XElement>(0).Value, CultureInfo.InvariantCulture);
+		PlayerScript.cloneCoolDown = float.Parse(xmls.ElementAt<XElement>(1).Value, CultureInfo.InvariantCulture);
+		PlayerScript.megaCoolDown = float.Parse(xmls.ElementAt<XElement>(2).Value, CultureInfo.InvariantCulture);
 		PlayerScript.playerSpeed = int.Parse(xmls.ElementAt<XElement>(3).Value);
-		PlayerScript.fireRate = float.Parse(xmls.ElementAt<XElement>(4).Value);
+		PlayerScript.fireRate = float.Parse(xmls.ElementAt<XElement>(4).Value, CultureInfo.InvariantCulture);
 		PlayerScript.gunNumber = int.Parse(xmls.ElementAt<XElement>(5).Value);
 		PlayerScript.playerDamage = int.Parse(xmls.ElementAt<XElement>(6).Value);
-		PlayerScript.MaxHP = float.Parse(xmls.ElementAt<XElement>(7).Value);
-		PlayerScript.iceDmg = float.Parse(xmls.ElementAt<XElement>(8).Value);
-		PlayerScript.iceDur = float.Parse(xmls.ElementAt<XElement>(9).Value);
-		PlayerScript.criticalChance = float.Parse(xmls.ElementAt<XElement>(10).Value);
-		PlayerScript.stunChance = float.Parse(xmls.ElementAt<XElement>(11).Value);
-		PlayerScript.cloneDuration = float.Parse(xmls.ElementAt<XElement>(12).Value);
-		PlayerScript.cloneDmg = float.Parse(xmls.ElementAt<XElement>(13).Value);
-		PlayerScript.chargedBlast = float.Parse(xmls.ElementAt<XElement>(14).Value);
-		PlayerScript.scaterPercent = float.Parse(xmls.ElementAt<XElement>(15).Value);
-		PlayerScript.laserDuration = float.Parse(xmls.ElementAt<XElement>(16).Value);
+		PlayerScript.MaxHP = float.Parse(xmls.ElementAt<XElement>(7).Value, CultureInfo.InvariantCulture);
+		PlayerScript.iceDmg = float.Parse(xmls.ElementAt<XElement>(8).Value, CultureInfo.InvariantCulture);
+		PlayerScript.iceDur = float.Parse(xmls.ElementAt<XElement>(9).Value, CultureInfo.InvariantCulture);
+		PlayerScript.criticalChance = float.Parse(xmls.ElementAt<XElement>(10).Value, CultureInfo.InvariantCulture);
+		PlayerScript.stunChance = float.Parse(xmls.ElementAt<XElement>(11).Value, CultureInfo.InvariantCulture);
+		PlayerScript.cloneDuration = float.Parse(xmls.ElementAt<XElement>(12).Value, CultureInfo.InvariantCulture);
+		PlayerScript.cloneDmg = float.Parse(xmls.ElementAt<XElement>(13).Value, CultureInfo.InvariantCulture);
+		PlayerScript.chargedBlast = float.Parse(xmls.ElementAt<XElement>(14).Value, CultureInfo.InvariantCulture);
+		PlayerScript.scaterPercent = float.Parse(xmls.ElementAt<XElement>(15).Value, CultureInfo.InvariantCulture);
+		PlayerScript.laserDuration = float.Parse(xmls.ElementAt<XElement>(16).Value, CultureInfo.InvariantCulture);
 		
 		IEnumerable<XElement> xmlHelp = xmls.ElementAt<XElement>(17).Elements();
 		int turrentNumber = xmlHelp.Count<XElement>();
@@ -208,14 +208,14 @@ public class PrepareScript : MonoBehaviour {
 		// Each block's order is life, life divider, life multiplier per stage, speed, speed
 		// divider, max speed, damage, damage divider, start level, end level, min count, max count
 		// and count divider. Entries 0 to 7 are floats and entries 8 to 12 are ints.
-		EnemyStats.swarmerStartLife = float.Parse(xmlHelp.ElementAt<XElement>(0).Value);
-		EnemyStats.swarmerLifeDivider = float.Parse(xmlHelp.ElementAt<XElement>(1).Value);
-		EnemyStats.swarmerLifeMultiplierPerStage = float.Parse(xmlHelp.ElementAt<XElement>(2).Value);
-		EnemyStats.swarmerStartSpeed = float.Parse(xmlHelp.ElementAt<XElement>(3).Value);
-		EnemyStats.swarmerSpeedDividerPerStage = float.Parse(xmlHelp.ElementAt<XElement>(4).Value);
-		EnemyStats.swarmerMaxSpeed = float.Parse(xmlHelp.ElementAt<XElement>(5).Value);
-		EnemyStats.swarmerStartDamage = float.Parse(xmlHelp.ElementAt<XElement>(6).Value);
-		EnemyStats.swarmerDamageDividerPerStage = float.Parse(xmlHelp.ElementAt<XElement>(7).Value);
+		EnemyStats.swarmerStartLife = float.Parse(xmlHelp.ElementAt<XElement>(0).Value, CultureInfo.InvariantCulture);
+		EnemyStats.swarmerLifeDivider = float.Parse(xmlHelp.ElementAt<XElement>(1).Value, CultureInfo.InvariantCulture);
+		EnemyStats.swarmerLifeMultiplierPerStage = float.Parse(xmlHelp.ElementAt<XElement>(2).Value, CultureInfo.InvariantCulture);
+		EnemyStats.swarmerStartSpeed = float.Parse(xmlHelp.ElementAt<XElement>(3).Value, CultureInfo.InvariantCulture);
+		EnemyStats.swarmerSpeedDividerPerStage = float.Parse(xmlHelp.ElementAt<XElement>(4).Value, CultureInfo.InvariantCulture);
+		EnemyStats.swarmerMaxSpeed = float.Parse(xmlHelp.ElementAt<XElement>(5).Value, CultureInfo.InvariantCulture);
+		EnemyStats.swarmerStartDamage = float.Parse(xmlHelp.ElementAt<XElement>(6).Value, CultureInfo.InvariantCulture);
+		EnemyStats.swarmerDamageDividerPerStage = float.Parse(xmlHelp.ElementAt<XElement>(7).Value, CultureInfo.InvariantCulture);
 		EnemyStats.swarmerStartLevel = int.Parse(xmlHelp.ElementAt<XElement>(8).Value);
 		EnemyStats.swarmerEndLevel = int.Parse(xmlHelp.ElementAt<XElement>(9).Value);
 		EnemyStats.swarmerMinNumber = int.Parse(xmlHelp.ElementAt<XElement>(10).Value);
@@ -223,14 +223,14 @@ public class PrepareScript : MonoBehaviour {
 		EnemyStats.swarmerNumberDivider = int.Parse(xmlHelp.ElementAt<XElement>(12).Value);
 
 		xmlHelp = xmls.ElementAt<XElement>(1).Elements();
-		EnemyStats.copterStartLife = float.Parse(xmlHelp.ElementAt<XElement>(0).Value);
-		EnemyStats.copterLifeDivider = float.Parse(xmlHelp.ElementAt<XElement>(1).Value);
-		EnemyStats.copterLifeMultiplierPerStage = float.Parse(xmlHelp.ElementAt<XElement>(2).Value);
-		EnemyStats.copterStartSpeed = float.Parse(xmlHelp.ElementAt<XElement>(3).Value);
-		EnemyStats.copterSpeedDividerPerStage = float.Parse(xmlHelp.ElementAt<XElement>(4).Value);
-		EnemyStats.copterMaxSpeed = float.Parse(xmlHelp.ElementAt<XElement>(5).Value);
-		EnemyStats.copterStartDamage = float.Parse(xmlHelp.ElementAt<XElement>(6).Value);
-		EnemyStats.copterDamageDividerPerStage = float.Parse(xmlHelp.ElementAt<XElement>(7).Value);
+		EnemyStats.copterStartLife = float.Parse(xmlHelp.ElementAt<XElement>(0).Value, CultureInfo.InvariantCulture);
+		EnemyStats.copterLifeDivider = float.Parse(xmlHelp.ElementAt<XElement>(1).Value, CultureInfo.InvariantCulture);
+		EnemyStats.copterLifeMultiplierPerStage = float.Parse(xmlHelp.ElementAt<XElement>(2).Value, CultureInfo.InvariantCulture);
+		EnemyStats.copterStartSpeed = float.Parse(xmlHelp.ElementAt<XElement>(3).Value, CultureInfo.InvariantCulture);
+		EnemyStats.copterSpeedDividerPerStage = float.Parse(xmlHelp.ElementAt<XElement>(4).Value, CultureInfo.InvariantCulture);
+		EnemyStats.copterMaxSpeed = float.Parse(xmlHelp.ElementAt<XElement>(5).Value, CultureInfo.InvariantCulture);
+		EnemyStats.copterStartDamage = float.Parse(xmlHelp.ElementAt<XElement>(6).Value, CultureInfo.InvariantCulture);
+		EnemyStats.copterDamageDividerPerStage = float.Parse(xmlHelp.ElementAt<XElement>(7).Value, CultureInfo.InvariantCulture);
 		EnemyStats.copterStartLevel = int.Parse(xmlHelp.ElementAt<XElement>(8).Value);
 		EnemyStats.copterEndLevel = int.Parse(xmlHelp.ElementAt<XElement>(9).Value);
 		EnemyStats.copterMinNumber = int.Parse(xmlHelp.ElementAt<XElement>(10).Value);
@@ -238,14 +238,14 @@ public class PrepareScript : MonoBehaviour {
 		EnemyStats.copterNumberDivider = int.Parse(xmlHelp.ElementAt<XElement>(12).Value);
 
 		xmlHelp = xmls.ElementAt<XElement>(2).Elements();
-		EnemyStats.chargerStartLife = float.Parse(xmlHelp.ElementAt<XElement>(0).Value);
-		EnemyStats.chargerLifeDivider = float.Parse(xmlHelp.ElementAt<XElement>(1).Value);
-		EnemyStats.chargerLifeMultiplierPerStage = float.Parse(xmlHelp.ElementAt<XElement>(2).Value);
-		EnemyStats.chargerStartSpeed = float.Parse(xmlHelp.ElementAt<XElement>(3).Value);
-		EnemyStats.chargerSpeedDividerPerStage = float.Parse(xmlHelp.ElementAt<XElement>(4).Value);
-		EnemyStats.chargerMaxSpeed = float.Parse(xmlHelp.ElementAt<XElement>(5).Value);
-		EnemyStats.chargerStartDamage = float.Parse(xmlHelp.ElementAt<XElement>(6).Value);
-		EnemyStats.chargerDamageDividerPerStage = float.Parse(xmlHelp.ElementAt<XElement>(7).Value);
+		EnemyStats.chargerStartLife = float.Parse(xmlHelp.ElementAt<XElement>(0).Value, CultureInfo.InvariantCulture);
+		EnemyStats.chargerLifeDivider = float.Parse(xmlHelp.ElementAt<XElement>(1).Value, CultureInfo.InvariantCulture);
+		EnemyStats.chargerLifeMultiplierPerStage = float.Parse(xmlHelp.ElementAt<XElement>(2).Value, CultureInfo.InvariantCulture);
+		EnemyStats.chargerStartSpeed = float.Parse(xmlHelp.ElementAt<XElement>(3).Value, CultureInfo.InvariantCulture);
+		EnemyStats.chargerSpeedDividerPerStage = float.Parse(xmlHelp.ElementAt<XElement>(4).Value, CultureInfo.InvariantCulture);
+		EnemyStats.chargerMaxSpeed = float.Parse(xmlHelp.ElementAt<XElement>(5).Value, CultureInfo.InvariantCulture);
+		EnemyStats.chargerStartDamage = float.Parse(xmlHelp.ElementAt<XElement>(6).Value, CultureInfo.InvariantCulture);
+		EnemyStats.chargerDamageDividerPerStage = float.Parse(xmlHelp.ElementAt<XElement>(7).Value, CultureInfo.InvariantCulture);
 		EnemyStats.chargerStartLevel = int.Parse(xmlHelp.ElementAt<XElement>(8).Value);
 		EnemyStats.chargerEndLevel = int.Parse(xmlHelp.ElementAt<XElement>(9).Value);
 		EnemyStats.chargerMinNumber = int.Parse(xmlHelp.ElementAt<XElement>(10).Value);
@@ -253,14 +253,14 @@ public class PrepareScript : MonoBehaviour {
 		EnemyStats.chargerNumberDivider = int.Parse(xmlHelp.ElementAt<XElement>(12).Value);
 
 		xmlHelp = xmls.ElementAt<XElement>(3).Elements();
-		EnemyStats.proBomberStartLife = float.Parse(xmlHelp.ElementAt<XElement>(0).Value);
-		EnemyStats.proBomberLifeDivider = float.Parse(xmlHelp.ElementAt<XElement>(1).Value);
-		EnemyStats.proBomberLifeMultiplierPerStage = float.Parse(xmlHelp.ElementAt<XElement>(2).Value);
-		EnemyStats.proBomberStartSpeed = float.Parse(xmlHelp.ElementAt<XElement>(3).Value);
-		EnemyStats.proBomberSpeedDividerPerStage = float.Parse(xmlHelp.ElementAt<XElement>(4).Value);
-		EnemyStats.proBomberMaxSpeed = float.Parse(xmlHelp.ElementAt<XElement>(5).Value);
-		EnemyStats.proBomberStartDamage = float.Parse(xmlHelp.ElementAt<XElement>(6).Value);
-		EnemyStats.proBomberDamageDividerPerStage = float.Parse(xmlHelp.ElementAt<XElement>(7).Value);
+		EnemyStats.proBomberStartLife = float.Parse(xmlHelp.ElementAt<XElement>(0).Value, CultureInfo.InvariantCulture);
+		EnemyStats.proBomberLifeDivider = float.Parse(xmlHelp.ElementAt<XElement>(1).Value, CultureInfo.InvariantCulture);
+		EnemyStats.proBomberLifeMultiplierPerStage = float.Parse(xmlHelp.ElementAt<XElement>(2).Value, CultureInfo.InvariantCulture);
+		EnemyStats.proBomberStartSpeed = float.Parse(xmlHelp.ElementAt<XElement>(3).Value, CultureInfo.InvariantCulture);
+		EnemyStats.proBomberSpeedDividerPerStage = float.Parse(xmlHelp.ElementAt<XElement>(4).Value, CultureInfo.InvariantCulture);
+		EnemyStats.proBomberMaxSpeed = float.Parse(xmlHelp.ElementAt<XElement>(5).Value, CultureInfo.InvariantCulture);
+		EnemyStats.proBomberStartDamage = float.Parse(xmlHelp.ElementAt<XElement>(6).Value, CultureInfo.InvariantCulture);
+		EnemyStats.proBomberDamageDividerPerStage = float.Parse(xmlHelp.ElementAt<XElement>(7).Value, CultureInfo.InvariantCulture);
 		EnemyStats.proBomberStartLevel = int.Parse(xmlHelp.ElementAt<XElement>(8).Value);
 		EnemyStats.proBomberEndLevel = int.Parse(xmlHelp.ElementAt<XElement>(9).Value);
 		EnemyStats.proBomberMinNumber = int.Parse(xmlHelp.ElementAt<XElement>(10).Value);
@@ -291,27 +291,27 @@ public class PrepareScript : MonoBehaviour {
 		EnemyStats.dirigibleDamage = new float[EnemyStats.dirigibleNumberOfAppearances];
 		help = xmlHelp.ElementAt<XElement>(3).Value.Split(';');
 		for(int i = 0; i < EnemyStats.dirigibleNumberOfAppearances; i++) {
-			EnemyStats.dirigibleDamage[i] = float.Parse(help[i]);
+			EnemyStats.dirigibleDamage[i] = float.Parse(help[i], CultureInfo.InvariantCulture);
 		}
 		EnemyStats.dirigibleNumberToSpawn = new float[EnemyStats.dirigibleNumberOfAppearances];
 		help = xmlHelp.ElementAt<XElement>(4).Value.Split(';');
 		for(int i = 0; i < EnemyStats.dirigibleNumberOfAppearances; i++) {
-			EnemyStats.dirigibleNumberToSpawn[i] = float.Parse(help[i]);
+			EnemyStats.dirigibleNumberToSpawn[i] = float.Parse(help[i], CultureInfo.InvariantCulture);
 		}
 		EnemyStats.dirigibleCoolDownAfterAction = new float[EnemyStats.dirigibleNumberOfAppearances];
 		help = xmlHelp.ElementAt<XElement>(5).Value.Split(';');
 		for(int i = 0; i < EnemyStats.dirigibleNumberOfAppearances; i++) {
-			EnemyStats.dirigibleCoolDownAfterAction[i] = float.Parse(help[i]);
+			EnemyStats.dirigibleCoolDownAfterAction[i] = float.Parse(help[i], CultureInfo.InvariantCulture);
 		}
 		EnemyStats.dirigibleMinionDamage = new float[EnemyStats.dirigibleNumberOfAppearances];
 		help = xmlHelp.ElementAt<XElement>(6).Value.Split(';');
 		for(int i = 0; i < EnemyStats.dirigibleNumberOfAppearances; i++) {
-			EnemyStats.dirigibleMinionDamage[i] = float.Parse(help[i]);
+			EnemyStats.dirigibleMinionDamage[i] = float.Parse(help[i], CultureInfo.InvariantCulture);
 		}
 		EnemyStats.dirigibleMinionSpeed = new float[EnemyStats.dirigibleNumberOfAppearances];
 		help = xmlHelp.ElementAt<XElement>(7).Value.Split(';');
 		for(int i = 0; i < EnemyStats.dirigibleNumberOfAppearances; i++) {
-			EnemyStats.dirigibleMinionSpeed[i] = float.Parse(help[i]);
+			EnemyStats.dirigibleMinionSpeed[i] = float.Parse(help[i], CultureInfo.InvariantCulture);
 		}
 		EnemyStats.dirigibleMinionLife = new int[EnemyStats.dirigibleNumberOfAppearances];
 		help = xmlHelp.ElementAt<XElement>(8).Value.Split(';');
@@ -346,27 +346,27 @@ public class PrepareScript : MonoBehaviour {
 		EnemyStats.hammerFishDamage = new float[EnemyStats.hammerFishNumberOfAppearances];
 		help = xmlHelp.ElementAt<XElement>(3).Value.Split(';');
 		for(int i = 0; i < EnemyStats.hammerFishNumberOfAppearances; i++) {
-			EnemyStats.hammerFishDamage[i] = float.Parse(help[i]);
+			EnemyStats.hammerFishDamage[i] = float.Parse(help[i], CultureInfo.InvariantCulture);
 		}
 		EnemyStats.hammerFishNumberToSpawn = new float[EnemyStats.hammerFishNumberOfAppearances];
 		help = xmlHelp.ElementAt<XElement>(4).Value.Split(';');
 		for(int i = 0; i < EnemyStats.hammerFishNumberOfAppearances; i++) {
-			EnemyStats.hammerFishNumberToSpawn[i] = float.Parse(help[i]);
+			EnemyStats.hammerFishNumberToSpawn[i] = float.Parse(help[i], CultureInfo.InvariantCulture);
 		}
 		EnemyStats.hammerFishSpeed = new float[EnemyStats.hammerFishNumberOfAppearances];
 		help = xmlHelp.ElementAt<XElement>(5).Value.Split(';');
 		for(int i = 0; i < EnemyStats.hammerFishNumberOfAppearances; i++) {
-			EnemyStats.hammerFishSpeed[i] = float.Parse(help[i]);
+			EnemyStats.hammerFishSpeed[i] = float.Parse(help[i], CultureInfo.InvariantCulture);
 		}
 		EnemyStats.hammerFishMinionDamage = new float[EnemyStats.hammerFishNumberOfAppearances];
 		help = xmlHelp.ElementAt<XElement>(6).Value.Split(';');
 		for(int i = 0; i < EnemyStats.hammerFishNumberOfAppearances; i++) {
-			EnemyStats.hammerFishMinionDamage[i] = float.Parse(help[i]);
+			EnemyStats.hammerFishMinionDamage[i] = float.Parse(help[i], CultureInfo.InvariantCulture);
 		}
 		EnemyStats.hammerFishMinionSpeed = new float[EnemyStats.hammerFishNumberOfAppearances];
 		help = xmlHelp.ElementAt<XElement>(7).Value.Split(';');
 		for(int i = 0; i < EnemyStats.hammerFishNumberOfAppearances; i++) {
-			EnemyStats.hammerFishMinionSpeed[i] = float.Parse(help[i]);
+			EnemyStats.hammerFishMinionSpeed[i] = float.Parse(help[i], CultureInfo.InvariantCulture);
 		}
 		EnemyStats.hammerFishMinionLife = new int[EnemyStats.hammerFishNumberOfAppearances];
 		help = xmlHelp.ElementAt<XElement>(8).Value.Split(';');
@@ -402,7 +402,7 @@ public class PrepareScript : MonoBehaviour {
 		EnemyStats.octopodDamage = new float[EnemyStats.octopodNumberOfAppearances];
 		help = xmlHelp.ElementAt<XElement>(3).Value.Split(';');
 		for(int i = 0; i < EnemyStats.octopodNumberOfAppearances; i++) {
-			EnemyStats.octopodDamage[i] = float.Parse(help[i]);
+			EnemyStats.octopodDamage[i] = float.Parse(help[i], CultureInfo.InvariantCulture);
 		}
 		EnemyStats.octopodNumberToSpawn = new string[EnemyStats.octopodNumberOfAppearances];
 		help = xmlHelp.ElementAt<XElement>(4).Value.Split(';');
@@ -412,12 +412,12 @@ public class PrepareScript : MonoBehaviour {
 		EnemyStats.octopodMinionDamage = new float[EnemyStats.octopodNumberOfAppearances];
 		help = xmlHelp.ElementAt<XElement>(5).Value.Split(';');
 		for(int i = 0; i < EnemyStats.octopodNumberOfAppearances; i++) {
-			EnemyStats.octopodMinionDamage[i] = float.Parse(help[i]);
+			EnemyStats.octopodMinionDamage[i] = float.Parse(help[i], CultureInfo.InvariantCulture);
 		}
 		EnemyStats.octopodMinionCoolDown = new float[EnemyStats.octopodNumberOfAppearances];
 		help = xmlHelp.ElementAt<XElement>(6).Value.Split(';');
 		for(int i = 0; i < EnemyStats.octopodNumberOfAppearances; i++) {
-			EnemyStats.octopodMinionCoolDown[i] = float.Parse(help[i]);
+			EnemyStats.octopodMinionCoolDown[i] = float.Parse(help[i], CultureInfo.InvariantCulture);
 		}
 		EnemyStats.octopodMinionLife = new int[EnemyStats.octopodNumberOfAppearances];
 		help = xmlHelp.ElementAt<XElement>(7).Value.Split(';');

@@ -65,8 +65,8 @@ public class SuperWeapons : MonoBehaviour
 
     /// <summary>
     /// Onoff 1 saves a copy of the button's shared material and swaps in a copy at alpha 0.8. Any
-    /// other value puts the saved copy back. Only one material is saved at a time, so a second
-    /// press before release overwrites it.
+    /// other value puts the saved copy back, if one was saved. Only one material is saved at a
+    /// time, so a second press before release overwrites it.
     /// </summary>
     private void AnimateButton(GameObject btn, int Onoff)
     {
@@ -80,7 +80,7 @@ public class SuperWeapons : MonoBehaviour
 
             btn.renderer.sharedMaterial = test1;
         }
-        else
+        else if (save != null)
         {
             btn.renderer.sharedMaterial = save;
         }
@@ -386,6 +386,7 @@ public class SuperWeapons : MonoBehaviour
 
                 isReadyOne = false;
                 StartCoroutine("Yea");
+                UgasiCloneMagijuNaSec(PlayerScript.cloneCoolDown);
 
             }
             if (Input.GetKeyUp("w")) // Fire
@@ -449,6 +450,10 @@ public class SuperWeapons : MonoBehaviour
                     {
                         StartCoroutine(FireWeaponPower(Input.mousePosition));
                     }
+                    else
+                    {
+                        PlayerScript.DontMove = false;
+                    }
                 }
                 else
                 {
@@ -503,9 +508,7 @@ public class SuperWeapons : MonoBehaviour
                     }
                     if (Moga_Input.GetKeyUp(mControllerManager.p1ButtonStart))
                     {
-                        // When this runs before any touch, rez is null and GameObject.Find gets no
-                        // name.
-                        AnimateButton(GameObject.Find(rez), 2);
+                        AnimateButton(GameObject.Find("ButtonPause"), 2);
                         if (SoundManager.soundOn)
                             ClicksSound.audio.Play();
                         Time.timeScale = 0f;

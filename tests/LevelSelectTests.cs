@@ -60,6 +60,9 @@ public class LevelSelectTests
 		StartWithStagesPassed(string.Join(";", new string[30]).Replace(";", "3;") + "3", 30);
 		AssertFocus(GameObject.Find("Stage30").transform.position);
 		Assert.Equal(94.5f - 5 * 16 / 9f - 1, GameObject.Find("Main Camera").transform.position.x, 3);
+		Game.Do("tap StartButton", "wait 4", "moga on", "moga A");
+		Assert.Equal(30, LevelManager.Stage);
+		Assert.True(Game.Until(() => Application.loadedLevelName == "LoadingScene"));
 	}
 
 	[Fact]
@@ -87,8 +90,8 @@ public class LevelSelectTests
 		Assert.Equal(GameObject.Find("Stage4").transform.position, GameObject.Find("selector").transform.position);
 		Game.Do("moga A", "wait 2");
 		Assert.Equal("LevelSelectScene", Application.loadedLevelName);
-		Game.Do("moga DPadLeft", "moga A", "moga off");
-		Assert.Equal(3, LevelManager.Stage);
+		Game.Do("moga DPadLeft", "moga DPadLeft", "moga DPadLeft", "moga DPadLeft", "moga A", "moga off");
+		Assert.Equal(1, LevelManager.Stage);
 		Assert.True(Game.Until(() => Application.loadedLevelName == "PlayScene"));
 	}
 

@@ -17,7 +17,13 @@ public class PauseTests
 	public void ThePauseMenuPausesResumesRestartsAndGoesToTheMap()
 	{
 		Game.StartStage(1, () => PlayerPrefs.SetInt("tutorijal", 1));
-		Game.Do("wait 1.5", "hold escape", "release escape");
+		Game.Do("wait 1.5", "moga on", "moga Start", "moga off");
+		Paused();
+		Game.Do("tap Settings");
+		Assert.True(GameObject.Find("PauseMenu").animation.IsPlaying("PauseSettings"));
+		Game.Do("tap Resume");
+		Assert.True(GameObject.Find("PauseMenu").animation.IsPlaying("PauseSettings"));
+		Game.Do("hold escape", "release escape");
 		Paused();
 		Game.Do("tap Resume");
 		Assert.Equal(1f, Time.timeScale);
@@ -30,6 +36,7 @@ public class PauseTests
 		Assert.Equal(1f, GameObject.Find("PauseMenu").animation["PauseSettings"].speed);
 		Game.Do("tap Settings");
 		Assert.Equal(-1f, GameObject.Find("PauseMenu").animation["PauseSettings"].speed);
+		Assert.True(GameObject.Find("PauseMenu").animation.IsPlaying("PauseSettings"));
 		Game.Do("tap Restart");
 		Assert.True(PauseScript.restart);
 		Assert.Equal(1f, Time.timeScale);

@@ -62,6 +62,9 @@ public class PhoneTests
 			downloads.PrepareAssets("mapa2");
 			Assert.True(Game.Until(() => !DownloadManager.loading));
 			Assert.Equal(served, ((TextAsset)DownloadManager.bundle.mainAsset).bytes);
+			downloads.PrepareAssets("mapa2");
+			Assert.True(Game.Until(() => !DownloadManager.loading));
+			Assert.Equal(served, ((TextAsset)DownloadManager.bundle.mainAsset).bytes);
 
 			downloads.DownloadAssets("unknown");
 			Assert.True(Game.Until(() => !DownloadManager.loading));

@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -25,6 +26,24 @@ public class StartTests
 		Assert.Equal(30, PlayerScript.playerDamage);
 		Assert.Equal(30, PlayerScript.totalStages);
 		Assert.Equal("turretsDamage2", PlayerScript.Invertory[6].Name);
+	}
+
+	[Fact]
+	public void TheDataFilesReadTheSameOnAPhoneWithADecimalComma()
+	{
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+		try
+		{
+			Game.Start();
+			Assert.True(Game.Until(() => Application.loadedLevelName == "LevelSelectScene"));
+			Assert.Equal(0.4f, PlayerScript.chargedBlast);
+			Assert.Equal(1.9f, EnemyStats.swarmerStartSpeed);
+			Assert.Equal(3.5f, EnemyStats.swarmerStartDamage);
+		}
+		finally
+		{
+			CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+		}
 	}
 
 	[Fact]

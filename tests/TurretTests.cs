@@ -55,4 +55,29 @@ public class TurretTests
 		player.SendMessage("OnApplicationPause", true);
 		Assert.Equal(77, PlayerPrefs.GetInt("playerDamage"));
 	}
+
+	[Fact]
+	public void AnySavedTurretSlotOrNoneFiresTakesHitsAndPassesTheStage()
+	{
+		Game.StartStage(1, () => PlayerScript.equipped = 4);
+		Assert.Equal(1, GameObject.Find("turet").transform.childCount);
+
+		Game.StartStage(1, () => { PlayerPrefs.SetInt("tutorijal", 1); PlayerScript.equipped = -1; });
+		Assert.Equal(1, GameObject.Find("turet").transform.childCount);
+		Game.Do("aim 640 720", "hold t", "wait 1.2", "release t");
+		Assert.True(Shots() > 0);
+		PlayerScript player = GameObject.Find("pivot").GetComponent<PlayerScript>();
+		player.SendMessage("Hit", 10);
+		Assert.Equal(90f, player.GetLife());
+		Assert.True(Game.Until(() =>
+		{
+			if (GameObject.FindGameObjectsWithTag("Enemy").Length > 0) Game.Do("hit aswarmer(Clone) Player");
+			return LevelManager.LevelFinished;
+		}, 30));
+		Assert.True(Game.Until(() => GameObject.Find("CardsLevelUp").transform.position.z == -12f, 30));
+		Game.Do("wait 1", "tap cardDamage");
+		Assert.True(Game.Until(() => PlayerScript.cloneDmg == 50f, 30));
+		Game.Do("wait 1", "tap pivot");
+		Assert.True(Game.Until(() => PlayerPrefs.GetInt("stageReached") == 1, 30));
+	}
 }

@@ -71,7 +71,7 @@ namespace UnityEngine
 		public static void Reset(string prefsFile)
 		{
 			foreach (GameObject go in objects.ToArray()) DestroyNow(go);
-			objects.Clear(); destroyedNames.Clear(); routines.Clear(); invokes.Clear(); destroys.Clear(); input.Clear(); log.Clear();
+			objects.Clear(); destroyedNames.Clear(); routines.Clear(); invokes.Clear(); destroys.Clear(); input.Clear(); log.Clear(); AssetBundle.loaded.Clear();
 			Input.held.Clear(); Input.EndFrame(); Input.mouse = Vector3.zero; Input.MakeTouches();
 			pendingLevel = null; loadedLevelName = ""; quit = false;
 			Time.time = 0; Time.frameCount = 0; Time.timeScale = 1f;

@@ -246,9 +246,17 @@ namespace UnityEngine
 		public static bool ready { get { return true; } }
 	}
 
+	/// <summary>A loaded bundle: the same files can't be loaded again until it is unloaded.</summary>
 	public class AssetBundle : Object
 	{
+		internal static readonly HashSet<string> loaded = new HashSet<string>();
+		internal string url;
 		public Object mainAsset { get; internal set; }
+		public void Unload(bool unloadAllLoadedObjects)
+		{
+			loaded.Remove(url);
+			if (unloadAllLoadedObjects) mainAsset = null;
+		}
 	}
 
 	/// <summary>Really fetches the URL on a background task and keeps it in a cache folder
@@ -257,8 +265,9 @@ namespace UnityEngine
 	{
 		static readonly HttpClient http = new HttpClient { Timeout = TimeSpan.FromSeconds(20) };
 		readonly Task<byte[]> task;
+		readonly string url;
 
-		WWW(Task<byte[]> task) { this.task = task; }
+		WWW(Task<byte[]> task, string url) { this.task = task; this.url = url; }
 
 		public static WWW LoadFromCacheOrDownload(string url, int version)
 		{
@@ -272,7 +281,7 @@ namespace UnityEngine
 				Directory.CreateDirectory(dir);
 				File.WriteAllBytes(cached, data);
 				return data;
-			}));
+			}), url);
 		}
 		static string Redirect(string url)
 		{
@@ -295,7 +304,16 @@ namespace UnityEngine
 		public byte[] bytes { get { return task.IsCompletedSuccessfully ? task.Result : null; } }
 		public AssetBundle assetBundle
 		{
-			get { return bytes == null ? null : new AssetBundle { name = "bundle", mainAsset = new TextAsset { name = "mainAsset", bytes = bytes, text = System.Text.Encoding.UTF8.GetString(bytes) } }; }
+			get
+			{
+				if (bytes == null) return null;
+				if (!AssetBundle.loaded.Add(url))
+				{
+					Debug.LogError("The AssetBundle '" + url + "' can't be loaded because another AssetBundle with the same files is already loaded.");
+					return null;
+				}
+				return new AssetBundle { name = "bundle", url = url, mainAsset = new TextAsset { name = "mainAsset", bytes = bytes, text = System.Text.Encoding.UTF8.GetString(bytes) } };
+			}
 		}
 		public void Dispose() { }
 	}
