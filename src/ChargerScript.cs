@@ -14,7 +14,7 @@ public class ChargerScript : EnemyScript
 
 	public override void AnimateHit( float val )
 	{
-		Material temp = new Material(originalMat);
+		Material temp = HitMaterial(originalMat);
 		
 		if(val != -1)
 		{
@@ -23,8 +23,8 @@ public class ChargerScript : EnemyScript
 			
 			temp.SetColor("_Color",new Color(v,v,v,1));
 			
-			// A fresh material copy is assigned so the flash does not change the shared material
-			// other chargers use.
+			// The charger's own material copy is assigned so the flash does not change the shared
+			// material other chargers use.
 			myTransform.FindChild("chargerBot").renderer.material = temp;
 		}
 		else

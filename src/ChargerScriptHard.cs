@@ -14,7 +14,7 @@ public class ChargerScriptHard : EnemyScript
 
 	public override void AnimateHit( float val )
 	{
-		Material temp = new Material(originalMat);
+		Material temp = HitMaterial(originalMat);
 		
 		if(val != -1)
 		{

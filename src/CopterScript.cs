@@ -9,7 +9,7 @@ public class CopterScript : EnemyScript {
 	public Material[] fireMat;
 	private GameObject weap;
 	public override void AnimateHit(float val){
-		Material defMat = new Material(transform.GetChild(0).renderer.material);
+		Material defMat = HitMaterial(transform.GetChild(0).renderer.material);
 		if(val != -1){
 
 			// val 0 gives brightness 5, val 0.25 gives 0; values above 0.25 turn the model black.
@@ -18,7 +18,7 @@ public class CopterScript : EnemyScript {
 			Effects.renderer.material = defMat;
 		}
 		else{
-
+			Effects.renderer.material = originalMat;
 		}
 	}
 

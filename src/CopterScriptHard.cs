@@ -11,7 +11,7 @@ public class CopterScriptHard : EnemyScript {
 	private GameObject weap;
 
 	public override void AnimateHit(float val){
-		Material defMat = new Material(transform.GetChild(0).renderer.material);
+		Material defMat = HitMaterial(transform.GetChild(0).renderer.material);
 		if(val != -1){
 			// Brightness falls as val rises: val 0 gives 5 (overbright flash), val 0.25 gives 0,
 			// and anything above 0.25 goes negative and renders black.
@@ -20,7 +20,7 @@ public class CopterScriptHard : EnemyScript {
 			Effects.renderer.material = defMat;
 		}
 		else{
-
+			Effects.renderer.material = originalMat;
 		}
 	}
 

@@ -16,7 +16,7 @@ public class DirigibleMinion : EnemyScript {
 	public Material[] fireMat;
 
 	public override void AnimateHit(float val){
-		Material defMat = new Material(Effects.renderer.material);
+		Material defMat = HitMaterial(Effects.renderer.material);
 		if(val != -1){
 			float step;
 			// A shield hit (non-Driller part) flashes more weakly: val 0 gives brightness 2

@@ -102,7 +102,7 @@ public class DirigibleScript : EnemyScript {
 	public override void AnimateHit(float val){
 		
 		// Works on a copy so the tint does not change originalMat, which the -1 branch puts back.
-		Material m = new Material(originalMat);
+		Material m = HitMaterial(originalMat);
 		
 		if(val != -1){
 		

@@ -36,7 +36,7 @@ public class DoplerScriptHard : EnemyScript
 
     public override void AnimateHit(float val)
     {
-        Material newMat = new Material(originalMat);
+        Material newMat = HitMaterial(originalMat);
         if (val != -1)
         {
             // val maps to a brightness above 1 for a hit flash. Example: val 0 gives 5, and val
@@ -375,8 +375,8 @@ public class DoplerScriptHard : EnemyScript
             // with a rising and falling flash around each.
             yield return new WaitForSeconds(Random.Range(4f,7f));
             yield return new WaitForSeconds(0.2f);
-            Speed = 2.1f + LevelManager.Stage / 25f;
-            if (!stunned || !freezed)
+            Speed = Mathf.Clamp(2.1f + LevelManager.Stage / 25f, 0, 5);
+            if (!stunned && !freezed)
             {
                 GunFlash.enabled = true;
                 Flash.color = new Color(1, 1, 1, 0.1f);

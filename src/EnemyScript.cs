@@ -92,6 +92,17 @@ public abstract class EnemyScript : MonoBehaviour {
 	public abstract void Move();
 	public abstract void StartCorutines();
 	public abstract void AnimateHit(float val);
+	private Material hitMat;
+	/// <summary>
+	/// The hit flash's own copy of the given material, made at the first hit and kept, so every
+	/// flash frame tints that one copy instead of making a new material.
+	/// </summary>
+	protected Material HitMaterial(Material source)
+	{
+		if(hitMat == null)
+			hitMat = new Material(source);
+		return hitMat;
+	}
 	/// <summary>
 	/// The scene must hold an object named "Manager" with a LevelManager. The first child must be
 	/// the animated head, because the material cycling and death animations use it.
@@ -120,7 +131,7 @@ public abstract class EnemyScript : MonoBehaviour {
 		}else{
 			Angle=270+Angle;
 		}
-		if((Angle<Someangle+45 && Angle>Someangle-45)&&state){
+		if(Mathf.Abs(Mathf.DeltaAngle(Angle,Someangle))<45&&state){
 			if(Colission && destruction)
 			{
 				if(SoundManager.soundOn)
@@ -368,7 +379,7 @@ public abstract class EnemyScript : MonoBehaviour {
             // the enemy reaches the player and hits it, except the SecondsBoss.
             distance = Mathf.Sqrt(Mathf.Pow(myTransform.position.x, 2) + Mathf.Pow(myTransform.position.y, 2));
 			
-            if (distance < 1.7f && !name.Contains("SecondsBossPrefab"))
+            if (distance < 1.7f && !name.Contains("SecondsBossPrefab") && destruction)
             {
                 Destroyy();
             }
@@ -424,6 +435,8 @@ public abstract class EnemyScript : MonoBehaviour {
 
 	}
 
+  /// <summary>The speed a running slowdown gives back at its end; 0 while none runs.</summary>
+  float speedBeforeStun;
   /// <summary>
   /// Slows the enemy by 10% of its starting speed every 0.1 s while the next step would stay above
   /// zero. Starting at 0.5, the step is 0.05, so it runs about 9 steps down to 0.05. Then val 1
@@ -431,7 +444,10 @@ public abstract class EnemyScript : MonoBehaviour {
   /// </summary>
   private IEnumerator StuningStop (int val)
 	{
-		float helpSpeed = this.Speed;
+		// A slowdown that starts while another one runs keeps the speed from before the first.
+		if(speedBeforeStun==0)
+			speedBeforeStun=this.Speed;
+		float helpSpeed = speedBeforeStun;
 		float step = this.Speed * 0.1f;
 		bool someboolean = true;
 		while (someboolean)
@@ -457,6 +473,7 @@ public abstract class EnemyScript : MonoBehaviour {
 					
 				yield return new WaitForSeconds(0.5f);
 				Speed = helpSpeed;
+				speedBeforeStun = 0;
 			}
 			if(val==2)
 			{
@@ -464,6 +481,7 @@ public abstract class EnemyScript : MonoBehaviour {
 				freezed = true;
 				yield return new WaitForSeconds(0.5f);
 				Speed = helpSpeed;
+				speedBeforeStun = 0;
 			}
 		
 	}
@@ -613,6 +631,7 @@ public abstract class EnemyScript : MonoBehaviour {
 						if(PlayerScript.iceDur/0.5f>0)
 						{
 							StartCoroutine(StuningStop(2));
+							StopCoroutine("FireWeapon");
 							StopCoroutine("Teleporter");
 						    StopCoroutine("SpawnHelpers");
 							StopCoroutine("ChargeFlash");
@@ -711,7 +730,7 @@ public abstract class EnemyScript : MonoBehaviour {
 					expPreff.transform.position=myTransform.position;
 					// Boss kill (not a minion). It marks bossKilled and may drop a reward chest
 					// before playing "GameOver 1".
-					if(name.Contains("Diri") || name.Contains("SecondsBossPrefab")  || name.Contains("OctoposdPrefab")){
+					if(name.Contains("Diri") || name.Contains("SecondsBossPrefab")  || name.Contains("OctopodPrefab")){
                         if (!name.Contains("Minion"))
                         {
 							Debug.Log("chest");
@@ -888,6 +907,7 @@ public abstract class EnemyScript : MonoBehaviour {
 					if(PlayerScript.iceDur/0.5f>0)
 					{
 						StartCoroutine(StuningStop(2));
+						StopCoroutine("FireWeapon");
 						StopCoroutine("Teleporter");
 					    StopCoroutine("SpawnHelpers");
 						StopCoroutine("ChargeFlash");
@@ -989,7 +1009,7 @@ public abstract class EnemyScript : MonoBehaviour {
 					
 					// On this path, the boss kill also plays "GameOver 1" before the chest check
 					// and does not spawn the explosion.
-					if(name.Contains("Diri") || name.Contains("SecondsBossPrefab") || name.Contains("OctopodsPrefab")){
+					if(name.Contains("Diri") || name.Contains("SecondsBossPrefab") || name.Contains("OctopodPrefab")){
 						if (!name.Contains("Minion"))
                         {
 						Camera.main.animation.Play("GameOver 1");
@@ -1055,11 +1075,6 @@ public abstract class EnemyScript : MonoBehaviour {
 	/// </summary>
 	public void chainDmg()
 	{
-		// This decrement runs before any of the checks below, including the early return while
-		// mirroring.
-		if(addedNumber)
-			Manager.numberOfEnemys-=1;
-		
 		// While the player is mirroring, the Doppler boss and the motherships ignore this call.
 		if(myTransform.name.Contains("other") || myTransform.name.Contains("DoplerPrefab")){
 			if(PlayerScript.waitImMirroring){
@@ -1347,7 +1362,7 @@ public abstract class EnemyScript : MonoBehaviour {
 						destruction=false;
 						
 						
-						if(name.Contains("Diri") || name.Contains("SecondsBossPrefab") || name.Contains("OctopodsPrefab")){
+						if(name.Contains("Diri") || name.Contains("SecondsBossPrefab") || name.Contains("OctopodPrefab")){
 							if (!name.Contains("Minion"))
                         {
 							Camera.main.animation.Play("GameOver 1");

@@ -401,7 +401,7 @@ public class OctopodScript : EnemyScript {
 
 	override public void AnimateHit(float val)
 	{
-		Material tempMaterial = new Material(originalMat);
+		Material tempMaterial = HitMaterial(originalMat);
 		if(val != -1){
 			// val 0 gives 5, an overbright flash; val 0.25 gives 0. -1 restores the original
 			// material.

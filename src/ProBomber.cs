@@ -16,7 +16,7 @@ public class ProBomber : EnemyScript
 
 	override public void AnimateHit(float val)
 	{
-		Material tempMaterial = new Material(Effects.renderer.material);
+		Material tempMaterial = HitMaterial(Effects.renderer.material);
 		if(val != -1){
 			float range;
 			if(!hiteffectshield){

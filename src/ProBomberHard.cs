@@ -13,7 +13,7 @@ public class ProBomberHard : EnemyScript {
 
   public override void AnimateHit(float val)
   {
-    Material m = new Material(originalMat);
+    Material m = HitMaterial(originalMat);
     if (val != -1){
       if(!hiteffectshield){
         // Flash brightness falls as val rises: val 0 gives 5 (overbright white), val 0.25 gives 0.

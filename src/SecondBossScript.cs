@@ -47,7 +47,7 @@ public class SecondBossScript : EnemyScript {
 
   public override void AnimateHit(float val)
   {
-    Material m = new Material(originalMat);
+    Material m = HitMaterial(originalMat);
     if (val != -1f){
       float d = 5.0f-20.0f*val;
       m.SetColor("_Color", new Color(d,d,d,1));

@@ -21,9 +21,9 @@ public class SecondsBossMinion : EnemyScript
     {
         if (start)
         {
-            // A fresh copy is made so tinting never writes into the material shared with other
-            // renderers.
-            Material material = new Material(Effects.renderer.material);
+            // The minion's own copy is tinted, so tinting never writes into the material shared with
+            // other renderers.
+            Material material = HitMaterial(Effects.renderer.material);
 
             // A value of -1 means the hit flash is over and the original material comes back.
             if (val != -1)

@@ -44,7 +44,7 @@ public class SwarmerScript : EnemyScript
     public override void AnimateHit(float val)
     {
         // A copy of the child's material is tinted so the shared material is never changed.
-        Material mat = new Material(transform.GetChild(0).renderer.material);
+        Material mat = HitMaterial(transform.GetChild(0).renderer.material);
 
         if (val != -1)
         {

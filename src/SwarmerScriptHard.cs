@@ -40,7 +40,7 @@ public class SwarmerScriptHard : EnemyScript {
 	/// </summary>
 	public override void AnimateHit(float val)
 	{
-		Material newMat = new Material(transform.GetChild(0).renderer.material);
+		Material newMat = HitMaterial(transform.GetChild(0).renderer.material);
 		
 		if (val != -1f)
 		{
@@ -58,7 +58,7 @@ public class SwarmerScriptHard : EnemyScript {
 
 		// Stage 50 adds 1.0 to give speed 3.0; the clamp below caps it at 5.0 from stage 150 on.
 		Speed = (2.0f  + LevelManager.Stage/50.0f);
-		originalMat = myTransform.FindChild("swarmer").renderer.sharedMaterial;
+		originalMat = myTransform.FindChild("aswarmer").renderer.sharedMaterial;
 
 		// Integer division steps life every five stages: stages 1-5 give 40, stages 6-10 give 110,
 		// stages 11-15 give 180.

@@ -47,6 +47,9 @@ public class BossTests
 		Program.Hit(tentacle.gameObject, "Laser");
 		Assert.Equal(life - 100, tentacle.lifePoints);
 		Assert.True(Game.Until(() => Tagged("BossEnemy", "OctopodPrefab(Clone)").Length == 1, 30));
+		GameObject octopod = Tagged("BossEnemy", "OctopodPrefab(Clone)")[0];
+		while (octopod.tag == "BossEnemy") Program.Hit(octopod, "Laser");
+		Assert.True(LevelManager.bossKilled);
 	}
 
 	[Fact]

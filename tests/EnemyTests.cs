@@ -54,6 +54,32 @@ public class EnemyTests
 		Assert.Equal(life - 2 * 18, swarmer.lifePoints);
 		Program.Hit(swarmer.gameObject, "SuperIce");
 		Assert.Equal(life - 2 * 18 - 100 * 0.4f, swarmer.lifePoints, 3);
+		life = swarmer.lifePoints;
+		swarmer.transform.position = new Vector3(Mathf.Cos(80 * Mathf.Deg2Rad), Mathf.Sin(80 * Mathf.Deg2Rad), 0) * 4;
+		swarmer.SendMessage("RegularBlast", 10f);
+		Assert.True(swarmer.lifePoints < life);
+	}
+
+	[Fact]
+	public void AHitCopterGetsItsLookBackAndAFrozenOneStopsFiringAndGetsItsSpeedBack()
+	{
+		Game.StartStage(4, () => { PlayerPrefs.SetInt("tutorijal", 1); PlayerScript.MaxHP = 100000; PlayerScript.iceDmg = 1; PlayerScript.iceDur = 20; });
+		Assert.True(Game.Until(() => Enemies("Copter(Clone)").Any(c => c.GetComponent<CopterScript>().Colission), 30));
+		CopterScript copter = Enemies("Copter(Clone)").First(c => c.GetComponent<CopterScript>().Colission).GetComponent<CopterScript>();
+		Renderer body = copter.transform.FindChild("assaultBot").renderer;
+		Material look = body.sharedMaterial;
+		Program.Hit(copter.gameObject, "Player");
+		Game.Do("wait 0.3");
+		Assert.Same(look, body.sharedMaterial);
+
+		float speed = copter.Speed;
+		Program.Hit(copter.gameObject, "SuperIce");
+		Game.Do("wait 0.6");
+		Program.Hit(copter.gameObject, "SuperIce");
+		Game.Do("wait 8");
+		Assert.Equal(0, copter.transform.FindChild("Cannon").particleSystem.particleCount);
+		Game.Do("wait 14");
+		Assert.Equal(speed, copter.Speed);
 	}
 
 	[Fact]

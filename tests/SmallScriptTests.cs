@@ -58,6 +58,10 @@ public class SmallScriptTests
 		Assert.True(Game.Until(() => spies[4].chained == 1, 10));
 		Game.Do("wait 1");
 		Assert.Equal(new[] { 1, 1, 1, 1, 0 }, new[] { 0, 2, 3, 4, 5 }.Select(i => spies[i].chained));
+		LevelManager manager = GameObject.Find("Manager").GetComponent<LevelManager>();
+		int enemies = manager.numberOfEnemys;
+		spies[5].SendMessage("chainDmg");
+		Assert.Equal(enemies - 1, manager.numberOfEnemys);
 	}
 
 	[Fact]
