@@ -196,6 +196,9 @@ public class DirigibleMinion : EnemyScript {
 				ExplosionSound.audio.Play();
 			}
 			destruction = false;
+			// The minion stops drilling once it has exploded.
+			StopCoroutine("AnimateHitting");
+			CancelInvoke("ReduceHP");
 			
 			if(addedNumber){
 				Manager.numberOfEnemys-=1;
@@ -277,6 +280,7 @@ public class DirigibleMinion : EnemyScript {
 					Destroy(expl, 5);
 					
 					Destroy(gameObject);
+					LevelManager.inUse2 = false;
 					player.SendMessage("AddPoints", pointValue);
 					if(addedNumber){
 						Manager.numberOfEnemys-=1;
@@ -352,6 +356,7 @@ public class DirigibleMinion : EnemyScript {
 					Destroy(expl, 5);
 					
 					Destroy(gameObject);
+					LevelManager.inUse2 = false;
 					player.SendMessage("AddPoints", pointValue);
 					if(addedNumber){
 						Manager.numberOfEnemys-=1;

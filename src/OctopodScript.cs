@@ -459,6 +459,7 @@ public class OctopodScript : EnemyScript {
 			myTransform.collider.enabled = false;
 			Effects.collider.enabled=false;
 			
+			StopCoroutine("Octopussy");
 			StartCoroutine("Octopussy");
 		}
 	}

@@ -282,6 +282,7 @@ public class ProBomber : EnemyScript
 					Destroy (Instantiate (expPreff), 5);
 					
 					Destroy (gameObject);
+					LevelManager.inUse2 = false;
 					
 					player.SendMessage ("AddPoints", pointValue);
 					if (addedNumber) {
@@ -363,6 +364,7 @@ public class ProBomber : EnemyScript
 				Destroy (Instantiate (expPreff), 5);
 				
 				Destroy (gameObject);
+				LevelManager.inUse2 = false;
 				
 				player.SendMessage ("AddPoints", pointValue);
 				if (addedNumber) {

@@ -222,6 +222,7 @@ public class ProBomberHard : EnemyScript {
             
             Destroy(Instantiate(expPreff),5);
             Destroy(gameObject);
+            LevelManager.inUse2 = false;
             player.SendMessage("AddPoints", pointValue);
             if (addedNumber)
               Manager.numberOfEnemys -=1;
@@ -273,6 +274,7 @@ public class ProBomberHard : EnemyScript {
             Destroy(o,2);
           Destroy(Instantiate(expPreff),5);
           Destroy(gameObject);
+          LevelManager.inUse2 = false;
           player.SendMessage("AddPoints", pointValue);
           if (addedNumber)
             Manager.numberOfEnemys -=1;

@@ -305,7 +305,7 @@ public class SecondBossScript : EnemyScript {
       }
       Effects.renderer.material = biteMat2[2];
       // Damage is applied once per four-step bite cycle, on the third material.
-      player.transform.SendMessage("Hit", WeaponDmg);
+      player.transform.SendMessage("Hit", hitDmg);
       for(int i=0;i<6;i++){
         yield return new WaitForEndOfFrame();
       }

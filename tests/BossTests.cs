@@ -29,6 +29,14 @@ public class BossTests
 		Assert.True(Game.Until(() => LevelManager.claimChest, 5));
 	}
 
+	/// <summary>Records the hits the player takes while the hammerfish shows its biting frame.</summary>
+	class Bites : MonoBehaviour
+	{
+		public Renderer body;
+		public System.Collections.Generic.List<int> damage = new System.Collections.Generic.List<int>();
+		void Hit(int x) { if (body.sharedMaterial.name == "biteMat22") damage.Add(x); }
+	}
+
 	[Fact]
 	public void TheHammerfishAndTheOctopodBringTheirMinionsAndTakeHits()
 	{
@@ -38,6 +46,11 @@ public class BossTests
 		float life = hammerfish.lifePoints;
 		Program.Hit(hammerfish.gameObject, "Laser");
 		Assert.Equal(life - 100, hammerfish.lifePoints);
+		Renderer body = hammerfish.transform.FindChild("aphazer").renderer;
+		Bites bites = GameObject.Find("pivot").AddComponent<Bites>();
+		bites.body = body;
+		Assert.True(Game.Until(() => bites.damage.Count > 0, 60));
+		Assert.Equal(6, bites.damage[0]);
 
 		Game.StartStage(25, () => { PlayerPrefs.SetInt("tutorijal", 1); PlayerScript.MaxHP = 100000; });
 		Assert.True(Game.Until(() => Tagged("Tenticle", "TenticlePrefab(Clone)").Length > 0, 30));
