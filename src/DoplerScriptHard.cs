@@ -204,10 +204,10 @@ public class DoplerScriptHard : EnemyScript
             if (DefPath == null)
             {
                 myTransform.position = Vector3.MoveTowards(myTransform.position, Vector3.zero, Speed * Time.deltaTime);
-                // 57.29578 converts radians to degrees. The angle is shifted by -90 degrees (plus
-                // 360 below 90) so local up points away from the origin. Example: a position
-                // straight up (90 degrees) gives a rotation of 0.
-                float direction = (Mathf.Atan2(myTransform.position.y, myTransform.position.x)) * 57.29578f;
+                // The angle is shifted by -90 degrees (plus 360 below 90) so local up points away
+                // from the origin. Example: a position straight up (90 degrees) gives a rotation of
+                // 0.
+                float direction = Mathf.Atan2(myTransform.position.y, myTransform.position.x) * Mathf.Rad2Deg;
                 if (direction < 0)
                     direction = 360 + direction;
                 if (direction >= 90)
@@ -230,7 +230,7 @@ public class DoplerScriptHard : EnemyScript
                     currentPoint = 0;
                     GetNewPoints();
                 }
-                float direction = (Mathf.Atan2(myTransform.position.y, myTransform.position.x)) * 57.29578f;
+                float direction = Mathf.Atan2(myTransform.position.y, myTransform.position.x) * Mathf.Rad2Deg;
                 if (direction < 0)
                     direction = 360 + direction;
                 if (direction >= 90)
@@ -282,7 +282,7 @@ public class DoplerScriptHard : EnemyScript
             reAdjust = false;
             // Facing is computed from the position before it moves to the new curve point, so it
             // lags one frame behind.
-            float direction2 = (Mathf.Atan2(myTransform.position.y, myTransform.position.x)) * 57.29578f;
+            float direction2 = Mathf.Atan2(myTransform.position.y, myTransform.position.x) * Mathf.Rad2Deg;
             if (direction2 < 0)
                 direction2 = 360 + direction2;
             if (direction2 >= 90)

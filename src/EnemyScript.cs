@@ -121,7 +121,7 @@ public abstract class EnemyScript : MonoBehaviour {
 	protected void RegularBlast(float Someangle){
 		// This gives an angle in degrees in the range -180..180. It is brought into 0..360 and
 		// then shifted so that straight up (0,1) becomes 0 and (1,0) becomes 270.
-		float Angle=Mathf.Atan2(myTransform.position.y,myTransform.position.x)*180/Mathf.PI;
+		float Angle=Mathf.Atan2(myTransform.position.y,myTransform.position.x)*Mathf.Rad2Deg;
 		if(Angle<0){
 			Angle=360+Angle;
 		}

@@ -31,10 +31,10 @@ public class FireParticle : MonoBehaviour {
 				// Converts the player's z rotation plus 90 degrees into negative radians for the
 				// particle startRotation. The non-clone turret adds 180 degrees so it faces the
 				// opposite way. For example, z = 0 gives -pi/2 here and -3pi/2 below.
-				angle = -3.1415926f/180.0f*((player.transform.rotation.eulerAngles.z +90)%360);
+				angle = -Mathf.Deg2Rad*((player.transform.rotation.eulerAngles.z +90)%360);
 			}
 			else{
-				angle = -3.1415926f/180.0f*((player.transform.rotation.eulerAngles.z +90)%360 + 180);
+				angle = -Mathf.Deg2Rad*((player.transform.rotation.eulerAngles.z +90)%360 + 180);
 			}
 			// The turret must have at least gunNumber plus the equipped item's GunNum children, or
 			// GetChild throws.

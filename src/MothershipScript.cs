@@ -559,7 +559,7 @@ public class MothershipScript : EnemyScript
 				// Converts the angle of the position from the origin into a Z rotation. atan2 in
 				// degrees is shifted into 0..360 and then turned back by 90°. Example: (0,5) gives
 				// 90°, so 0°; (5,0) gives 0°, so 270°; (-5,0) gives 180°, so 90°.
-				float heading = Mathf.Atan2(myTransform.position.y, myTransform.position.x) * 57.29578f;
+				float heading = Mathf.Atan2(myTransform.position.y, myTransform.position.x) * Mathf.Rad2Deg;
 				if (heading < 0f)
 				{
 					heading = 360f + heading;
@@ -583,7 +583,7 @@ public class MothershipScript : EnemyScript
 					currentPoint = 0;
 					GetNewPoints();
 				}
-				float heading = Mathf.Atan2(myTransform.position.y, myTransform.position.x) * 57.29578f;
+				float heading = Mathf.Atan2(myTransform.position.y, myTransform.position.x) * Mathf.Rad2Deg;
 				if (heading < 0f)
 				{
 					heading = 360f + heading;
@@ -627,7 +627,7 @@ public class MothershipScript : EnemyScript
 					float distance = Mathf.Sqrt(Mathf.Pow(myTransform.position.x - CurveX, 2f) + Mathf.Pow(myTransform.position.y - CurveY, 2f));
 					advancing = distance < Speed * Time.deltaTime - 0.005f;
 				}
-				float heading = Mathf.Atan2(myTransform.position.y, myTransform.position.x) * 57.29578f;
+				float heading = Mathf.Atan2(myTransform.position.y, myTransform.position.x) * Mathf.Rad2Deg;
 				if (heading < 0f)
 				{
 					heading = 360f + heading;
@@ -1242,7 +1242,7 @@ public class MothershipScript : EnemyScript
 				{
 					spawnPosition = spawnR.position;
 					rott = spawnR.rotation;
-					angle = Mathf.Atan2(myTransform.FindChild("SpawnR").position.y, myTransform.FindChild("SpawnR").position.x) * 57.29578f;
+					angle = Mathf.Atan2(myTransform.FindChild("SpawnR").position.y, myTransform.FindChild("SpawnR").position.x) * Mathf.Rad2Deg;
 					// The helper paths are picked by the screen quadrant of the spawn point. Left
 					// and right pods map the same quadrant to different paths.
 					if (myTransform.FindChild("SpawnR").position.x > 0f)
@@ -1277,7 +1277,7 @@ public class MothershipScript : EnemyScript
 				SpawnerRight.enabled = false;
 				if (myTransform.FindChild("SpawnL") != null)
 				{
-					angle = Mathf.Atan2(myTransform.FindChild("SpawnL").position.y, myTransform.FindChild("SpawnL").position.x) * 57.29578f;
+					angle = Mathf.Atan2(myTransform.FindChild("SpawnL").position.y, myTransform.FindChild("SpawnL").position.x) * Mathf.Rad2Deg;
 					spawnPosition = spawnL.position;
 					rott = spawnL.rotation;
 					if (myTransform.FindChild("SpawnL").position.x > 0f)
@@ -1330,7 +1330,7 @@ public class MothershipScript : EnemyScript
 			{
 				if (myTransform.FindChild("SpawnR") != null)
 				{
-					angle = Mathf.Atan2(myTransform.FindChild("SpawnR").position.y, myTransform.FindChild("SpawnR").position.x) * 57.29578f;
+					angle = Mathf.Atan2(myTransform.FindChild("SpawnR").position.y, myTransform.FindChild("SpawnR").position.x) * Mathf.Rad2Deg;
 					if (angle < 0f)
 					{
 						angle = 360f + angle;
@@ -1354,7 +1354,7 @@ public class MothershipScript : EnemyScript
 			{
 				if (myTransform.FindChild("SpawnL") != null)
 				{
-					angle = Mathf.Atan2(myTransform.FindChild("SpawnL").position.y, myTransform.FindChild("SpawnL").position.x) * 57.29578f;
+					angle = Mathf.Atan2(myTransform.FindChild("SpawnL").position.y, myTransform.FindChild("SpawnL").position.x) * Mathf.Rad2Deg;
 					if (angle < 0f)
 					{
 						angle = 360f + angle;

@@ -943,9 +943,9 @@ public class SuperWeapons : MonoBehaviour
 
             }
             angle = player.transform.eulerAngles.z;
-            // startRotation is in radians. 0.0174532924 is π/180, and -angle + 45 - 90 lines the
-            // particles up with the cannon.
-            myTransform.GetChild(1).GetChild(3).GetChild(0).GetChild(1).transform.particleSystem.startRotation = ((-angle + 45 - 90) * 0.0174532924f);
+            // startRotation is in radians, and -angle + 45 - 90 lines the particles up with the
+            // cannon.
+            myTransform.GetChild(1).GetChild(3).GetChild(0).GetChild(1).transform.particleSystem.startRotation = ((-angle + 45 - 90) * Mathf.Deg2Rad);
             // Stopping by name only works for coroutines started by name. FadeIn is started by
             // reference, so this call does not stop it.
             StopCoroutine("FadeIn");
