@@ -65,7 +65,7 @@ public class CopterScriptHard : EnemyScript {
 
 		// Integer division makes life rise in steps of 60 every five stages: stages 1 to 5 give
 		// 59, stages 6 to 10 give 119.
-		lifePoints = (59+((LevelManager.Stage-1)/5 * 60) );
+		lifePoints = 59+((LevelManager.Stage-1)/5 * 60);
 
 		hitDmg = 4 + (LevelManager.Stage / 40f);
 
@@ -73,7 +73,7 @@ public class CopterScriptHard : EnemyScript {
 
 		// Integer division, so weapon damage only rises every ten stages: stage 9 gives 1, stage
 		// 10 gives 2.
-		WeaponDmg = (1 + LevelManager.Stage / 10);
+		WeaponDmg = 1 + LevelManager.Stage / 10;
 		weap = myTransform.FindChild("Cannon").gameObject;
 		// Runs while currentPoint is still -1, so it only picks the path's first start point for
 		// the approach leg.

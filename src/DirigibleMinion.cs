@@ -178,7 +178,7 @@ public class DirigibleMinion : EnemyScript {
 	}
 
 	void StopParticle(){
-		myTransform.FindChild("ParticleSystem1").transform.transform.particleSystem.Stop();
+		myTransform.FindChild("ParticleSystem1").transform.particleSystem.Stop();
 	}
 
 	public void DestroyBomber(){

@@ -64,7 +64,7 @@ public class DirigibleScript : EnemyScript {
 		WeaponDmg = EnemyStats.dirigibleDamage[index];
 		startLife = lifePoints;
 		textPos = -Vector3.forward * 2 + Vector3.up * 1.3f;
-		originalMat = (myTransform.FindChild("aphazer")).renderer.sharedMaterial;
+		originalMat = myTransform.FindChild("aphazer").renderer.sharedMaterial;
 		
 		GunFlash = myTransform.FindChild("Flash").renderer;
 		
@@ -108,15 +108,13 @@ public class DirigibleScript : EnemyScript {
 		
 			// val -1 puts the original material back. Any other val tints the copy: 0 gives 5
 			// (overbright), 0.2 gives 1, and 0.25 or more gives 0 or less (black).
-			float colorr = 5 - val * 20;
-			float colorg = colorr;
-			float colorb = colorr;
+			float brightness = 5 - val * 20;
 			
-			m.SetColor("_Color", new Color(colorr, colorg, colorb, 1));
-			(myTransform.FindChild("aphazer")).renderer.material = m;
+			m.SetColor("_Color", new Color(brightness, brightness, brightness, 1));
+			myTransform.FindChild("aphazer").renderer.material = m;
 		}
 		else{
-			(myTransform.FindChild("aphazer")).renderer.material = originalMat;	
+			myTransform.FindChild("aphazer").renderer.material = originalMat;	
 		}
 	
 	}
@@ -209,19 +207,19 @@ public class DirigibleScript : EnemyScript {
 	IEnumerator chantAnim(){
 		
 		while(true){
-			(Effects).renderer.material = chantMat[0];
+			Effects.renderer.material = chantMat[0];
 			for(int i = 0; i < 6;i++){
 				yield return new WaitForEndOfFrame();
 			}
-			(Effects).renderer.material = chantMat[1];
+			Effects.renderer.material = chantMat[1];
 			for(int i = 0; i < 6;i++){
 				yield return new WaitForEndOfFrame();
 			}
-			(Effects).renderer.material = chantMat[2];
+			Effects.renderer.material = chantMat[2];
 			for(int i = 0; i < 6;i++){
 				yield return new WaitForEndOfFrame();
 			}
-			(Effects).renderer.material = chantMat[3];
+			Effects.renderer.material = chantMat[3];
 			for(int i = 0; i < 6;i++){
 				yield return new WaitForEndOfFrame();
 			}
@@ -606,15 +604,15 @@ public class DirigibleScript : EnemyScript {
 		
 		pausedAnimating = true;
 		
-		(Effects).renderer.material = biteMat[0];
+		Effects.renderer.material = biteMat[0];
 		for(int i = 0; i < 6;i++){
 			yield return new WaitForEndOfFrame();
 		}
-		(Effects).renderer.material = biteMat[1];
+		Effects.renderer.material = biteMat[1];
 		for(int i = 0; i < 6;i++){
 			yield return new WaitForEndOfFrame();
 		}
-		(Effects).renderer.material = biteMat[2];
+		Effects.renderer.material = biteMat[2];
 		
 		// Damage lands on the third bite frame, about 12 frames after the animation starts.
 		player.transform.SendMessage("Hit",WeaponDmg);
@@ -622,7 +620,7 @@ public class DirigibleScript : EnemyScript {
 		for(int i = 0; i < 6;i++){
 			yield return new WaitForEndOfFrame();
 		}
-		(Effects).renderer.material = biteMat[3];
+		Effects.renderer.material = biteMat[3];
 		for(int i = 0; i < 6;i++){
 			yield return new WaitForEndOfFrame();
 		}

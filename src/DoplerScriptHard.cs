@@ -105,11 +105,11 @@ public class DoplerScriptHard : EnemyScript
         Poz2.Play();
         if (myTransform.FindChild("hpHolder").GetChild(0) != null)
         {
-             myTransform.FindChild("hpHolder").GetChild(0).FindChild("HealthHolder").localScale = new Vector3(Mathf.Clamp01((float)lifePoints / (float)startLife), 1, 1);
+             myTransform.FindChild("hpHolder").GetChild(0).FindChild("HealthHolder").localScale = new Vector3(Mathf.Clamp01(lifePoints / startLife), 1, 1);
         }
 
         if (myTransform.FindChild("hpHolder").GetChild(0) != null) {   
-            myTransform.FindChild("hpHolder").GetChild(0).FindChild("HealthHolder").GetChild(0).transform.renderer.material.mainTextureScale = new Vector2((float)lifePoints / (float)startLife, 1);
+            myTransform.FindChild("hpHolder").GetChild(0).FindChild("HealthHolder").GetChild(0).transform.renderer.material.mainTextureScale = new Vector2(lifePoints / startLife, 1);
         }
         StartCoroutine("SpeedFunk");
     }
@@ -256,7 +256,7 @@ public class DoplerScriptHard : EnemyScript
                 // BezierTime is advanced by Speed * deltaTime squared, not by a distance, so the
                 // step depends heavily on frame time; the loop below compensates by stepping again
                 // while the new curve point lies too close to the current position.
-                BezierTime = (BezierTime + Time.deltaTime * Speed * Time.deltaTime);
+                BezierTime = BezierTime + Time.deltaTime * Speed * Time.deltaTime;
                 // Reaching the end of a segment resets to t = 0 and loads the next segment, so the
                 // rest of this frame's stepping continues on the new curve.
                 if (BezierTime >= 1)

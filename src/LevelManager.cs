@@ -317,7 +317,6 @@ public class LevelManager : MonoBehaviour
         // Counts consecutive failures. LevelPassed resets it to 0.
         repeat++;
         LevelFinished = true;
-        bool helpBool = false;
         plscript.WeaponOn = false;
         PlayerScript.Gameover = true;
         PlayerScript.DontMove = true;

@@ -151,8 +151,8 @@ public class LevelSelectScript : MonoBehaviour {
 		// example, 720 px with orthographicSize 5 gives 72.
 		aspectRatio=Screen.height/(camera.orthographicSize*2f);
 		// World x of the map's outer edges, taking each end piece's width as its localScale.x.
-		left=background1.transform.position.x-((float)background1.transform.localScale.x)/2.0f;
-		right=background2.transform.position.x+((float)background2.transform.localScale.x)/2.0f;
+		left=background1.transform.position.x-background1.transform.localScale.x/2.0f;
+		right=background2.transform.position.x+background2.transform.localScale.x/2.0f;
 		// Half the visible width in world units, for example 5 * 1.78 = 8.9.
 		cameraEdge=transform.camera.orthographicSize*transform.camera.aspect;
 		
@@ -172,16 +172,15 @@ public class LevelSelectScript : MonoBehaviour {
 		PlayerPrefs.SetString("LastLoadedScene",Application.loadedLevelName);
 		Transform startButton=GameObject.Find("StartButton").transform;
 		Transform settignsButton=GameObject.Find("settingsButtonHolder").transform;
-		GameObject.Find("settingsButtonHolder").transform.position=new Vector3(((float)camera.orthographicSize)*camera.aspect-settignsButton.GetChild(0).localScale.x/1.6f,settignsButton.position.y,settignsButton.position.z);
+		GameObject.Find("settingsButtonHolder").transform.position=new Vector3(camera.orthographicSize*camera.aspect-settignsButton.GetChild(0).localScale.x/1.6f,settignsButton.position.y,settignsButton.position.z);
 		string[] starsOnLevels=PlayerPrefs.GetString("starsOnLevels").Split(';');
 		int currentNumberOfStars;
 		//Set up levels
-		int failSafe=levelToFocus;
 		// The camera x that puts the focused stage 2.5 units in from the left screen edge. Stage30
 		// is the fallback when that stage object does not exist.
 		float to=2f;
-		if(GameObject.Find("Stage"+failSafe)!=null){
-			to=GameObject.Find("Stage"+failSafe).transform.position.x+cameraEdge-2.5f;
+		if(GameObject.Find("Stage"+levelToFocus)!=null){
+			to=GameObject.Find("Stage"+levelToFocus).transform.position.x+cameraEdge-2.5f;
 		}else{
 			to=GameObject.Find("Stage"+30).transform.position.x+cameraEdge-2.5f;
 		}
@@ -189,16 +188,16 @@ public class LevelSelectScript : MonoBehaviour {
 		if(to+cameraEdge>right){
 			to=right-cameraEdge-1.0f;
 		}
-		focusNormalized=failSafe-1;
-		if(GameObject.Find("Stage"+failSafe)!=null){
-			selector.transform.position=GameObject.Find("Stage"+failSafe).transform.position;	
+		focusNormalized=levelToFocus-1;
+		if(GameObject.Find("Stage"+levelToFocus)!=null){
+			selector.transform.position=GameObject.Find("Stage"+levelToFocus).transform.position;	
 		}else{
 			selector.transform.position=GameObject.Find("Stage"+30).transform.position;	
 		}
 				// The first index of the pop-in window. When the window would run past the last
 				// stage, it starts at totalStages-5 instead. For example, 30 stages with focus 28
 				// gives 27+5 > 30, so the window starts at 25.
-				focusNormalized=failSafe-1+ numberOfLevelsToAnimate>PlayerScript.totalStages?PlayerScript.totalStages-5:failSafe-1;
+				focusNormalized=levelToFocus-1+ numberOfLevelsToAnimate>PlayerScript.totalStages?PlayerScript.totalStages-5:levelToFocus-1;
 		GameObject.Find("CameraHolder").transform.position=new Vector3(to,0.0f,0.0f);
 		blueBackground.transform.position=new Vector3(to,blueBackground.transform.position.y,blueBackground.transform.position.z);
 		GameObject.Find("BubbleParticleHolder01").transform.position=new Vector3(to,GameObject.Find("BubbleParticleHolder01").transform.position.y,GameObject.Find("BubbleParticleHolder01").transform.position.z);

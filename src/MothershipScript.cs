@@ -161,7 +161,7 @@ public class MothershipScript : EnemyScript
 	/// </summary>
 	public override void AnimateHit(float val)
 	{
-		if (!(What == string.Empty))
+		if (What != string.Empty)
 		{
 			if (What == "leftSide1")
 			{
@@ -254,9 +254,9 @@ public class MothershipScript : EnemyScript
 		}
 		SpawnerLeft.enabled = false;
 		SpawnerRight.enabled = false;
-		if (!(vurnable == string.Empty))
+		if (vurnable != string.Empty)
 		{
-			float iceDamage = 1f * PlayerScript.iceDmg * PlayerScript.chargedBlast;
+			float iceDamage = PlayerScript.iceDmg * PlayerScript.chargedBlast;
 			if (vurnable.Contains("leftSide1"))
 			{
 				lifePointsL -= iceDamage;
@@ -460,11 +460,11 @@ public class MothershipScript : EnemyScript
 		Flash = new Material(GunFlash.sharedMaterial);
 		Flash2 = new Material(SpawnerRight.sharedMaterial);
 		pointValue = 100f;
-		WeaponDmg = 0 + LevelManager.Stage;
-		Speed = 0.8f + (float)LevelManager.Stage / 40f;
+		WeaponDmg = LevelManager.Stage;
+		Speed = 0.8f + LevelManager.Stage / 40f;
 		if (!isImage)
 		{
-			lifePointsR = (lifePointsL = 1 + LevelManager.Stage * 100);
+			lifePointsR = lifePointsL = 1 + LevelManager.Stage * 100;
 		}
 		if (!isImage)
 		{
@@ -678,13 +678,13 @@ public class MothershipScript : EnemyScript
 		GameObject help2 = Instantiate(myTransform.gameObject) as GameObject;
 		help2.GetComponent<MothershipScript>().setLots(currentPoint, true, skripta);
 		yield return new WaitForSeconds(0.4f);
-		help2 = (Instantiate(myTransform.gameObject) as GameObject);
+		help2 = Instantiate(myTransform.gameObject) as GameObject;
 		help2.GetComponent<MothershipScript>().setLots(currentPoint, true, skripta);
 		yield return new WaitForSeconds(0.4f);
-		help2 = (Instantiate(myTransform.gameObject) as GameObject);
+		help2 = Instantiate(myTransform.gameObject) as GameObject;
 		help2.GetComponent<MothershipScript>().setLots(currentPoint, true, skripta);
 		yield return new WaitForSeconds(0.2f);
-		help2 = (Instantiate(myTransform.gameObject) as GameObject);
+		help2 = Instantiate(myTransform.gameObject) as GameObject;
 		help2.GetComponent<MothershipScript>().setLots(currentPoint, true, skripta);
 		yield return new WaitForSeconds(0.2f);
 		Poz2.Play();
@@ -723,7 +723,7 @@ public class MothershipScript : EnemyScript
 				if (lifePointsR <= 0f && lifePointsL <= 0f)
 				{
 					vurnable = "BodyHead";
-					Speed = 2f + (float)LevelManager.Stage / 40f;
+					Speed = 2f + LevelManager.Stage / 40f;
 				}
 				if (lifePointsR > 0f || lifePointsL > 0f)
 				{
@@ -777,7 +777,7 @@ public class MothershipScript : EnemyScript
 	private IEnumerator StunCo(int forlong)
 	{
 		yield return new WaitForSeconds(forlong);
-		freezed = (stunned = false);
+		freezed = stunned = false;
 	}
 
 	/// <summary>
@@ -816,7 +816,7 @@ public class MothershipScript : EnemyScript
 					// Crits double the damage. The clone factor scales it by cloneDmg percent, for
 					// example 50 gives half.
 					damage = PlayerScript.getDmg() * 2 * cloneFactor * PlayerScript.GetScater();
-					criticaltext.transform.position = base.transform.position;
+					criticaltext.transform.position = transform.position;
 					Object.Instantiate(criticaltext);
 				}
 				else
@@ -912,7 +912,7 @@ public class MothershipScript : EnemyScript
 		else if (lifePointsL <= 0f && lifePointsR <= 0f && who[0] == "BodyHead")
 		{
 			vurnable = "BodyHead";
-			Speed = 2f + (float)LevelManager.Stage / 40f;
+			Speed = 2f + LevelManager.Stage / 40f;
 			hiteffect = Time.time;
 			What = who[0];
 			float damage = 1f;
@@ -931,7 +931,7 @@ public class MothershipScript : EnemyScript
 				if (PlayerScript.GetCritical() >= roll)
 				{
 					damage = PlayerScript.getDmg() * 2 * cloneFactor * PlayerScript.GetScater();
-					criticaltext.transform.position = base.transform.position;
+					criticaltext.transform.position = transform.position;
 					Object.Instantiate(criticaltext);
 				}
 				else
@@ -1003,7 +1003,7 @@ public class MothershipScript : EnemyScript
 	{
 		Poz.Stop();
 		Speed = 0f;
-		base.transform.FindChild("Holder").animation.Play("DopplerSpawn");
+		transform.FindChild("Holder").animation.Play("DopplerSpawn");
 		in1.renderer.enabled = false;
 		in2.renderer.enabled = false;
 		myTransform.FindChild("BAM1_group").FindChild("BodyHead").renderer.enabled = false;
@@ -1028,7 +1028,7 @@ public class MothershipScript : EnemyScript
 		lifePoints = d.lifePoints;
 		startLife = d.startLife;
 		// Copies have no pods, so only the core counts toward their life.
-		lifePointsL = (lifePointsR = 0f);
+		lifePointsL = lifePointsR = 0f;
 		// Random.Range(0,10) gives 0..9, so values 6..9 (40%) switch the copy to DefPath2.
 		if (Random.Range(0, 10) > 5)
 		{
@@ -1058,7 +1058,7 @@ public class MothershipScript : EnemyScript
 			yield return null;
 			yield return new WaitForSeconds(0.01f);
 		}
-		Speed = 2.1f + (float)LevelManager.Stage / 25f;
+		Speed = 2.1f + LevelManager.Stage / 25f;
 		OldSpeed = Speed = Mathf.Clamp(Speed, 0f, 5f);
 		StartCoroutine("FireWeapon");
 	}
@@ -1090,7 +1090,7 @@ public class MothershipScript : EnemyScript
 	/// </summary>
 	private void OnParticleCollision(GameObject som)
 	{
-		if (base.transform.childCount == 0)
+		if (transform.childCount == 0)
 		{
 			runAway = true;
 			if (!isImage)
@@ -1120,7 +1120,7 @@ public class MothershipScript : EnemyScript
 	/// </summary>
 	private void GetNewPoints()
 	{
-		if (!(DefPath == null))
+		if (DefPath != null)
 		{
 			if (currentPoint == -1)
 			{

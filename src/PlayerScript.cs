@@ -934,9 +934,8 @@ public class PlayerScript : MonoBehaviour
 	}
 	
 	public static string saveInvertory(){
-		int sumb = Invertory.Length;
 		string pom=string.Empty;
-		for (int i =0; i<sumb;i++)
+		for (int i =0; i<Invertory.Length;i++)
 		{
 			pom = pom + Invertory[i].toString() + "#";
 		} 

@@ -42,7 +42,7 @@ public class ProBomber : EnemyScript
 	{
 		
 		// Spawns 11 to 16 units left or right of centre, at a height from -11 to 11.
-		float movementHelp=Random.Range((float)11.0,(float)(16.0));
+		float movementHelp=Random.Range(11f,16f);
 		
 		if(Random.Range(0,10)>4)
 		{
@@ -50,7 +50,7 @@ public class ProBomber : EnemyScript
 		}
 
 
-		float movementHelp2=Random.Range((float)(-11.0),(float)(11.0));
+		float movementHelp2=Random.Range(-11f,11f);
 		myTransform.position=new Vector3(movementHelp,movementHelp2,0);
 
 		pointValue = Random.Range(15,20);

@@ -232,7 +232,7 @@ public class SecondsBossMinion : EnemyScript
 
     void StopParticle()
     {
-        myTransform.FindChild("ParticleSystem1").transform.transform.particleSystem.Stop();
+        myTransform.FindChild("ParticleSystem1").transform.particleSystem.Stop();
     }
 
     public void DestroyBomber()

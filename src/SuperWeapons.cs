@@ -292,9 +292,7 @@ public class SuperWeapons : MonoBehaviour
             // FadeOut clears it about 0.92 s later.
             isFading = true;
             myTransform.GetChild(1).GetChild(3).GetChild(0).transform.renderer.enabled = true;
-            Vector2 mouseP = Newposition;
-
-            Vector2 pos = new Vector2(mouseP.x - scrnCntrX, mouseP.y - scrnCntrY);
+            Vector2 pos = new Vector2(Newposition.x - scrnCntrX, Newposition.y - scrnCntrY);
             float posX = (pos.x / aspectRatioW);
             float posY = pos.y / aspectRatioH;
 
@@ -314,7 +312,7 @@ public class SuperWeapons : MonoBehaviour
 
             // A 360° step lets RotateTowards reach the target in one call, so this is an instant
             // snap.
-            myTransform.GetChild(1).GetChild(3).rotation = Quaternion.RotateTowards(base.transform.GetChild(1).GetChild(3).transform.rotation, Quaternion.Euler(0, 0, angle), 360f);
+            myTransform.GetChild(1).GetChild(3).rotation = Quaternion.RotateTowards(transform.GetChild(1).GetChild(3).transform.rotation, Quaternion.Euler(0, 0, angle), 360f);
 
             myTransform.GetChild(1).GetChild(3).GetChild(0).GetChild(0).animation["CannonAnim"].time = 0;
             myTransform.GetChild(1).GetChild(3).GetChild(0).GetChild(0).animation["CannonAnim"].speed = 1;
@@ -427,7 +425,7 @@ public class SuperWeapons : MonoBehaviour
 
                 PlayerScript.DontMove = true;
                 
-                myTransform.GetChild(1).GetChild(3).rotation = Quaternion.RotateTowards(base.transform.GetChild(1).GetChild(3).transform.rotation, Quaternion.Euler(0, 0, angle), 360f);
+                myTransform.GetChild(1).GetChild(3).rotation = Quaternion.RotateTowards(transform.GetChild(1).GetChild(3).transform.rotation, Quaternion.Euler(0, 0, angle), 360f);
             }
 
             // In StoryScene the blast fires only while LevelManager.ReadySuperWeapon is false,
@@ -845,11 +843,11 @@ public class SuperWeapons : MonoBehaviour
         isReady3 = false;
         // For 0.3 s this child is tagged SuperIce instead of Ice, so code that checks tags sees
         // the stronger effect only during that window.
-        base.transform.GetChild(1).GetChild(1).gameObject.tag = "SuperIce";
-        base.transform.GetChild(1).GetChild(2).transform.position = player.transform.position;
-        base.transform.GetChild(1).GetChild(2).transform.particleSystem.Play();
-        base.transform.GetChild(1).GetChild(1).transform.position = player.transform.position;
-        base.transform.GetChild(1).GetChild(1).transform.particleSystem.Play();
+        transform.GetChild(1).GetChild(1).gameObject.tag = "SuperIce";
+        transform.GetChild(1).GetChild(2).transform.position = player.transform.position;
+        transform.GetChild(1).GetChild(2).transform.particleSystem.Play();
+        transform.GetChild(1).GetChild(1).transform.position = player.transform.position;
+        transform.GetChild(1).GetChild(1).transform.particleSystem.Play();
         timeToShowNextElement1 = System.DateTime.Now.AddSeconds(1d);
         // This overwrite replaces the 1 s deadline on the line before, so the wait is 0.3 s.
         timeToShowNextElement1 = System.DateTime.Now.AddSeconds(.3f);
@@ -857,7 +855,7 @@ public class SuperWeapons : MonoBehaviour
         {
             yield return null;
         }
-        base.transform.GetChild(1).GetChild(1).gameObject.tag = "Ice";
+        transform.GetChild(1).GetChild(1).gameObject.tag = "Ice";
 
         timeToShowNextElement1 = System.DateTime.Now.AddSeconds(0.00001f);
         while (System.DateTime.Now < timeToShowNextElement1)
@@ -953,7 +951,7 @@ public class SuperWeapons : MonoBehaviour
             myTransform.GetChild(1).GetChild(3).rotation = Quaternion.Euler(0, 0, angle);
 
             // The result is thrown away, so this line has no effect.
-            Quaternion.RotateTowards(base.transform.GetChild(1).GetChild(3).transform.rotation, Quaternion.Euler(0, 0, angle), 360f);
+            Quaternion.RotateTowards(transform.GetChild(1).GetChild(3).transform.rotation, Quaternion.Euler(0, 0, angle), 360f);
             myTransform.GetChild(1).GetChild(3).GetChild(0).GetChild(1).transform.particleSystem.renderer.enabled = true;
             myTransform.GetChild(1).GetChild(3).GetChild(0).GetChild(1).transform.particleSystem.Play();
 
