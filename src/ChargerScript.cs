@@ -10,7 +10,7 @@ public class ChargerScript : EnemyScript
 	Transform StartP,ControlP,ControlP2,EndP;
 	float StartX,StartY,ControlX,ControlY,ControlX2,ControlY2,EndX,EndY,CurveX,CurveY,BezierDistance,BezierTime;
 	int currentPoint = -1;
-	bool sombool = false;
+	bool onPath = false;
 
 	public override void AnimateHit( float val )
 	{
@@ -90,7 +90,7 @@ public class ChargerScript : EnemyScript
 
 	public override void Move()
 	{
-		if(!sombool)
+		if(!onPath)
 		{
 			// Free chargers fly straight at the origin.
 			myTransform.position = Vector3.MoveTowards(myTransform.position,Vector3.zero, Speed* Time.deltaTime);
@@ -269,7 +269,7 @@ public class ChargerScript : EnemyScript
 	{
 		// Path speed depends on stage only and is not clamped.
 		Speed = 1.1f + LevelManager.Stage/40f;
-		sombool = true;
+		onPath = true;
 		chargerL = true;
 		DefPath = path;
 		GetNewPoints();

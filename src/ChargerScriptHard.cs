@@ -10,7 +10,7 @@ public class ChargerScriptHard : EnemyScript
 	Transform StartP,ControlP,ControlP2,EndP;
 	float StartX,StartY,ControlX,ControlY,ControlX2,ControlY2,EndX,EndY,CurveX,CurveY,BezierDistance,BezierTime;
 	int currentPoint = -1;
-	bool sombool = false;
+	bool onPath = false;
 
 	public override void AnimateHit( float val )
 	{
@@ -83,7 +83,7 @@ public class ChargerScriptHard : EnemyScript
 
 	public override void Move()
 	{
-		if(!sombool)
+		if(!onPath)
 		{
 			myTransform.position = Vector3.MoveTowards(myTransform.position,Vector3.zero, Speed* Time.deltaTime);
 		}
@@ -256,7 +256,7 @@ public class ChargerScriptHard : EnemyScript
 	{
 		// Path speed depends on stage only and is not clamped.
 		Speed = 1.2f + LevelManager.Stage/40f;
-		sombool = true;
+		onPath = true;
 		chargerL = true;
 		DefPath = path;
 		GetNewPoints();

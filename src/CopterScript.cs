@@ -193,9 +193,9 @@ public class CopterScript : EnemyScript {
 					myTransform.rotation = Quaternion.RotateTowards(myTransform.rotation, Quaternion.Euler(0,0,angle), 360);
 				}
 				else{
-					bool deciden= true;
+					bool advancing= true;
 					
-					while(deciden)
+					while(advancing)
 					{
 						// Speed and the frame time squared set the step, so the advance per frame
 						// depends on frame rate.
@@ -218,10 +218,10 @@ public class CopterScript : EnemyScript {
 						if(distance < Speed*Time.deltaTime-0.005f)
 						{
 							
-							deciden = true;
+							advancing = true;
 						}
 						else{
-							deciden = false;
+							advancing = false;
 						}
 					}
 					

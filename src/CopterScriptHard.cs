@@ -169,9 +169,9 @@ public class CopterScriptHard : EnemyScript {
 					myTransform.rotation = Quaternion.RotateTowards(myTransform.rotation, Quaternion.Euler(0,0,angle), 360);
 				}
 				else{
-					bool deciden= true;
+					bool advancing= true;
 					
-					while(deciden)
+					while(advancing)
 					{
 						// Time.deltaTime appears twice, so curve progress per frame shrinks with
 						// the square of the frame time and depends on frame rate.
@@ -197,11 +197,11 @@ public class CopterScriptHard : EnemyScript {
 						if(distance < Speed*Time.deltaTime-0.005f)
 						{
 							
-							deciden = true;
+							advancing = true;
 						}
 						else{
 
-							deciden = false;
+							advancing = false;
 						}
 					}
 

@@ -116,9 +116,9 @@ public abstract class EnemyScript : MonoBehaviour {
 	
 	/// <summary>
 	/// Directional blast. The hit is accepted when the enemy's polar angle around the origin,
-	/// turned back by 90 degrees, lies strictly within 45 degrees of Someangle.
+	/// turned back by 90 degrees, lies strictly within 45 degrees of blastAngle.
 	/// </summary>
-	protected void RegularBlast(float Someangle){
+	protected void RegularBlast(float blastAngle){
 		// This gives an angle in degrees in the range -180..180. It is brought into 0..360 and
 		// then shifted so that straight up (0,1) becomes 0 and (1,0) becomes 270.
 		float Angle=Mathf.Atan2(myTransform.position.y,myTransform.position.x)*Mathf.Rad2Deg;
@@ -131,7 +131,7 @@ public abstract class EnemyScript : MonoBehaviour {
 		}else{
 			Angle=270+Angle;
 		}
-		if(Mathf.Abs(Mathf.DeltaAngle(Angle,Someangle))<45&&state){
+		if(Mathf.Abs(Mathf.DeltaAngle(Angle,blastAngle))<45&&state){
 			if(Colission && destruction)
 			{
 				if(SoundManager.soundOn)
@@ -447,10 +447,10 @@ public abstract class EnemyScript : MonoBehaviour {
 		// A slowdown that starts while another one runs keeps the speed from before the first.
 		if(speedBeforeStun==0)
 			speedBeforeStun=this.Speed;
-		float helpSpeed = speedBeforeStun;
+		float originalSpeed = speedBeforeStun;
 		float step = this.Speed * 0.1f;
-		bool someboolean = true;
-		while (someboolean)
+		bool slowing = true;
+		while (slowing)
 		{
 			if (Speed - step > 0)
 			{
@@ -458,7 +458,7 @@ public abstract class EnemyScript : MonoBehaviour {
 			}
 			else 
 			{
-				someboolean = false;
+				slowing = false;
 			}
 			yield return new WaitForSeconds(.1f);
 		}
@@ -472,7 +472,7 @@ public abstract class EnemyScript : MonoBehaviour {
 				startStun = Time.time;
 					
 				yield return new WaitForSeconds(0.5f);
-				Speed = helpSpeed;
+				Speed = originalSpeed;
 				speedBeforeStun = 0;
 			}
 			if(val==2)
@@ -480,7 +480,7 @@ public abstract class EnemyScript : MonoBehaviour {
 				startIce=Time.time;
 				freezed = true;
 				yield return new WaitForSeconds(0.5f);
-				Speed = helpSpeed;
+				Speed = originalSpeed;
 				speedBeforeStun = 0;
 			}
 		
@@ -518,9 +518,9 @@ public abstract class EnemyScript : MonoBehaviour {
 	/// </summary>
 	private void OnCollisionEnter (Collision other)
 	{
-		GameObject someGameObject = other.transform.gameObject;
+		GameObject hitObject = other.transform.gameObject;
 		
-        Debug.Log(someGameObject.name);
+        Debug.Log(hitObject.name);
 		bool fullDmg=false;
 		if(state)
 		{
@@ -534,22 +534,22 @@ public abstract class EnemyScript : MonoBehaviour {
 				float divider=1f;
 				if(PlayerScript.clone){
 					divider=PlayerScript.cloneDmg/100f;
-					if(someGameObject.transform.parent.name=="turet(Clone)")
+					if(hitObject.transform.parent.name=="turet(Clone)")
 						fullDmg=true;
 				}
 				destruction=false;
 				
 				
-				if(someGameObject.tag=="Laser")
+				if(hitObject.tag=="Laser")
 				{
 					lifePoints-=PlayerScript.iceDmg;
 				}
-				else if(someGameObject.tag=="Player")
+				else if(hitObject.tag=="Player")
 				{
-					// Random.Range on ints leaves out the upper bound, so kb is between 1 and 99.
+					// Random.Range on ints leaves out the upper bound, so roll is between 1 and 99.
 					// A critical value of 99 or more always crits, and 0 never does.
-					int kb=UnityEngine.Random.Range(1,100);
-					if(PlayerScript.GetCritical()>=kb)
+					int roll=UnityEngine.Random.Range(1,100);
+					if(PlayerScript.GetCritical()>=roll)
 					{
 						if(myTransform.name.Contains("DoplerPrefab")){
 							// the Doppler boss takes no damage here
@@ -576,8 +576,8 @@ public abstract class EnemyScript : MonoBehaviour {
 					
 					 // The stun roll is independent of the crit roll and uses the same range, 1 to
 					 // 99.
-					 kb=UnityEngine.Random.Range(1,100);
-					if(PlayerScript.GetStun()>=kb)
+					 roll=UnityEngine.Random.Range(1,100);
+					if(PlayerScript.GetStun()>=roll)
 					{
 						
 						StartCoroutine(StuningStop(1));
@@ -593,7 +593,7 @@ public abstract class EnemyScript : MonoBehaviour {
 					hiteffect=Time.time;
 					hiteffectshield=false;
 				}				
-				else if(someGameObject.tag=="Ice")
+				else if(hitObject.tag=="Ice")
 				{
 					// Ice does nothing to an enemy that is already frozen, so the freeze cannot be
 					// stacked or restarted.
@@ -618,7 +618,7 @@ public abstract class EnemyScript : MonoBehaviour {
 						
 					}
 					
-				}else if(someGameObject.tag=="SuperIce" && !freezed)
+				}else if(hitObject.tag=="SuperIce" && !freezed)
 				{
 					if(myTransform.name.Contains("DoplerPrefab")){
 							// the Doppler boss takes no damage here
@@ -757,9 +757,9 @@ public abstract class EnemyScript : MonoBehaviour {
 								// ±size×aspect horizontally. A boss inside that area drops the
 								// chest where it died, and otherwise the chest appears at (2,2).
 								// The z offset of -10 puts it in front.
-								float v_cam_y = Camera.main.orthographicSize;
-								if(Mathf.Abs(myTransform.position.y) < v_cam_y){
-									if(Mathf.Abs (myTransform.position.x) < v_cam_y*Camera.main.aspect){  
+								float halfHeight = Camera.main.orthographicSize;
+								if(Mathf.Abs(myTransform.position.y) < halfHeight){
+									if(Mathf.Abs (myTransform.position.x) < halfHeight*Camera.main.aspect){  
 										Instantiate(chest,myTransform.position+Vector3.back*10,Quaternion.identity);
 									}else{
 										Instantiate(chest,new Vector3(2,2,0)+Vector3.back*10,Quaternion.identity);
@@ -803,7 +803,7 @@ public abstract class EnemyScript : MonoBehaviour {
 	/// Same rules as OnCollisionEnter, applied to particle hits. The particle object's tag chooses
 	/// the damage type.
 	/// </summary>
-	private void OnParticleCollision(GameObject som)
+	private void OnParticleCollision(GameObject other)
 	{
 		bool fullDmg=false;
 		if(state)
@@ -817,20 +817,20 @@ public abstract class EnemyScript : MonoBehaviour {
 				if(PlayerScript.clone){
 					divider=PlayerScript.cloneDmg/100f;
 					// While clones are active, the particle object must have a parent.
-					if(som.transform.parent.name=="turet(Clone)")
+					if(other.transform.parent.name=="turet(Clone)")
 						fullDmg=true;
 				}
 				
 				destruction=false;
 
-			if(som.tag=="Laser")
+			if(other.tag=="Laser")
 			{
 				lifePoints-=PlayerScript.iceDmg;
 			}
-			else if(som.tag=="Player")
+			else if(other.tag=="Player")
 			{
-				int kb=UnityEngine.Random.Range(1,100);
-				if(PlayerScript.GetCritical()>=kb)
+				int roll=UnityEngine.Random.Range(1,100);
+				if(PlayerScript.GetCritical()>=roll)
 				{
 					if(myTransform.name.Contains("DoplerPrefab")){
 						// the Doppler boss takes no damage here
@@ -853,8 +853,8 @@ public abstract class EnemyScript : MonoBehaviour {
 					}
 				}
 			
-				 kb=UnityEngine.Random.Range(1,100);
-				if(PlayerScript.GetStun()>=kb)
+				 roll=UnityEngine.Random.Range(1,100);
+				if(PlayerScript.GetStun()>=roll)
 				{
 					
 					StartCoroutine(StuningStop(1));
@@ -870,7 +870,7 @@ public abstract class EnemyScript : MonoBehaviour {
 				hiteffect=Time.time;
 				hiteffectshield=false;
 			}				
-			else if(som.tag=="Ice")
+			else if(other.tag=="Ice")
 			{
 				if(!freezed){
 					if(myTransform.name.Contains("DoplerPrefab")){
@@ -894,7 +894,7 @@ public abstract class EnemyScript : MonoBehaviour {
 					
 				}
 				
-			}else if(som.tag=="SuperIce" && !freezed)
+			}else if(other.tag=="SuperIce" && !freezed)
 			{
 				if(myTransform.name.Contains("DoplerPrefab")){
 						// the Doppler boss takes no damage here
@@ -1030,9 +1030,9 @@ public abstract class EnemyScript : MonoBehaviour {
 						if(int.Parse(RewardsManager.setOfRewards[chestNumber])>PlayerScript.equipped)
 	{
 						if(GameObject.FindGameObjectsWithTag("BossEnemy").Length==0){
-							float v_cam_y = Camera.main.orthographicSize;
-							if(Mathf.Abs(myTransform.position.y) < v_cam_y){
-                          	  if(Mathf.Abs (myTransform.position.x) < v_cam_y*Camera.main.aspect){  
+							float halfHeight = Camera.main.orthographicSize;
+							if(Mathf.Abs(myTransform.position.y) < halfHeight){
+                          	  if(Mathf.Abs (myTransform.position.x) < halfHeight*Camera.main.aspect){  
 									Instantiate(chest,myTransform.position+Vector3.back*10,Quaternion.identity);
 								}else{
 									Instantiate(chest,new Vector3(2,2,0)+Vector3.back*10,Quaternion.identity);
@@ -1384,9 +1384,9 @@ public abstract class EnemyScript : MonoBehaviour {
 						if(int.Parse(RewardsManager.setOfRewards[chestNumber])>PlayerScript.equipped)
 						{
 							if(GameObject.FindGameObjectsWithTag("BossEnemy").Length==0){
-								float v_cam_y = Camera.main.orthographicSize;
-								if(Mathf.Abs(myTransform.position.y) < v_cam_y){
-									if(Mathf.Abs (myTransform.position.x) < v_cam_y*Camera.main.aspect){  
+								float halfHeight = Camera.main.orthographicSize;
+								if(Mathf.Abs(myTransform.position.y) < halfHeight){
+									if(Mathf.Abs (myTransform.position.x) < halfHeight*Camera.main.aspect){  
 										Instantiate(chest,myTransform.position+Vector3.back*10,Quaternion.identity);
 									}else{
 										Instantiate(chest,new Vector3(2,2,0)+Vector3.back*10,Quaternion.identity);

@@ -42,16 +42,16 @@ public class ProBomber : EnemyScript
 	{
 		
 		// Spawns 11 to 16 units left or right of centre, at a height from -11 to 11.
-		float movementHelp=Random.Range(11f,16f);
+		float x=Random.Range(11f,16f);
 		
 		if(Random.Range(0,10)>4)
 		{
-			movementHelp=-movementHelp;
+			x=-x;
 		}
 
 
-		float movementHelp2=Random.Range(-11f,11f);
-		myTransform.position=new Vector3(movementHelp,movementHelp2,0);
+		float y=Random.Range(-11f,11f);
+		myTransform.position=new Vector3(x,y,0);
 
 		pointValue = Random.Range(15,20);
 		WeaponDmg=0;
@@ -228,30 +228,30 @@ public class ProBomber : EnemyScript
 			if (destruction) {
 				destruction = false;
 				// Clone shots scale damage by cloneDmg percent. Example: 50 gives 0.5.
-				float clerDamage=1;
+				float cloneFactor=1;
 				
 				if(PlayerScript.clone==true)
 				{
-					clerDamage=PlayerScript.cloneDmg/100f;
+					cloneFactor=PlayerScript.cloneDmg/100f;
 				}
 				
 				
 				destruction = false;
 				
 				if (who [1] == "Player") {
-					int help1 = Random.Range (1, 100);
-					if (PlayerScript.GetCritical () >= help1) {
-						lifePoints -= PlayerScript.getDmg () * 2 * clerDamage*PlayerScript.GetScater();
+					int roll = Random.Range (1, 100);
+					if (PlayerScript.GetCritical () >= roll) {
+						lifePoints -= PlayerScript.getDmg () * 2 * cloneFactor*PlayerScript.GetScater();
 
 						//TEKST
 						criticaltext.transform.position = myTransform.position; 
 						Instantiate (criticaltext); 
 			
 					} else {
-						lifePoints -= PlayerScript.getDmg () * clerDamage*PlayerScript.GetScater();
+						lifePoints -= PlayerScript.getDmg () * cloneFactor*PlayerScript.GetScater();
 					}
-					help1 = Random.Range (1, 100);
-					if (PlayerScript.GetStun () >= help1) {
+					roll = Random.Range (1, 100);
+					if (PlayerScript.GetStun () >= roll) {
 						stunned = true;
 						startStun = Time.time;
 						

@@ -11,12 +11,12 @@ public class ProBomberDmg : MonoBehaviour {
 	/// hit drops further collision messages during the next 0.01 seconds, so one particle burst
 	/// reports once.
 	/// </summary>
-	IEnumerator OnParticleCollision(GameObject som){
+	IEnumerator OnParticleCollision(GameObject other){
 		if (!hit) {
 			hit = true;
 			string[] par=new string[2];
 			par[0]=transform.name;
-			par[1]=som.tag;
+			par[1]=other.tag;
 			transform.parent.SendMessage("ChildCollision",par);
 			yield return new WaitForSeconds(0.01f);
 			hit = false;

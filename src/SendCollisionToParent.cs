@@ -2,9 +2,9 @@ using UnityEngine;
 
 public class SendCollisionToParent : MonoBehaviour {
 
-   void OnParticleCollision(GameObject som)
+   void OnParticleCollision(GameObject other)
    {
-      transform.parent.SendMessage("OnParticleCollision", som);
+      transform.parent.SendMessage("OnParticleCollision", other);
 
    }
 

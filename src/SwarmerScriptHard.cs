@@ -45,8 +45,8 @@ public class SwarmerScriptHard : EnemyScript {
 		if (val != -1f)
 		{
 			//values to get sprite materials bright red
-			float temphitval =5.0f-20.0f*val;
-			newMat.SetColor("_Color", new Color(temphitval,temphitval,temphitval, 1.0f));
+			float brightness =5.0f-20.0f*val;
+			newMat.SetColor("_Color", new Color(brightness,brightness,brightness, 1.0f));
 			myTransform.FindChild("aswarmer").renderer.material = newMat;
 		}
 	}
