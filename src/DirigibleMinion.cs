@@ -42,10 +42,10 @@ public class DirigibleMinion : EnemyScript {
 	protected override void SetVariables()
 	{
 		// Falls back to index 0 when the current stage is not one of the listed appearance levels.
-		int posOfSpeed = 0;
+		int index = 0;
 		for(int i=0; i<EnemyStats.dirigibleNumberOfAppearances; i++){
 			if(LevelManager.Stage == EnemyStats.dirigibleAppearsOnLevel[i]){
-				posOfSpeed = i;
+				index = i;
 				break;
 			}
 		}
@@ -53,14 +53,14 @@ public class DirigibleMinion : EnemyScript {
 
 		WeaponDmg = 0;
 		drillingTime = 0;
-		lifePoints = EnemyStats.dirigibleMinionLife[posOfSpeed];
+		lifePoints = EnemyStats.dirigibleMinionLife[index];
 		
 		// Damage dealt to the player when the minion explodes in DestroyBomber.
 		hitDmg = 10 + (LevelManager.Stage / 30f);
 
-		drillDmg = EnemyStats.dirigibleMinionDamage[posOfSpeed];
+		drillDmg = EnemyStats.dirigibleMinionDamage[index];
 
-		Speed = EnemyStats.dirigibleMinionSpeed[posOfSpeed];
+		Speed = EnemyStats.dirigibleMinionSpeed[index];
 		
 		// The facing is set once at spawn; the minion moves straight toward the origin, so it
 		// never needs to turn again.
@@ -230,9 +230,9 @@ public class DirigibleMinion : EnemyScript {
 			if(destruction)
 			{
 				destruction = false;
-				float micro = 1;
+				float cloneFactor = 1;
 				if(PlayerScript.clone){
-					micro = PlayerScript.cloneDmg / 100f;
+					cloneFactor = PlayerScript.cloneDmg / 100f;
 				}
 				destruction = false;
 				if(who[1] == "Player"){
@@ -240,12 +240,12 @@ public class DirigibleMinion : EnemyScript {
 					// critical value of 99 or more always crits.
 					int chance = Random.Range(1, 100);
 					if(PlayerScript.GetCritical() >= chance){
-						lifePoints -= PlayerScript.getDmg()*2 * micro * PlayerScript.GetScater();
+						lifePoints -= PlayerScript.getDmg()*2 * cloneFactor * PlayerScript.GetScater();
 						criticaltext.transform.position = myTransform.position;
 						Instantiate(criticaltext);
 					}
 					else{
-						lifePoints -= PlayerScript.getDmg() * micro * PlayerScript.GetScater();
+						lifePoints -= PlayerScript.getDmg() * cloneFactor * PlayerScript.GetScater();
 					}
 
 					chance = Random.Range(1, 100);

@@ -179,11 +179,11 @@ public class DirigibleScript : EnemyScript {
 		yield return new WaitForSeconds(0.3f);
 		for(int i = 0; i < EnemyStats.dirigibleNumberToSpawn[index];i++){
 			
-			GameObject nn = Instantiate(smallennemy) as GameObject;
-			nn.transform.position = myTransform.position + Vector3.up * Random.Range(0.4f,0.4f) + Vector3.left * Random.Range(-0.4f,0.4f);
+			GameObject minion = Instantiate(smallennemy) as GameObject;
+			minion.transform.position = myTransform.position + Vector3.up * Random.Range(0.4f,0.4f) + Vector3.left * Random.Range(-0.4f,0.4f);
 			// Shifts each minion's body one unit deeper per spawn order, so minions that start at
 			// the same spot are drawn in a fixed depth order.
-			nn.transform.FindChild("bomberBot").Translate(0,0,i);
+			minion.transform.FindChild("bomberBot").Translate(0,0,i);
 			// Gap shrinks with the stage: stage 10 gives 0.3 s between minions, and from stage 25
 			// on the gap is 0 or less.
 			yield return new WaitForSeconds(0.5f - LevelManager.Stage/50f);
@@ -406,7 +406,7 @@ public class DirigibleScript : EnemyScript {
 				}
 				else if(val<70){
 					bool blink = true;
-					float timee = Time.time;
+					float blinkStart = Time.time;
 					while(blink){
 						float x = 0;
 						float y = 0;
@@ -478,7 +478,7 @@ public class DirigibleScript : EnemyScript {
 						
 						// Checked only after a full blink, so this phase runs at least 5 seconds
 						// and can go past that by one blink cycle.
-						if(Time.time>timee+5){
+						if(Time.time>blinkStart+5){
 							blink = false;	
 						}
 					}
@@ -492,7 +492,7 @@ public class DirigibleScript : EnemyScript {
 					}
 				else{
 					bool blink = true;
-					float timee = Time.time;
+					float blinkStart = Time.time;
 					while(blink){
 						pox = 0;
 						pox = Random.Range(-6.0f, 6.0f);
@@ -553,7 +553,7 @@ public class DirigibleScript : EnemyScript {
 						
 						yield return new WaitForSeconds(Random.Range(0.0f,1.5f));
 						
-						if(Time.time>timee+5){
+						if(Time.time>blinkStart+5){
 							blink = false;	
 						}
 					}

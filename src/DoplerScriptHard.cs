@@ -60,34 +60,34 @@ public class DoplerScriptHard : EnemyScript
 
     /// <summary>
     /// Sets up a clone made by MirrorImage. The clone copies curve progress, path endpoints and
-    /// current health from d, so it starts where the original is, with the same health bar. It
-    /// starts frozen for 0.7 s (see SpeedFunk).
+    /// current health from original, so it starts where original is, with the same health bar.
+    /// It starts frozen for 0.7 s (see SpeedFunk).
     /// </summary>
-    public void setLots(int a1, bool b2, DoplerScriptHard d)
+    public void setLots(int point, bool image, DoplerScriptHard original)
     {
         Poz.Stop();
         Speed = 0;
         animation.Play("DopplerSpawn");
-        currentPoint = a1;
-        isImage = b2;
-        if (b2)
-            parent = d;
+        currentPoint = point;
+        isImage = image;
+        if (image)
+            parent = original;
 
-        OneMinus = d.OneMinus;
+        OneMinus = original.OneMinus;
 
-        CurveX = d.CurveX;
-        CurveY = d.CurveY;
+        CurveX = original.CurveX;
+        CurveY = original.CurveY;
 
-        BezierTime = d.BezierTime;
-        BezierDistance = d.BezierDistance;
-        StartX = d.StartX;
-        StartY = d.StartY;
-        StartP = d.StartP;
-        EndX = d.EndX;
-        EndY = d.EndY;
-        EndP = d.EndP;
-        lifePoints = d.lifePoints;
-        startLife = d.startLife;
+        BezierTime = original.BezierTime;
+        BezierDistance = original.BezierDistance;
+        StartX = original.StartX;
+        StartY = original.StartY;
+        StartP = original.StartP;
+        EndX = original.EndX;
+        EndY = original.EndY;
+        EndP = original.EndP;
+        lifePoints = original.lifePoints;
+        startLife = original.startLife;
         // About 40% of clones (Random 6..9 out of 0..9) switch to the second path.
         if (Random.Range(0, 10) > 5)
         {
@@ -245,14 +245,14 @@ public class DoplerScriptHard : EnemyScript
                 return;
             }
             bool reAdjust = true;
-            int helper = 0;
+            int subSteps = 0;
             // Up to 15 sub-steps per frame: stepping continues while the curve point is less than
             // one frame's travel (Speed * deltaTime minus 0.005) from the current position.
             // Example: Speed 2.5 at deltaTime 0.02 keeps stepping until the point is at least
             // 0.045 away or 15 steps are used.
-            while (reAdjust && helper < 15)
+            while (reAdjust && subSteps < 15)
             {
-                helper++;
+                subSteps++;
                 // BezierTime is advanced by Speed * deltaTime squared, not by a distance, so the
                 // step depends heavily on frame time; the loop below compensates by stepping again
                 // while the new curve point lies too close to the current position.
@@ -328,31 +328,31 @@ public class DoplerScriptHard : EnemyScript
         // Speed is multiplied by 47 during spawning, so the Bezier step (which scales with Speed)
         // races along the path while clones are dropped at successive points.
         Speed = OldSpeed * 47;
-        GameObject help = Instantiate(myTransform.gameObject) as GameObject;
-        if (help != null)
+        GameObject copy = Instantiate(myTransform.gameObject) as GameObject;
+        if (copy != null)
         {
-            help.GetComponent<DoplerScriptHard>().setLots(currentPoint, true, skripta);
+            copy.GetComponent<DoplerScriptHard>().setLots(currentPoint, true, skripta);
         }
         yield return new WaitForSeconds(0.4f);
-        if (help != null)
+        if (copy != null)
         {
-            help = Instantiate(myTransform.gameObject) as GameObject;
+            copy = Instantiate(myTransform.gameObject) as GameObject;
         }
-        if (help != null)
+        if (copy != null)
         {
-            help.GetComponent<DoplerScriptHard>().setLots(currentPoint, true, skripta);
+            copy.GetComponent<DoplerScriptHard>().setLots(currentPoint, true, skripta);
         }
         yield return new WaitForSeconds(0.4f);
-        help = Instantiate(myTransform.gameObject) as GameObject;
-        if (help != null)
+        copy = Instantiate(myTransform.gameObject) as GameObject;
+        if (copy != null)
         {
-            help.GetComponent<DoplerScriptHard>().setLots(currentPoint, true, skripta);
+            copy.GetComponent<DoplerScriptHard>().setLots(currentPoint, true, skripta);
         }
         yield return new WaitForSeconds(0.2f);
-        help = Instantiate(myTransform.gameObject) as GameObject;
-        if (help != null)
+        copy = Instantiate(myTransform.gameObject) as GameObject;
+        if (copy != null)
         {
-            help.GetComponent<DoplerScriptHard>().setLots(currentPoint, true, skripta);
+            copy.GetComponent<DoplerScriptHard>().setLots(currentPoint, true, skripta);
         }
         yield return new WaitForSeconds(0.2f);
         Poz2.Play();
@@ -493,30 +493,30 @@ public class DoplerScriptHard : EnemyScript
     {
         float t;
         int i, NUMBER_OF_POINTS;
-        float xx, yy;
+        float x, y;
 
         float xPrevious = 0;
         float yPrevious = 0;
-        float spot = 0;
+        float length = 0;
 
         for (NUMBER_OF_POINTS = 20, i = 0; i <= NUMBER_OF_POINTS; i++)
         {
             t = (float)i / (float)NUMBER_OF_POINTS;
 
-            xx = Mathf.Pow(1 - t, 3) * StartX + 3 * Mathf.Pow(1 - t, 2) * t * ControlX +
+            x = Mathf.Pow(1 - t, 3) * StartX + 3 * Mathf.Pow(1 - t, 2) * t * ControlX +
                  3 * (1 - t) * Mathf.Pow(t, 2) * ControlX2 + Mathf.Pow(t, 3) * EndX;
-            yy = Mathf.Pow(1 - t, 3) * StartY + 3 * Mathf.Pow(1 - t, 2) * t * ControlY +
+            y = Mathf.Pow(1 - t, 3) * StartY + 3 * Mathf.Pow(1 - t, 2) * t * ControlY +
                  3 * (1 - t) * Mathf.Pow(t, 2) * ControlY2 + Mathf.Pow(t, 3) * EndY;
             if (i > 0)
             {
-                float xDelta = xx - xPrevious;
-                float yDelta = yy - yPrevious;
-                spot += Mathf.Sqrt(xDelta * xDelta + yDelta * yDelta);
+                float xDelta = x - xPrevious;
+                float yDelta = y - yPrevious;
+                length += Mathf.Sqrt(xDelta * xDelta + yDelta * yDelta);
             }
-            xPrevious = xx;
-            yPrevious = yy;
+            xPrevious = x;
+            yPrevious = y;
         }
-        return spot;
+        return length;
     }
 
     void SetPath(GameObject path)

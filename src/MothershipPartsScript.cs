@@ -33,12 +33,12 @@ public class MothershipPartsScript : MonoBehaviour {
 	/// Unity runs an IEnumerator-returning collision message as a coroutine, so the wait can pause
 	/// between hits without blocking the frame.
 	/// </summary>
-	IEnumerator OnParticleCollision (GameObject som) {
+	IEnumerator OnParticleCollision (GameObject other) {
 		if(!hit){
 			hit = true;
 			string[] par  = new string[2];
 			par[0] = transform.name;
-			par[1] = som.tag;		
+			par[1] = other.tag;		
 			// Requires a grandparent; receiver gets [part name, hitting object's tag].
 			transform.parent.parent.SendMessage("ChildCollision",par);
 			// Hits within this 0.01s window are dropped.

@@ -149,7 +149,7 @@ public class MothershipScript : EnemyScript
 
 	private int currentPoint = -1;
 
-	private string What = string.Empty;
+	private string hitPart = string.Empty;
 
 	private bool firing = true;
 
@@ -161,9 +161,9 @@ public class MothershipScript : EnemyScript
 	/// </summary>
 	public override void AnimateHit(float val)
 	{
-		if (What != string.Empty)
+		if (hitPart != string.Empty)
 		{
-			if (What == "leftSide1")
+			if (hitPart == "leftSide1")
 			{
 				Material hitMaterial = new Material(originalMat);
 				if (val != -1f)
@@ -183,7 +183,7 @@ public class MothershipScript : EnemyScript
 						.renderer.material = originalMat;
 				}
 			}
-			else if (What == "rightSide1")
+			else if (hitPart == "rightSide1")
 			{
 				Material hitMaterial = new Material(originalMat);
 				if (val != -1f)
@@ -237,9 +237,9 @@ public class MothershipScript : EnemyScript
 			lifePointsB = 0f;
 			myTransform.FindChild("Holder").FindChild("assaultBot").renderer.enabled = false;
 			expPreff.transform.position = myTransform.FindChild("BAM1_group").FindChild("BodyHead").position;
-			if (What == "BodyHead")
+			if (hitPart == "BodyHead")
 			{
-				What = string.Empty;
+				hitPart = string.Empty;
 			}
 			StopCoroutine("ChargeSpawn");
 			Object.Destroy(myTransform.FindChild("BAM1_group").FindChild("BodyHead").gameObject);
@@ -271,7 +271,7 @@ public class MothershipScript : EnemyScript
 					expPreff.transform.position = myTransform.FindChild("SpawnL").position;
 					if (vurnable.Contains("leftSide1"))
 					{
-						What = string.Empty;
+						hitPart = string.Empty;
 					}
 					SpawnerLeft.enabled = false;
 					SpawnerRight.enabled = false;
@@ -294,7 +294,7 @@ public class MothershipScript : EnemyScript
 					expPreff.transform.position = myTransform.FindChild("SpawnR").position;
 					if (vurnable.Contains("rightSide1"))
 					{
-						What = string.Empty;
+						hitPart = string.Empty;
 					}
 					SpawnerLeft.enabled = false;
 					SpawnerRight.enabled = false;
@@ -315,7 +315,7 @@ public class MothershipScript : EnemyScript
 					expPreff.transform.position = myTransform.FindChild("BAM1_group").FindChild("BodyHead").position;
 					if (vurnable.Contains("BodyHead"))
 					{
-						What = string.Empty;
+						hitPart = string.Empty;
 					}
 					Object.Destroy(myTransform.FindChild("BAM1_group").FindChild("BodyHead").gameObject);
 					Object.Destroy(Object.Instantiate(expPreff), 5f);
@@ -375,29 +375,29 @@ public class MothershipScript : EnemyScript
 	/// Turns on the chosen pod glow and fades its alpha from 0.2 to 1 in 0.05 s steps. A glow that
 	/// is already on is left as it is.
 	/// </summary>
-	private IEnumerator ChargeSpawn(Renderer wwhat)
+	private IEnumerator ChargeSpawn(Renderer glow)
 	{
 		myTransform.FindChild("BAM1_group").GetChild(0).collider.enabled = true;
-		if (!wwhat.renderer.enabled)
+		if (!glow.renderer.enabled)
 		{
-			wwhat.enabled = true;
-			Flash2 = new Material(wwhat.sharedMaterial);
+			glow.enabled = true;
+			Flash2 = new Material(glow.sharedMaterial);
 			Flash2.color = new Color(1f, 1f, 1f, 0.1f);
-			wwhat.sharedMaterial = Flash2;
+			glow.sharedMaterial = Flash2;
 			Flash2.color = new Color(1f, 1f, 1f, 0.2f);
-			wwhat.sharedMaterial = Flash2;
+			glow.sharedMaterial = Flash2;
 			yield return new WaitForSeconds(0.05f);
 			Flash2.color = new Color(1f, 1f, 1f, 0.4f);
-			wwhat.sharedMaterial = Flash2;
+			glow.sharedMaterial = Flash2;
 			yield return new WaitForSeconds(0.05f);
 			Flash2.color = new Color(1f, 1f, 1f, 0.6f);
-			wwhat.sharedMaterial = Flash2;
+			glow.sharedMaterial = Flash2;
 			yield return new WaitForSeconds(0.05f);
 			Flash2.color = new Color(1f, 1f, 1f, 0.8f);
-			wwhat.sharedMaterial = Flash2;
+			glow.sharedMaterial = Flash2;
 			yield return new WaitForSeconds(0.05f);
 			Flash2.color = new Color(1f, 1f, 1f, 1f);
-			wwhat.sharedMaterial = Flash2;
+			glow.sharedMaterial = Flash2;
 			yield return new WaitForSeconds(0.05f);
 		}
 	}
@@ -675,17 +675,17 @@ public class MothershipScript : EnemyScript
 		// The boss runs at 47 times its normal speed while the copies spawn and is restored
 		// afterwards.
 		Speed = OldSpeed * 47f;
-		GameObject help2 = Instantiate(myTransform.gameObject) as GameObject;
-		help2.GetComponent<MothershipScript>().setLots(currentPoint, true, skripta);
+		GameObject copy = Instantiate(myTransform.gameObject) as GameObject;
+		copy.GetComponent<MothershipScript>().setLots(currentPoint, true, skripta);
 		yield return new WaitForSeconds(0.4f);
-		help2 = Instantiate(myTransform.gameObject) as GameObject;
-		help2.GetComponent<MothershipScript>().setLots(currentPoint, true, skripta);
+		copy = Instantiate(myTransform.gameObject) as GameObject;
+		copy.GetComponent<MothershipScript>().setLots(currentPoint, true, skripta);
 		yield return new WaitForSeconds(0.4f);
-		help2 = Instantiate(myTransform.gameObject) as GameObject;
-		help2.GetComponent<MothershipScript>().setLots(currentPoint, true, skripta);
+		copy = Instantiate(myTransform.gameObject) as GameObject;
+		copy.GetComponent<MothershipScript>().setLots(currentPoint, true, skripta);
 		yield return new WaitForSeconds(0.2f);
-		help2 = Instantiate(myTransform.gameObject) as GameObject;
-		help2.GetComponent<MothershipScript>().setLots(currentPoint, true, skripta);
+		copy = Instantiate(myTransform.gameObject) as GameObject;
+		copy.GetComponent<MothershipScript>().setLots(currentPoint, true, skripta);
 		yield return new WaitForSeconds(0.2f);
 		Poz2.Play();
 		myTransform.FindChild("Holder").animation.Stop();
@@ -774,9 +774,9 @@ public class MothershipScript : EnemyScript
 		firing = false;
 	}
 
-	private IEnumerator StunCo(int forlong)
+	private IEnumerator StunCo(int seconds)
 	{
-		yield return new WaitForSeconds(forlong);
+		yield return new WaitForSeconds(seconds);
 		freezed = stunned = false;
 	}
 
@@ -795,7 +795,7 @@ public class MothershipScript : EnemyScript
 		if (vurnable.Contains(who[0]))
 		{
 			hiteffect = Time.time;
-			What = who[0];
+			hitPart = who[0];
 			float damage = 1f;
 			if (who[1] == "Player")
 			{
@@ -828,7 +828,7 @@ public class MothershipScript : EnemyScript
 			hiteffectshield = false;
 			// A pod at zero or below is destroyed along with its spawn point and glow. When the
 			// other pod is already gone, the ship starts its transformation to the exposed core.
-			if (What == "leftSide1")
+			if (hitPart == "leftSide1")
 			{
 				lifePointsL -= damage;
 				if (lifePointsL <= 0f)
@@ -840,9 +840,9 @@ public class MothershipScript : EnemyScript
 					}
 					lifePointsL = 0f;
 					expPreff.transform.position = myTransform.FindChild("SpawnL").position;
-					if (What == "leftSide1")
+					if (hitPart == "leftSide1")
 					{
-						What = string.Empty;
+						hitPart = string.Empty;
 					}
 					Object.Destroy(spn1.gameObject);
 					StopCoroutine("ChargeSpawn");
@@ -856,7 +856,7 @@ public class MothershipScript : EnemyScript
 					SpawnerLeft.renderer.enabled = false;
 				}
 			}
-			if (What == "rightSide1")
+			if (hitPart == "rightSide1")
 			{
 				lifePointsR -= damage;
 				if (lifePointsR <= 0f)
@@ -868,9 +868,9 @@ public class MothershipScript : EnemyScript
 					}
 					lifePointsR = 0f;
 					expPreff.transform.position = myTransform.FindChild("SpawnR").position;
-					if (What == "rightSide1")
+					if (hitPart == "rightSide1")
 					{
-						What = string.Empty;
+						hitPart = string.Empty;
 					}
 					Object.Destroy(spn2.gameObject);
 					StopCoroutine("ChargeSpawn");
@@ -884,7 +884,7 @@ public class MothershipScript : EnemyScript
 					SpawnerRight.renderer.enabled = false;
 				}
 			}
-			if (What == "BodyHead")
+			if (hitPart == "BodyHead")
 			{
 				lifePointsB -= damage;
 				if (lifePointsB <= 0f)
@@ -892,9 +892,9 @@ public class MothershipScript : EnemyScript
 					lifePointsB = 0f;
 					myTransform.FindChild("Holder").FindChild("assaultBot").renderer.enabled = false;
 					expPreff.transform.position = myTransform.FindChild("BAM1_group").FindChild("BodyHead").position;
-					if (What == "BodyHead")
+					if (hitPart == "BodyHead")
 					{
-						What = string.Empty;
+						hitPart = string.Empty;
 					}
 					StopCoroutine("ChargeSpawn");
 					Object.Destroy(myTransform.FindChild("BAM1_group").FindChild("BodyHead").gameObject);
@@ -914,7 +914,7 @@ public class MothershipScript : EnemyScript
 			vurnable = "BodyHead";
 			Speed = 2f + LevelManager.Stage / 40f;
 			hiteffect = Time.time;
-			What = who[0];
+			hitPart = who[0];
 			float damage = 1f;
 			if (who[1] == "Player")
 			{
@@ -941,7 +941,7 @@ public class MothershipScript : EnemyScript
 				roll = Random.Range(1, 100);
 			}
 			hiteffectshield = false;
-			if (What == "leftSide1")
+			if (hitPart == "leftSide1")
 			{
 				lifePointsL -= damage;
 				if (lifePointsL <= 0f)
@@ -958,7 +958,7 @@ public class MothershipScript : EnemyScript
 					Object.Destroy(Object.Instantiate(expPreff), 5f);
 				}
 			}
-			if (What == "rightSide1")
+			if (hitPart == "rightSide1")
 			{
 				lifePointsR -= damage;
 				if (lifePointsR <= 0f)
@@ -975,7 +975,7 @@ public class MothershipScript : EnemyScript
 					Object.Destroy(Object.Instantiate(expPreff), 5f);
 				}
 			}
-			if (What == "BodyHead")
+			if (hitPart == "BodyHead")
 			{
 				lifePointsB -= damage;
 				if (lifePointsB <= 0f)
@@ -996,10 +996,11 @@ public class MothershipScript : EnemyScript
 	}
 
 	/// <summary>
-	/// Sets up a fresh decoy. a1 is the segment index and b2 marks it as a copy of d. It copies d's
-	/// curve state and life, so it carries on along the same curve with the same health bar.
+	/// Sets up a fresh decoy. point is the segment index and image marks it as a copy of original.
+	/// It copies original's curve state and life, so it carries on along the same curve with the
+	/// same health bar.
 	/// </summary>
-	public void setLots(int a1, bool b2, MothershipScript d)
+	public void setLots(int point, bool image, MothershipScript original)
 	{
 		Poz.Stop();
 		Speed = 0f;
@@ -1008,25 +1009,25 @@ public class MothershipScript : EnemyScript
 		in2.renderer.enabled = false;
 		myTransform.FindChild("BAM1_group").FindChild("BodyHead").renderer.enabled = false;
 		vurnable = "BodyHead";
-		currentPoint = a1;
-		isImage = b2;
-		if (b2)
+		currentPoint = point;
+		isImage = image;
+		if (image)
 		{
-			parent = d;
+			parent = original;
 		}
-		OneMinus = d.OneMinus;
-		CurveX = d.CurveX;
-		CurveY = d.CurveY;
-		BezierTime = d.BezierTime;
-		BezierDistance = d.BezierDistance;
-		StartX = d.StartX;
-		StartY = d.StartY;
-		StartP = d.StartP;
-		EndX = d.EndX;
-		EndY = d.EndY;
-		EndP = d.EndP;
-		lifePoints = d.lifePoints;
-		startLife = d.startLife;
+		OneMinus = original.OneMinus;
+		CurveX = original.CurveX;
+		CurveY = original.CurveY;
+		BezierTime = original.BezierTime;
+		BezierDistance = original.BezierDistance;
+		StartX = original.StartX;
+		StartY = original.StartY;
+		StartP = original.StartP;
+		EndX = original.EndX;
+		EndY = original.EndY;
+		EndP = original.EndP;
+		lifePoints = original.lifePoints;
+		startLife = original.startLife;
 		// Copies have no pods, so only the core counts toward their life.
 		lifePointsL = lifePointsR = 0f;
 		// Random.Range(0,10) gives 0..9, so values 6..9 (40%) switch the copy to DefPath2.
@@ -1088,7 +1089,7 @@ public class MothershipScript : EnemyScript
 	/// Called when a particle hits the ship. With no children left, every part has been destroyed,
 	/// so the ship leaves. Only the real boss, not a copy, hands the music back.
 	/// </summary>
-	private void OnParticleCollision(GameObject som)
+	private void OnParticleCollision(GameObject other)
 	{
 		if (transform.childCount == 0)
 		{
@@ -1227,7 +1228,7 @@ public class MothershipScript : EnemyScript
 				Number = Random.Range(0f, 4f);
 			}
 			Vector3 spawnPosition = myTransform.position;
-			Quaternion rott = myTransform.rotation;
+			Quaternion spawnRotation = myTransform.rotation;
 			if (Number > 5f)
 			{
 				if (vurnable == string.Empty && SoundManager.soundOn)
@@ -1241,7 +1242,7 @@ public class MothershipScript : EnemyScript
 				if (myTransform.FindChild("SpawnR") != null)
 				{
 					spawnPosition = spawnR.position;
-					rott = spawnR.rotation;
+					spawnRotation = spawnR.rotation;
 					angle = Mathf.Atan2(myTransform.FindChild("SpawnR").position.y, myTransform.FindChild("SpawnR").position.x) * Mathf.Rad2Deg;
 					// The helper paths are picked by the screen quadrant of the spawn point. Left
 					// and right pods map the same quadrant to different paths.
@@ -1279,7 +1280,7 @@ public class MothershipScript : EnemyScript
 				{
 					angle = Mathf.Atan2(myTransform.FindChild("SpawnL").position.y, myTransform.FindChild("SpawnL").position.x) * Mathf.Rad2Deg;
 					spawnPosition = spawnL.position;
-					rott = spawnL.rotation;
+					spawnRotation = spawnL.rotation;
 					if (myTransform.FindChild("SpawnL").position.x > 0f)
 					{
 						if (myTransform.FindChild("SpawnL").position.y > 0f)
@@ -1305,8 +1306,8 @@ public class MothershipScript : EnemyScript
 					}
 				}
 			}
-			GameObject nn = Instantiate(smallennemy) as GameObject;
-			nn.transform.position = spawnPosition;
+			GameObject smallEnemy = Instantiate(smallennemy) as GameObject;
+			smallEnemy.transform.position = spawnPosition;
 			if (angle < 0f)
 			{
 				angle = 360f + angle;
@@ -1322,10 +1323,10 @@ public class MothershipScript : EnemyScript
 			// The path's first point is moved to the spawn point, so the helper starts on its
 			// curve without jumping.
 			path.transform.GetChild(0).GetChild(0).position = spawnPosition;
-			nn.SendMessage("SetPath", path);
+			smallEnemy.SendMessage("SetPath", path);
 			yield return new WaitForSeconds(0.01f);
 			Chargerennemy.transform.position = spawnPosition;
-			GameObject pathtoBe = myTransform.gameObject;
+			GameObject chargerPath = myTransform.gameObject;
 			if (Number > 5f)
 			{
 				if (myTransform.FindChild("SpawnR") != null)
@@ -1348,7 +1349,7 @@ public class MothershipScript : EnemyScript
 					pathChargR.transform.rotation = Quaternion.RotateTowards(pathChargR.transform.rotation, Quaternion.Euler(0f, 0f, angle), 360f);
 					pathChargR.transform.GetChild(0).GetChild(0).position = myTransform.FindChild("SpawnR").position;
 				}
-				pathtoBe = pathChargR;
+				chargerPath = pathChargR;
 			}
 			else
 			{
@@ -1370,14 +1371,14 @@ public class MothershipScript : EnemyScript
 					pathChargL.transform.rotation = Quaternion.RotateTowards(pathChargL.transform.rotation, Quaternion.Euler(0f, 0f, angle), 360f);
 					pathChargL.transform.GetChild(0).GetChild(0).position = myTransform.FindChild("SpawnL").position;
 				}
-				pathtoBe = pathChargL;
+				chargerPath = pathChargL;
 			}
 			GameObject nov = Instantiate(Chargerennemy) as GameObject;
-			nov.GetComponent<ChargerScript>().SettPath(pathtoBe, rott);
+			nov.GetComponent<ChargerScript>().SettPath(chargerPath, spawnRotation);
 			yield return new WaitForSeconds(0.01f);
-			GameObject n = Instantiate(biggerennemy) as GameObject;
-			n.transform.position = spawnPosition;
-			n.SendMessage("SetPath", pathCopter);
+			GameObject biggerEnemy = Instantiate(biggerennemy) as GameObject;
+			biggerEnemy.transform.position = spawnPosition;
+			biggerEnemy.SendMessage("SetPath", pathCopter);
 			yield return new WaitForSeconds(1.2f);
 		}
 		yield return new WaitForSeconds(Random.Range(7f, 10f));

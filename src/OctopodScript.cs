@@ -48,12 +48,12 @@ public class OctopodScript : EnemyScript {
 
 		// Each entry holds four '|'-separated counts, one per health quarter; fewer than four
 		// parts throws here, and currentIteration indexes this array up to 3.
-		string [] tempString=EnemyStats.octopodNumberToSpawn[index].Split('|');
+		string [] counts=EnemyStats.octopodNumberToSpawn[index].Split('|');
 		spawnNumber=new float[4];
 
 		for(int i=0;i<4;i++)
 		{
-			spawnNumber[i]=float.Parse(tempString[i], CultureInfo.InvariantCulture);
+			spawnNumber[i]=float.Parse(counts[i], CultureInfo.InvariantCulture);
 		}
 
 		lifePoints=EnemyStats.octopodStartLife[index];
@@ -94,7 +94,7 @@ public class OctopodScript : EnemyScript {
 		{
 		yield return new WaitForSeconds(4);
 
-			int helpint=0;
+			int alive=0;
 
 			if(tentaclesList==null)
 			{
@@ -105,14 +105,14 @@ public class OctopodScript : EnemyScript {
 			{
 				if(tentaclesList[i]!=null)
 				{
-					helpint++;
+					alive++;
 				}
 			}
 
 
 			// Spawns only enough to top the ring back up to this quarter's count; living tentacles
 			// from earlier rounds are counted first.
-			for(int i=0;i<spawnNumber[currentIteration]-helpint;i++)
+			for(int i=0;i<spawnNumber[currentIteration]-alive;i++)
 			{
 				
 				// The ring has ten slots 36 degrees apart at radius 3.5 around the origin; slot 0

@@ -29,7 +29,7 @@ public class SecondBossScript : EnemyScript {
   float CurveY;
   float BezierDistance;
   float BezierTime;
-  bool sombool = false;
+  bool onPath = false;
   
   
   public Material[] mat1;
@@ -126,7 +126,7 @@ public class SecondBossScript : EnemyScript {
     if (readyToStart &&!dontMove){
       
       if(Goal != (Vector3.back*-723f)) {
-        if(!sombool) {
+        if(!onPath) {
           myTransform.position = Vector3.MoveTowards(myTransform.position, Goal, Speed*Time.deltaTime);
           // An exact position match works because MoveTowards lands exactly on the target.
           if(myTransform.position == Goal) {
@@ -141,8 +141,8 @@ public class SecondBossScript : EnemyScript {
         if(actionRepeatCount != actionRepeatCurrent) {
           actionRepeatCurrent++;
           Vector3 vec;
-          int dec = Random.Range(0, 10);
-          if(dec<5) {
+          int roll = Random.Range(0, 10);
+          if(roll<5) {
             // Horizontal sweep from x = ±10 to its mirror, at height ±2.2..4.2. Rotation is 180
             // when entering from the left.
             float locationX = ((Random.Range(0,10)<5?1:-1)*10);
@@ -234,10 +234,10 @@ public class SecondBossScript : EnemyScript {
       mat[2] =mat1[2];
       mat[3] =mat1[3];
       dontMove = false;
-      float ss = 2.9f;
-      while(ss>2.5f) {
-      ss-=0.03f;
-        myTransform.localScale = Vector3.one*ss;
+      float scale = 2.9f;
+      while(scale>2.5f) {
+      scale-=0.03f;
+        myTransform.localScale = Vector3.one*scale;
         yield return new WaitForEndOfFrame();
       }
     }
@@ -253,12 +253,12 @@ public class SecondBossScript : EnemyScript {
     enemyHealth.GetChild(0).animation["dirigibleFade"].normalizedTime = 1;
     enemyHealth.GetChild(0).animation.Play("dirigibleFade");
     dontMove = true;
-    float helpY = 0;
-    float helpX = ((Random.Range(0,10)<5?1:-1)*7);
-    Vector3 vec = new Vector3(helpX, helpY, 0);
+    float fromY = 0;
+    float fromX = ((Random.Range(0,10)<5?1:-1)*7);
+    Vector3 vec = new Vector3(fromX, fromY, 0);
     myTransform.position = vec;
-    myTransform.eulerAngles = new Vector3(0,0,helpX<0?180:0);
-    Goal = new Vector3(-helpX, helpY, 0);
+    myTransform.eulerAngles = new Vector3(0,0,fromX<0?180:0);
+    Goal = new Vector3(-fromX, fromY, 0);
     // Colliders stay off here; the collider.enabled = true set in Move right after this coroutine
     // starts is overwritten at this point.
     collider.enabled = false;
@@ -272,13 +272,13 @@ public class SecondBossScript : EnemyScript {
     // Moves in from x = ±7 to ±5, then waits 100 frames before closing in to within 2 units of the
     // centre.
     while(Mathf.Abs(myTransform.position.x)>5f) {
-      myTransform.position = Vector3.MoveTowards(myTransform.position, Vector3.right*5f*Mathf.Sign(helpX), Speed*Time.deltaTime);
+      myTransform.position = Vector3.MoveTowards(myTransform.position, Vector3.right*5f*Mathf.Sign(fromX), Speed*Time.deltaTime);
       yield return new WaitForEndOfFrame();
     }
-    float ss = 0f;
-    while(ss<100f){
+    float frames = 0f;
+    while(frames<100f){
       yield return new WaitForEndOfFrame();
-      ss++;
+      frames++;
     }
     while(Mathf.Abs(myTransform.position.x)>2f) {
         myTransform.position = Vector3.MoveTowards(myTransform.position, Vector3.zero, Speed*Time.deltaTime);
@@ -323,13 +323,13 @@ public class SecondBossScript : EnemyScript {
   
   IEnumerator SpawnMinions() {
     yield return new WaitForSeconds(1.5f);
-    int spawnn = 0;
+    int spawned = 0;
     // The number of minions comes from the stage row. Spawns start 1.5 s after the sweep begins
     // and are 0.5-1.4 s apart; they stop early when the goal is reached.
-    while(spawnn<EnemyStats.hammerFishNumberToSpawn[index]) {
+    while(spawned<EnemyStats.hammerFishNumberToSpawn[index]) {
       Instantiate(minion, myTransform.position, Quaternion.identity);
       yield return new WaitForSeconds(Random.Range(0.5f, 1.4f));
-      spawnn++;
+      spawned++;
     }
   }
 
@@ -374,15 +374,15 @@ public class SecondBossScript : EnemyScript {
   float calculateDistance () {
     
     float t; //Time
-    int looper, stepss;
+    int i, steps;
     
     float lastX = 0f;
     float lastY = 0f;
-    float distans = 0f;
+    float length = 0f;
     float newX;
     float newY;
-    for( stepss = 20, looper = 0; looper <= stepss; looper++ ) {
-      t = (float)looper/(float)stepss;
+    for( steps = 20, i = 0; i <= steps; i++ ) {
+      t = (float)i/(float)steps;
       
       newX  = Mathf.Pow(1f-t,3) * StartX +
         3 * Mathf.Pow(1f-t, 2)*t * ControlX +
@@ -394,23 +394,23 @@ public class SecondBossScript : EnemyScript {
           3*(1-t)*Mathf.Pow(t,2)*ControlY2 +
             Mathf.Pow(t,3)*EndY;
       
-      if( looper > 0 ) {
-        float vrtix = newX - lastX;
-        float okrtix = newY - lastY;
-        distans += Mathf.Sqrt( vrtix * vrtix + okrtix * okrtix );
+      if( i > 0 ) {
+        float dx = newX - lastX;
+        float dy = newY - lastY;
+        length += Mathf.Sqrt( dx * dx + dy * dy );
       }
       
       lastX  = newX;
       lastY  = newY;
       
     }
-    return distans;
+    return length;
   }
   
   
   public void SettPath(GameObject path, Quaternion rot2) {
     Speed = 1.1f+LevelManager.Stage/40f;
-    sombool = true;
+    onPath = true;
     chargerL = true;
     
     DefPath = path;

@@ -32,18 +32,18 @@ public class TentacleMinionScript : EnemyScript {
 			Material newMat = new Material(Effects.renderer.material);
 			if (val != -1f)
 			{
-				float temphitval;
+				float brightness;
 				if (!hiteffectshield)
 				{
-					temphitval = 5.0f-20.0f*val;
+					brightness = 5.0f-20.0f*val;
 				}
 				else
 				{
 					// A weaker flash while shielded: val 0 gives 2.0 and val 0.4 gives 0.
-					temphitval = 2.0f-5.0f*val;
+					brightness = 2.0f-5.0f*val;
 				}
 							
-				newMat.SetColor("_Color", new Color(temphitval, temphitval, temphitval, 1.0f));
+				newMat.SetColor("_Color", new Color(brightness, brightness, brightness, 1.0f));
 				Effects.renderer.material = newMat;
 			}
 			else
@@ -61,14 +61,14 @@ public class TentacleMinionScript : EnemyScript {
 		skipFrameNumber = 8;
 	pausedAnimating = true;
 	
-		int temp = 0;
+		int index = 0;
 		// Uses the index of this stage among the listed appearances; if the stage is not listed,
 		// index 0 is used.
 		for (int i = 0; i < EnemyStats.dirigibleNumberOfAppearances; i++)
 		{
 			if (LevelManager.Stage == EnemyStats.dirigibleAppearsOnLevel[i])
 			{
-				temp = i;
+				index = i;
 				break;
 			}
 		}
@@ -86,11 +86,11 @@ public class TentacleMinionScript : EnemyScript {
 		
 		float randomX, randomY;
 		// The angle is in radians, so any value lands on the 3.5 radius circle.
-		float randomNeg = Random.Range(0.0f, 360.0f)*Mathf.PI * 2.0f;
+		float randomAngle = Random.Range(0.0f, 360.0f)*Mathf.PI * 2.0f;
 		if (myTransform.parent == null && !bossControl)
 		{
-			randomX = Mathf.Cos(randomNeg) * 3.5f;
-			randomY = Mathf.Sin(randomNeg) * 3.5f;
+			randomX = Mathf.Cos(randomAngle) * 3.5f;
+			randomY = Mathf.Sin(randomAngle) * 3.5f;
 			myTransform.position = new Vector3(randomX, randomY, 0.0f);
 		}
 		
@@ -98,9 +98,9 @@ public class TentacleMinionScript : EnemyScript {
 		
 		WeaponDmg= 0.0f;
 		drillingTime = 0.0f;
-		lifePoints = EnemyStats.octopodMinionLife[temp];
-		hitDmg = EnemyStats.octopodMinionDamage[temp];
-		Speed = EnemyStats.octopodMinionCoolDown[temp];
+		lifePoints = EnemyStats.octopodMinionLife[index];
+		hitDmg = EnemyStats.octopodMinionDamage[index];
+		Speed = EnemyStats.octopodMinionCoolDown[index];
 		
 		angle = Mathf.Atan2(myTransform.position.y, myTransform.position.x)*Mathf.Rad2Deg;
 		//make it compatible with how eulerAngles work
