@@ -67,7 +67,7 @@ public class LevelManager : MonoBehaviour
     /// Gate for starting a wave. Update clears it when it advances the wave, and it is set again
     /// only when Spawn or SpawnMore ends. This way an empty enemy count starts just one wave.
     /// </summary>
-    private bool cudoneko = true;
+    private bool canStartWave = true;
     /// <summary>
     /// Returns the name of the first collider hit within 500 units under screen point v, or an
     /// empty string if nothing is hit. Callers treat the empty string as "no target".
@@ -211,7 +211,7 @@ public class LevelManager : MonoBehaviour
         // length depends on this rate.
         Application.targetFrameRate = 35;
         pivot = GameObject.Find("pivot");
-        cudoneko = true;
+        canStartWave = true;
         pausedMenu = GameObject.Find("PauseMenu");
         HPbar = GameObject.Find("HPHolder").transform;
         healttxt = Text.transform.FindChild("HealthText").gameObject.GetComponent<TextMesh>();
@@ -854,32 +854,32 @@ public class LevelManager : MonoBehaviour
             string[] starsOnLevel = PlayerPrefs.GetString("starsOnLevels").Split(new char[] { ';' });
 
             Debug.Log(PlayerPrefs.GetString("starsOnLevels"));
-            int dasd = 1;
+            int stars = 1;
             // Stars: more than 95% health gives 3, more than 50% gives 2, otherwise 1.
             if (healthPercentage > 0.95f)
             {
-                dasd = 3;
+                stars = 3;
             }
             else if (healthPercentage > 0.5f)
             {
-                dasd = 2;
+                stars = 2;
             }
 
             // The length check skips the update when the saved list has no entry for this stage.
             // The entry is stage-1, so stage 4 is index 3.
-            if (starsOnLevel.Length > Stage - 1 && int.Parse(starsOnLevel[Stage - 1]) < dasd)
+            if (starsOnLevel.Length > Stage - 1 && int.Parse(starsOnLevel[Stage - 1]) < stars)
             {
-                starsOnLevel[Stage - 1] = dasd.ToString();
-                string dsadsa = string.Empty;
+                starsOnLevel[Stage - 1] = stars.ToString();
+                string starsPref = string.Empty;
                 for (int i = 0; i < starsOnLevel.Length; i++)
                 {
-                    dsadsa += starsOnLevel[i] + ";";
+                    starsPref += starsOnLevel[i] + ";";
                 }
-                Debug.Log(dsadsa);
+                Debug.Log(starsPref);
                 // Drops the trailing ';' added by the loop. For example, "3;2;1;" becomes "3;2;1".
-                dsadsa = dsadsa.Remove(dsadsa.Length - 1);
-                Debug.Log(dsadsa);
-                PlayerPrefs.SetString("starsOnLevels", dsadsa);
+                starsPref = starsPref.Remove(starsPref.Length - 1);
+                Debug.Log(starsPref);
+                PlayerPrefs.SetString("starsOnLevels", starsPref);
                 PlayerPrefs.Save();
                 Debug.Log(PlayerPrefs.GetString("starsOnLevels"));
             }
@@ -887,25 +887,25 @@ public class LevelManager : MonoBehaviour
         else
         {
             Debug.Log(PlayerPrefs.GetString("starsOnLevels"));
-            int dasd = 1;
+            int stars = 1;
             if (healthPercentage > 0.95f)
             {
-                dasd = 3;
+                stars = 3;
             }
             else if (healthPercentage > 0.5f)
             {
-                dasd = 2;
+                stars = 2;
             }
 
             // The first stage ever passed starts the list. Later ones add ";n", so the list has
             // one entry per stage reached.
             if (PlayerScript.stageReached == 0)
             {
-                PlayerPrefs.SetString("starsOnLevels", dasd.ToString());
+                PlayerPrefs.SetString("starsOnLevels", stars.ToString());
             }
             else
             {
-                PlayerPrefs.SetString("starsOnLevels", PlayerPrefs.GetString("starsOnLevels") + ";" + dasd);
+                PlayerPrefs.SetString("starsOnLevels", PlayerPrefs.GetString("starsOnLevels") + ";" + stars);
             }
             PlayerPrefs.Save();
             Debug.Log(PlayerPrefs.GetString("starsOnLevels"));
@@ -1018,11 +1018,11 @@ public class LevelManager : MonoBehaviour
                         StartCoroutine(GameOver());
                     }
                 }
-                else if (!Spawning && cudoneko && Application.loadedLevelName != "StoryScene")
+                else if (!Spawning && canStartWave && Application.loadedLevelName != "StoryScene")
                 {
                     if (numberOfEnemys <= 0)
                     {
-                        cudoneko = false;
+                        canStartWave = false;
                         wave++;
                         // Waves run from 1 to waveNum. The next increase after the last wave ends
                         // the level.
@@ -1284,7 +1284,7 @@ public class LevelManager : MonoBehaviour
             nov.GetComponent<ChargerScript>().chargerL = true; nov.GetComponent<ChargerScript>().Speed = 0.5f; nov.transform.FindChild("Particle System").particleSystem.Play(); nov.transform.FindChild("Particle System2").particleSystem.Play();
             Direktor.transform.position = new Vector3(-9.7f, 1.7f, 0); nov = (Instantiate(Direktor)) as GameObject; nov.GetComponent<ChargerScript>().chargerL = true; nov.GetComponent<ChargerScript>().Speed = 0.5f; nov.transform.FindChild("Particle System").particleSystem.Play(); nov.transform.FindChild("Particle System2").particleSystem.Play();
             yield return new WaitForSeconds(1f);
-            cudoneko = true;
+            canStartWave = true;
             Spawning = false;
         }
         if (val == 1)
@@ -1317,7 +1317,7 @@ public class LevelManager : MonoBehaviour
             yield return new WaitForSeconds(0.001f);
             Direktor.transform.position = new Vector3(7.9f, -4.3f, 0); nov = (Instantiate(Direktor)) as GameObject; nov.GetComponent<ChargerScript>().chargerL = true; nov.GetComponent<ChargerScript>().Speed = 0.5f; nov.transform.FindChild("Particle System").particleSystem.Play(); nov.transform.FindChild("Particle System2").particleSystem.Play();
             yield return new WaitForSeconds(1f);
-            cudoneko = true;
+            canStartWave = true;
             Spawning = false;
         }
 
@@ -1377,7 +1377,7 @@ public class LevelManager : MonoBehaviour
             Direktor.transform.position = new Vector3(-4.2f, -3.62f, 0); nov = (Instantiate(Direktor)) as GameObject; nov.GetComponent<ChargerScript>().chargerL = true; nov.GetComponent<ChargerScript>().Speed = 0.5f; nov.transform.FindChild("Particle System").particleSystem.Play(); nov.transform.FindChild("Particle System2").particleSystem.Play();
             Direktor.transform.position = new Vector3(-7, 7.7f, 0); nov = (Instantiate(Direktor)) as GameObject; nov.GetComponent<ChargerScript>().chargerL = true; nov.GetComponent<ChargerScript>().Speed = 0.5f; nov.transform.FindChild("Particle System").particleSystem.Play(); nov.transform.FindChild("Particle System2").particleSystem.Play();
             yield return new WaitForSeconds(1f);
-            cudoneko = true;
+            canStartWave = true;
             Spawning = false;
         }
     }
@@ -1647,13 +1647,13 @@ public class LevelManager : MonoBehaviour
                 }
                 totalSoFar = 0;
                 totalNum = swarmNum + copterNum + chargerNum + swarmNum;
-                int Check = 1;
+                int spawnedInPass = 1;
                 int pos = 0;
                 // Each pass spawns at most one of each type. j also goes up inside the branches,
-                // and the loop ends as soon as a pass spawns nothing (Check stays 0).
-                for (int j = 0; j < totalNum && Check != 0; j++)
+                // and the loop ends as soon as a pass spawns nothing (spawnedInPass stays 0).
+                for (int j = 0; j < totalNum && spawnedInPass != 0; j++)
                 {
-                    Check = 0;
+                    spawnedInPass = 0;
                     GameObject tempObj;
                     if (swarmNum > swarmSoFar)
                     {
@@ -1676,7 +1676,7 @@ public class LevelManager : MonoBehaviour
                         swarmSoFar++;
                         totalSoFar++;
                         j++;
-                        Check++;
+                        spawnedInPass++;
                     }
                     if (swarmHardNum > swarmHardSoFar)
                     {
@@ -1697,7 +1697,7 @@ public class LevelManager : MonoBehaviour
                         swarmHardSoFar++;
                         totalSoFar++;
                         j++;
-                        Check++;
+                        spawnedInPass++;
                     }
                     if (bomberNum > bomberSoFar)
                     {
@@ -1705,7 +1705,7 @@ public class LevelManager : MonoBehaviour
                         bomberSoFar++;
                         totalSoFar++;
                         j++;
-                        Check++;
+                        spawnedInPass++;
                     }
                     if (bomberHardNum > bomberHardSoFar)
                     {
@@ -1713,7 +1713,7 @@ public class LevelManager : MonoBehaviour
                         bomberHardSoFar++;
                         totalSoFar++;
                         j++;
-                        Check++;
+                        spawnedInPass++;
                     }
                     if (copterNum > copterSoFar)
                     {
@@ -1746,7 +1746,7 @@ public class LevelManager : MonoBehaviour
                         copterSoFar++;
                         totalSoFar++;
                         j++;
-                        Check++;
+                        spawnedInPass++;
                     }
                     if (copterHardNum > copterHardSoFar)
                     {
@@ -1778,14 +1778,14 @@ public class LevelManager : MonoBehaviour
                         copterHardSoFar++;
                         totalSoFar++;
                         j++;
-                        Check++;
+                        spawnedInPass++;
                     }
                     if (chargerNum > chargerSoFar)
                     {
                         // Chargers come in groups. Random.Range with ints leaves out the maximum,
                         // so a group has 3 or 4 while at least 6 remain, or fewer when few are
                         // left. For example, with 2 left the range is (2, 2), which gives 2.
-                        int someVal = Random.Range(chargerSoFar + 3 < chargerNum ? 3 : chargerNum - chargerSoFar, chargerSoFar + 5 < chargerNum ? 5 : chargerNum - chargerSoFar);
+                        int groupSize = Random.Range(chargerSoFar + 3 < chargerNum ? 3 : chargerNum - chargerSoFar, chargerSoFar + 5 < chargerNum ? 5 : chargerNum - chargerSoFar);
                         // Groups start 9 to 17 units to one side, on the left 5 times in 10, at a
                         // random height between -15 and 15. Each member goes one step further out.
                         float x = Random.Range(9, 17f);
@@ -1794,7 +1794,7 @@ public class LevelManager : MonoBehaviour
                             x = -x;
                         }
                         float y = Random.Range(-15f, 15f);
-                        for (int i = 0; i < someVal; i++)
+                        for (int i = 0; i < groupSize; i++)
                         {
                             if (chargerNum > chargerSoFar)
                             {
@@ -1807,21 +1807,21 @@ public class LevelManager : MonoBehaviour
                                 chargerSoFar++;
                                 totalSoFar++;
                                 j++;
-                                Check++;
+                                spawnedInPass++;
                             }
                             yield return new WaitForSeconds(Random.Range(0.1f, 0.2f));
                         }
                     }
                     if (chargerHardNum > chargerHardSoFar)
                     {
-                        int someVal = Random.Range(chargerHardSoFar + 3 < chargerHardNum ? 3 : chargerHardNum - chargerHardSoFar, chargerHardSoFar + 5 < chargerHardNum ? 5 : chargerHardNum - chargerHardSoFar);
+                        int groupSize = Random.Range(chargerHardSoFar + 3 < chargerHardNum ? 3 : chargerHardNum - chargerHardSoFar, chargerHardSoFar + 5 < chargerHardNum ? 5 : chargerHardNum - chargerHardSoFar);
                         float x = Random.Range(9, 17f);
                         if (Random.Range(0, 10) > 4)
                         {
                             x = -x;
                         }
                         float y = Random.Range(-15f, 15f);
-                        for (int i = 0; i < someVal; i++)
+                        for (int i = 0; i < groupSize; i++)
                         {
                             if (chargerHardNum > chargerHardSoFar)
                             {
@@ -1834,7 +1834,7 @@ public class LevelManager : MonoBehaviour
                                 nov.transform.FindChild("Particle System2").particleSystem.Play();
                                 totalSoFar++;
                                 j++;
-                                Check++;
+                                spawnedInPass++;
                             }
                             yield return new WaitForSeconds(Random.Range(0.1f, 0.2f));
                         }
@@ -1857,7 +1857,7 @@ public class LevelManager : MonoBehaviour
             // Opens the gate so that Update starts the next wave once numberOfEnemys reaches 0.
             Spawning = false;
 
-            cudoneko = true;
+            canStartWave = true;
         }
     }
 }

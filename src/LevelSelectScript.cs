@@ -382,11 +382,11 @@ public class LevelSelectScript : MonoBehaviour {
 		if(tapToStart){
 			// Calls ShowAdOnExit on the Android activity.
 			if(Input.GetKeyDown(KeyCode.Escape)){
-				using (AndroidJavaClass njc = new AndroidJavaClass("com.unity3d.player.UnityPlayer")) 
+				using (AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer")) 
 				{
-					using (AndroidJavaObject no = njc.GetStatic<AndroidJavaObject>("currentActivity"))
+					using (AndroidJavaObject activity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity"))
 					{
-						no.Call("ShowAdOnExit");
+						activity.Call("ShowAdOnExit");
 					}
 				}
 				
@@ -487,11 +487,11 @@ public class LevelSelectScript : MonoBehaviour {
 				selector.transform.GetChild(0).renderer.enabled=false;	
 			}
 			if(Input.GetKeyDown(KeyCode.Escape)){
-			using (AndroidJavaClass njc = new AndroidJavaClass("com.unity3d.player.UnityPlayer")) 
+			using (AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer")) 
 				{
-					using (AndroidJavaObject no = njc.GetStatic<AndroidJavaObject>("currentActivity"))
+					using (AndroidJavaObject activity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity"))
 					{
-						no.Call("ShowAdOnExit");
+						activity.Call("ShowAdOnExit");
 					}
 				}
 			
@@ -517,14 +517,14 @@ public class LevelSelectScript : MonoBehaviour {
 				if(clickedOn!=string.Empty){
 					AnimateButton(GameObject.Find(clickedOn),2);
 				}
-				string temp=RaycastFunct(Input.mousePosition);
+				string clickedOff=RaycastFunct(Input.mousePosition);
 				// An action fires only when the release lands on the same object as the press.
-				if(temp==clickedOn){
-					if(temp=="QuitButton"){
+				if(clickedOff==clickedOn){
+					if(clickedOff=="QuitButton"){
 						PlayerPrefs.DeleteKey("LastLoadedScene");
 						Application.Quit();
 					}
-					if(temp=="SoundButton"){
+					if(clickedOff=="SoundButton"){
 						SoundManager.soundOn=!SoundManager.soundOn;
 						if(SoundManager.soundOn){
 							GameObject.Find("SoundButton").renderer.GetComponent<MeshFilter>().mesh=SoundOnMesh;
@@ -532,7 +532,7 @@ public class LevelSelectScript : MonoBehaviour {
 							GameObject.Find("SoundButton").renderer.GetComponent<MeshFilter>().mesh=SoundOffMesh;
 						}
 					}
-					if(temp=="MusicButton"){
+					if(clickedOff=="MusicButton"){
 						SoundManager.musicOn=!SoundManager.musicOn;
 						if(SoundManager.musicOn){
 							GameObject.Find("MusicButton").renderer.GetComponent<MeshFilter>().mesh=MusicOnMesh;
@@ -543,8 +543,8 @@ public class LevelSelectScript : MonoBehaviour {
 						}
 						
 					}
-					if(temp.Contains("stageButton") && GameObject.Find(temp).renderer.sharedMaterial==UnlockedMaterial){
-						LevelManager.Stage=int.Parse(temp.Replace("stageButton",string.Empty));
+					if(clickedOff.Contains("stageButton") && GameObject.Find(clickedOff).renderer.sharedMaterial==UnlockedMaterial){
+						LevelManager.Stage=int.Parse(clickedOff.Replace("stageButton",string.Empty));
 						LoadingManager.nextLevel="PlayScene";
 						GameObject.Find("quadLoading").animation["transition"].speed=-1f;
 						GameObject.Find("quadLoading").animation["transition"].normalizedTime=1;
@@ -554,8 +554,8 @@ public class LevelSelectScript : MonoBehaviour {
 				}
 				
 			}else if(Input.GetMouseButton(0) && isOnStagePart && finishedPoping && moveWithForce==true && isClicked==true) {
-				string temp=RaycastFunct(Input.mousePosition);
-				if(clickedOn!=temp && clickedOn!=string.Empty){
+				string clickedOff=RaycastFunct(Input.mousePosition);
+				if(clickedOn!=clickedOff && clickedOn!=string.Empty){
 					AnimateButton(GameObject.Find(clickedOn),2);
 					clickedOn=string.Empty;
 				}

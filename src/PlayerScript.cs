@@ -377,19 +377,19 @@ public class PlayerScript : MonoBehaviour
 				for(int i = 0; i<turrentNumber;i++){
 						var xmlHelp2 =  xmlHelp.ElementAt(i).Elements();
 						int numb = xmlHelp2.Count();
-						string helpString = string.Empty;
+						string fields = string.Empty;
 						// Joins a turret's child values with '|', in document order, with no
 						// trailing separator. parseString reads fields by that position.
 						for(int j = 0; j<numb-1;j++){
-							helpString = helpString + xmlHelp2.ElementAt(j).Value.ToString() +"|";
+							fields = fields + xmlHelp2.ElementAt(j).Value.ToString() +"|";
 						}
 				
 						
-						helpString = helpString + xmlHelp2.ElementAt(numb-1).Value.ToString();
+						fields = fields + xmlHelp2.ElementAt(numb-1).Value.ToString();
 				
 			
 						Invertory[i] = new Upgrade();
-						Invertory[i].parseString(helpString);
+						Invertory[i].parseString(fields);
 
 				}
 			
@@ -459,16 +459,16 @@ public class PlayerScript : MonoBehaviour
 		}
 		else
 		{
-			Upgrade[] sendProperty = new Upgrade[number + 1];
+			Upgrade[] copies = new Upgrade[number + 1];
 			for (int i = 0; i < number; i++)
 			{
-				sendProperty[i] = new Upgrade(Invertory[i]);
+				copies[i] = new Upgrade(Invertory[i]);
 			}
-			sendProperty[number] = new Upgrade(nov);
+			copies[number] = new Upgrade(nov);
 			Invertory = new Upgrade[number + 1];
 			for (int i = 0; i <= number; i++)
 			{
-				Invertory[i] = new Upgrade(sendProperty[i]);
+				Invertory[i] = new Upgrade(copies[i]);
 			}
 			number = Invertory.Length;
 		}
@@ -555,17 +555,17 @@ public class PlayerScript : MonoBehaviour
 		for(int i = 0; i<turrentNumber;i++){
 						var xmlHelp2 =  xmlHelp.ElementAt(i).Elements();
 						int numb = xmlHelp2.Count();
-						string helpString = string.Empty;
+						string fields = string.Empty;
 						for(int j = 0; j<numb-1;j++){
-							helpString = helpString + xmlHelp2.ElementAt(j).Value.ToString() +"|";
+							fields = fields + xmlHelp2.ElementAt(j).Value.ToString() +"|";
 						}
 				
 						
-						helpString = helpString + xmlHelp2.ElementAt(numb-1).Value.ToString();
+						fields = fields + xmlHelp2.ElementAt(numb-1).Value.ToString();
 				
 			
 						Invertory[i] = new Upgrade();
-						Invertory[i].parseString(helpString);
+						Invertory[i].parseString(fields);
 
 				}
 		savePlayer();
@@ -924,22 +924,22 @@ public class PlayerScript : MonoBehaviour
 	/// string without that trailing '#' drops its last entry.
 	/// </summary>
 	public static void setInvertory(string inv){
-		string[] sendProperty = inv.Split('#');
-		Invertory = new Upgrade[sendProperty.Length-1];
-		for (int i =0; i<sendProperty.Length-1;i++)
+		string[] entries = inv.Split('#');
+		Invertory = new Upgrade[entries.Length-1];
+		for (int i =0; i<entries.Length-1;i++)
 		{
 			Invertory[i] = new Upgrade();
-			Invertory[i].parseString(sendProperty[i]);
+			Invertory[i].parseString(entries[i]);
 		}
 	}
 	
 	public static string saveInvertory(){
-		string pom=string.Empty;
+		string result=string.Empty;
 		for (int i =0; i<Invertory.Length;i++)
 		{
-			pom = pom + Invertory[i].toString() + "#";
+			result = result + Invertory[i].toString() + "#";
 		} 
-		return pom;
+		return result;
 	}
 
 	/// <summary>
@@ -1161,9 +1161,9 @@ public class PlayerScript : MonoBehaviour
 						if(!cloneMov){
 							// Turns at most 1500 degrees per second toward the target angle, along
 							// the shortest way round.
-							float num = Mathf.MoveTowardsAngle(myTransform.eulerAngles.z, angle, 1500f * Time.deltaTime);
+							float turned = Mathf.MoveTowardsAngle(myTransform.eulerAngles.z, angle, 1500f * Time.deltaTime);
 							if(!DontMove){
-								myTransform.eulerAngles = new Vector3(0, 0, num);
+								myTransform.eulerAngles = new Vector3(0, 0, turned);
 							}
 						}
 					}
@@ -1181,9 +1181,9 @@ public class PlayerScript : MonoBehaviour
 						angle = 270 + angle;
 					}
 					if(!cloneMov){
-						float num = Mathf.MoveTowardsAngle(myTransform.eulerAngles.z, angle, 1500f * Time.deltaTime);
+						float turned = Mathf.MoveTowardsAngle(myTransform.eulerAngles.z, angle, 1500f * Time.deltaTime);
 						if(!DontMove){
-							myTransform.eulerAngles = new Vector3(0, 0, num);
+							myTransform.eulerAngles = new Vector3(0, 0, turned);
 						}
 					}
 					
@@ -1246,9 +1246,9 @@ public class PlayerScript : MonoBehaviour
 								
 									if(!cloneMov){
 	
-									float num = Mathf.MoveTowardsAngle(myTransform.eulerAngles.z,angle, 1500f * Time.deltaTime);
+									float turned = Mathf.MoveTowardsAngle(myTransform.eulerAngles.z,angle, 1500f * Time.deltaTime);
 									if(!DontMove){
-											myTransform.eulerAngles = new Vector3(0,0,num);
+											myTransform.eulerAngles = new Vector3(0,0,turned);
 									}
 									}
 								}else{
@@ -1296,13 +1296,13 @@ public class PlayerScript : MonoBehaviour
 	/// Both branches reset the combo and play the hit sound. Only the Enemy-tag branch also takes a
 	/// flat 2 extra health.
 	/// </summary>
-	void OnParticleCollision (GameObject som)
+	void OnParticleCollision (GameObject other)
 	{
-		if(som.tag == "Enemy"){
+		if(other.tag == "Enemy"){
 			StartCoroutine("FireShield");
 			try{
-				if(som!=null && som.transform.parent != null && som.transform.parent.GetComponent<EnemyScript>() != null){
-				life = Mathf.Clamp(life-	som.transform.parent.GetComponent<EnemyScript>().getWeaponDmg(), 0, MaxHP+((equipped > -1) ? Invertory[equipped].Health : 0));
+				if(other!=null && other.transform.parent != null && other.transform.parent.GetComponent<EnemyScript>() != null){
+				life = Mathf.Clamp(life-	other.transform.parent.GetComponent<EnemyScript>().getWeaponDmg(), 0, MaxHP+((equipped > -1) ? Invertory[equipped].Health : 0));
 				}
 				enemysInaRow = 0;
 				multiplier = 1;
@@ -1319,8 +1319,8 @@ public class PlayerScript : MonoBehaviour
 		}else{
 			StartCoroutine("FireShield");
 			try{
-				if(som!=null && som.transform.parent != null && som.transform.parent.GetComponent<EnemyScript>() != null){
-					life = Mathf.Clamp(life-	som.transform.parent.GetComponent<EnemyScript>().getWeaponDmg(), 0, MaxHP+((equipped > -1) ? Invertory[equipped].Health : 0));
+				if(other!=null && other.transform.parent != null && other.transform.parent.GetComponent<EnemyScript>() != null){
+					life = Mathf.Clamp(life-	other.transform.parent.GetComponent<EnemyScript>().getWeaponDmg(), 0, MaxHP+((equipped > -1) ? Invertory[equipped].Health : 0));
 				}
 				if(SoundManager.soundOn){
 					enemiesHitPlanetSound.audio.Play();

@@ -83,17 +83,17 @@ public class PrepareScript : MonoBehaviour {
 		for(int i = 0; i < turrentNumber; i++) {
 			IEnumerable<XElement> xmlHelp2 = xmlHelp.ElementAt<XElement>(i).Elements();
 			int numb = xmlHelp2.Count<XElement>();
-			string h = string.Empty;
+			string fields = string.Empty;
 			// Joins the turret's child values with "|" for Upgrade.parseString. For example,
 			// values "a", "b" and "c" give "a|b|c".
 			for(int j = 0; j < numb - 1; j++) {
-				h+= xmlHelp2.ElementAt<XElement>(j).Value + "|"; 
+				fields+= xmlHelp2.ElementAt<XElement>(j).Value + "|"; 
 			}
 			// Each turret element needs at least one child. With none, numb is 0 and ElementAt(-1)
 			// throws.
-			h+= xmlHelp2.ElementAt<XElement>(numb - 1).Value;
+			fields+= xmlHelp2.ElementAt<XElement>(numb - 1).Value;
 			PlayerScript.Invertory[i] = new Upgrade();
-			PlayerScript.Invertory[i].parseString(h);
+			PlayerScript.Invertory[i].parseString(fields);
 		}
 		// This flag is one of the two ways Update can leave the scene.
 		loadTurets = true;
@@ -145,13 +145,13 @@ public class PrepareScript : MonoBehaviour {
 		for(int i = 0; i < turrentNumber; i++) {
 			IEnumerable<XElement> xmlHelp2 = xmlHelp.ElementAt<XElement>(i).Elements();
 			int numb = xmlHelp2.Count<XElement>();
-			string h = string.Empty;
+			string fields = string.Empty;
 			for(int j = 0; j < numb - 1; j++) {
-				h+= xmlHelp2.ElementAt<XElement>(j).Value + "|"; 
+				fields+= xmlHelp2.ElementAt<XElement>(j).Value + "|"; 
 			}
-			h+= xmlHelp2.ElementAt<XElement>(numb - 1).Value;
+			fields+= xmlHelp2.ElementAt<XElement>(numb - 1).Value;
 			PlayerScript.Invertory[i] = new Upgrade();
-			PlayerScript.Invertory[i].parseString(h);
+			PlayerScript.Invertory[i].parseString(fields);
 			
 		}
 		xmlHelp = xmls.ElementAt<XElement>(18).Elements();
@@ -273,55 +273,55 @@ public class PrepareScript : MonoBehaviour {
 		// ignored.
 		EnemyStats.dirigibleNumberOfAppearances = xmlHelp.ElementAt<XElement>(0).Value.Split(';').Length;
 		EnemyStats.dirigibleAppearsOnLevel = new int[EnemyStats.dirigibleNumberOfAppearances];
-		string[] help;
-		help = xmlHelp.ElementAt<XElement>(0).Value.Split(';');
+		string[] values;
+		values = xmlHelp.ElementAt<XElement>(0).Value.Split(';');
 		for(int i = 0; i < EnemyStats.dirigibleNumberOfAppearances; i++) {
-			EnemyStats.dirigibleAppearsOnLevel[i] = int.Parse(help[i]);
+			EnemyStats.dirigibleAppearsOnLevel[i] = int.Parse(values[i]);
 		}
 		EnemyStats.dirigibleNumberOfHim = new int[EnemyStats.dirigibleNumberOfAppearances];
-		help = xmlHelp.ElementAt<XElement>(1).Value.Split(';');
+		values = xmlHelp.ElementAt<XElement>(1).Value.Split(';');
 		for(int i = 0; i < EnemyStats.dirigibleNumberOfAppearances; i++) {
-			EnemyStats.dirigibleNumberOfHim[i] = int.Parse(help[i]);
+			EnemyStats.dirigibleNumberOfHim[i] = int.Parse(values[i]);
 		}
 		EnemyStats.dirigibleStartLife = new int[EnemyStats.dirigibleNumberOfAppearances];
-		help = xmlHelp.ElementAt<XElement>(2).Value.Split(';');
+		values = xmlHelp.ElementAt<XElement>(2).Value.Split(';');
 		for(int i = 0; i < EnemyStats.dirigibleNumberOfAppearances; i++) {
-			EnemyStats.dirigibleStartLife[i] = int.Parse(help[i]);
+			EnemyStats.dirigibleStartLife[i] = int.Parse(values[i]);
 		}
 		EnemyStats.dirigibleDamage = new float[EnemyStats.dirigibleNumberOfAppearances];
-		help = xmlHelp.ElementAt<XElement>(3).Value.Split(';');
+		values = xmlHelp.ElementAt<XElement>(3).Value.Split(';');
 		for(int i = 0; i < EnemyStats.dirigibleNumberOfAppearances; i++) {
-			EnemyStats.dirigibleDamage[i] = float.Parse(help[i], CultureInfo.InvariantCulture);
+			EnemyStats.dirigibleDamage[i] = float.Parse(values[i], CultureInfo.InvariantCulture);
 		}
 		EnemyStats.dirigibleNumberToSpawn = new float[EnemyStats.dirigibleNumberOfAppearances];
-		help = xmlHelp.ElementAt<XElement>(4).Value.Split(';');
+		values = xmlHelp.ElementAt<XElement>(4).Value.Split(';');
 		for(int i = 0; i < EnemyStats.dirigibleNumberOfAppearances; i++) {
-			EnemyStats.dirigibleNumberToSpawn[i] = float.Parse(help[i], CultureInfo.InvariantCulture);
+			EnemyStats.dirigibleNumberToSpawn[i] = float.Parse(values[i], CultureInfo.InvariantCulture);
 		}
 		EnemyStats.dirigibleCoolDownAfterAction = new float[EnemyStats.dirigibleNumberOfAppearances];
-		help = xmlHelp.ElementAt<XElement>(5).Value.Split(';');
+		values = xmlHelp.ElementAt<XElement>(5).Value.Split(';');
 		for(int i = 0; i < EnemyStats.dirigibleNumberOfAppearances; i++) {
-			EnemyStats.dirigibleCoolDownAfterAction[i] = float.Parse(help[i], CultureInfo.InvariantCulture);
+			EnemyStats.dirigibleCoolDownAfterAction[i] = float.Parse(values[i], CultureInfo.InvariantCulture);
 		}
 		EnemyStats.dirigibleMinionDamage = new float[EnemyStats.dirigibleNumberOfAppearances];
-		help = xmlHelp.ElementAt<XElement>(6).Value.Split(';');
+		values = xmlHelp.ElementAt<XElement>(6).Value.Split(';');
 		for(int i = 0; i < EnemyStats.dirigibleNumberOfAppearances; i++) {
-			EnemyStats.dirigibleMinionDamage[i] = float.Parse(help[i], CultureInfo.InvariantCulture);
+			EnemyStats.dirigibleMinionDamage[i] = float.Parse(values[i], CultureInfo.InvariantCulture);
 		}
 		EnemyStats.dirigibleMinionSpeed = new float[EnemyStats.dirigibleNumberOfAppearances];
-		help = xmlHelp.ElementAt<XElement>(7).Value.Split(';');
+		values = xmlHelp.ElementAt<XElement>(7).Value.Split(';');
 		for(int i = 0; i < EnemyStats.dirigibleNumberOfAppearances; i++) {
-			EnemyStats.dirigibleMinionSpeed[i] = float.Parse(help[i], CultureInfo.InvariantCulture);
+			EnemyStats.dirigibleMinionSpeed[i] = float.Parse(values[i], CultureInfo.InvariantCulture);
 		}
 		EnemyStats.dirigibleMinionLife = new int[EnemyStats.dirigibleNumberOfAppearances];
-		help = xmlHelp.ElementAt<XElement>(8).Value.Split(';');
+		values = xmlHelp.ElementAt<XElement>(8).Value.Split(';');
 		for(int i = 0; i < EnemyStats.dirigibleNumberOfAppearances; i++) {
-			EnemyStats.dirigibleMinionLife[i] = int.Parse(help[i]);
+			EnemyStats.dirigibleMinionLife[i] = int.Parse(values[i]);
 		}
 		EnemyStats.dirigibleReward = new int[EnemyStats.dirigibleNumberOfAppearances];
-		help = xmlHelp.ElementAt<XElement>(9).Value.Split(';');
+		values = xmlHelp.ElementAt<XElement>(9).Value.Split(';');
 		for(int i = 0; i < EnemyStats.dirigibleNumberOfAppearances; i++) {
-			EnemyStats.dirigibleReward[i] = int.Parse(help[i]);
+			EnemyStats.dirigibleReward[i] = int.Parse(values[i]);
 		}
 
 
@@ -329,54 +329,54 @@ public class PrepareScript : MonoBehaviour {
 		xmlHelp = xmls.ElementAt<XElement>(5).Elements();
 		EnemyStats.hammerFishNumberOfAppearances = xmlHelp.ElementAt<XElement>(0).Value.Split(';').Length;
 		EnemyStats.hammerFishAppearsOnLevel = new int[EnemyStats.hammerFishNumberOfAppearances];
-		help = xmlHelp.ElementAt<XElement>(0).Value.Split(';');
+		values = xmlHelp.ElementAt<XElement>(0).Value.Split(';');
 		for(int i = 0; i < EnemyStats.hammerFishNumberOfAppearances; i++) {
-			EnemyStats.hammerFishAppearsOnLevel[i] = int.Parse(help[i]);
+			EnemyStats.hammerFishAppearsOnLevel[i] = int.Parse(values[i]);
 		}
 		EnemyStats.hammerFishNumberOfHim = new int[EnemyStats.hammerFishNumberOfAppearances];
-		help = xmlHelp.ElementAt<XElement>(1).Value.Split(';');
+		values = xmlHelp.ElementAt<XElement>(1).Value.Split(';');
 		for(int i = 0; i < EnemyStats.hammerFishNumberOfAppearances; i++) {
-			EnemyStats.hammerFishNumberOfHim[i] = int.Parse(help[i]);
+			EnemyStats.hammerFishNumberOfHim[i] = int.Parse(values[i]);
 		}
 		EnemyStats.hammerFishStartLife = new int[EnemyStats.hammerFishNumberOfAppearances];
-		help = xmlHelp.ElementAt<XElement>(2).Value.Split(';');
+		values = xmlHelp.ElementAt<XElement>(2).Value.Split(';');
 		for(int i = 0; i < EnemyStats.hammerFishNumberOfAppearances; i++) {
-			EnemyStats.hammerFishStartLife[i] = int.Parse(help[i]);
+			EnemyStats.hammerFishStartLife[i] = int.Parse(values[i]);
 		}
 		EnemyStats.hammerFishDamage = new float[EnemyStats.hammerFishNumberOfAppearances];
-		help = xmlHelp.ElementAt<XElement>(3).Value.Split(';');
+		values = xmlHelp.ElementAt<XElement>(3).Value.Split(';');
 		for(int i = 0; i < EnemyStats.hammerFishNumberOfAppearances; i++) {
-			EnemyStats.hammerFishDamage[i] = float.Parse(help[i], CultureInfo.InvariantCulture);
+			EnemyStats.hammerFishDamage[i] = float.Parse(values[i], CultureInfo.InvariantCulture);
 		}
 		EnemyStats.hammerFishNumberToSpawn = new float[EnemyStats.hammerFishNumberOfAppearances];
-		help = xmlHelp.ElementAt<XElement>(4).Value.Split(';');
+		values = xmlHelp.ElementAt<XElement>(4).Value.Split(';');
 		for(int i = 0; i < EnemyStats.hammerFishNumberOfAppearances; i++) {
-			EnemyStats.hammerFishNumberToSpawn[i] = float.Parse(help[i], CultureInfo.InvariantCulture);
+			EnemyStats.hammerFishNumberToSpawn[i] = float.Parse(values[i], CultureInfo.InvariantCulture);
 		}
 		EnemyStats.hammerFishSpeed = new float[EnemyStats.hammerFishNumberOfAppearances];
-		help = xmlHelp.ElementAt<XElement>(5).Value.Split(';');
+		values = xmlHelp.ElementAt<XElement>(5).Value.Split(';');
 		for(int i = 0; i < EnemyStats.hammerFishNumberOfAppearances; i++) {
-			EnemyStats.hammerFishSpeed[i] = float.Parse(help[i], CultureInfo.InvariantCulture);
+			EnemyStats.hammerFishSpeed[i] = float.Parse(values[i], CultureInfo.InvariantCulture);
 		}
 		EnemyStats.hammerFishMinionDamage = new float[EnemyStats.hammerFishNumberOfAppearances];
-		help = xmlHelp.ElementAt<XElement>(6).Value.Split(';');
+		values = xmlHelp.ElementAt<XElement>(6).Value.Split(';');
 		for(int i = 0; i < EnemyStats.hammerFishNumberOfAppearances; i++) {
-			EnemyStats.hammerFishMinionDamage[i] = float.Parse(help[i], CultureInfo.InvariantCulture);
+			EnemyStats.hammerFishMinionDamage[i] = float.Parse(values[i], CultureInfo.InvariantCulture);
 		}
 		EnemyStats.hammerFishMinionSpeed = new float[EnemyStats.hammerFishNumberOfAppearances];
-		help = xmlHelp.ElementAt<XElement>(7).Value.Split(';');
+		values = xmlHelp.ElementAt<XElement>(7).Value.Split(';');
 		for(int i = 0; i < EnemyStats.hammerFishNumberOfAppearances; i++) {
-			EnemyStats.hammerFishMinionSpeed[i] = float.Parse(help[i], CultureInfo.InvariantCulture);
+			EnemyStats.hammerFishMinionSpeed[i] = float.Parse(values[i], CultureInfo.InvariantCulture);
 		}
 		EnemyStats.hammerFishMinionLife = new int[EnemyStats.hammerFishNumberOfAppearances];
-		help = xmlHelp.ElementAt<XElement>(8).Value.Split(';');
+		values = xmlHelp.ElementAt<XElement>(8).Value.Split(';');
 		for(int i = 0; i < EnemyStats.hammerFishNumberOfAppearances; i++) {
-			EnemyStats.hammerFishMinionLife[i] = int.Parse(help[i]);
+			EnemyStats.hammerFishMinionLife[i] = int.Parse(values[i]);
 		}
 		EnemyStats.hammerFishReward = new int[EnemyStats.hammerFishNumberOfAppearances];
-		help = xmlHelp.ElementAt<XElement>(9).Value.Split(';');
+		values = xmlHelp.ElementAt<XElement>(9).Value.Split(';');
 		for(int i = 0; i < EnemyStats.hammerFishNumberOfAppearances; i++) {
-			EnemyStats.hammerFishReward[i] = int.Parse(help[i]);
+			EnemyStats.hammerFishReward[i] = int.Parse(values[i]);
 		}
 
 
@@ -385,49 +385,49 @@ public class PrepareScript : MonoBehaviour {
 		xmlHelp = xmls.ElementAt<XElement>(6).Elements();
 		EnemyStats.octopodNumberOfAppearances = xmlHelp.ElementAt<XElement>(0).Value.Split(';').Length;
 		EnemyStats.octopodAppearsOnLevel = new int[EnemyStats.octopodNumberOfAppearances];
-		help = xmlHelp.ElementAt<XElement>(0).Value.Split(';');
+		values = xmlHelp.ElementAt<XElement>(0).Value.Split(';');
 		for(int i = 0; i < EnemyStats.octopodNumberOfAppearances; i++) {
-			EnemyStats.octopodAppearsOnLevel[i] = int.Parse(help[i]);
+			EnemyStats.octopodAppearsOnLevel[i] = int.Parse(values[i]);
 		}
 		EnemyStats.octopodNumberOfHim = new int[EnemyStats.octopodNumberOfAppearances];
-		help = xmlHelp.ElementAt<XElement>(1).Value.Split(';');
+		values = xmlHelp.ElementAt<XElement>(1).Value.Split(';');
 		for(int i = 0; i < EnemyStats.octopodNumberOfAppearances; i++) {
-			EnemyStats.octopodNumberOfHim[i] = int.Parse(help[i]);
+			EnemyStats.octopodNumberOfHim[i] = int.Parse(values[i]);
 		}
 		EnemyStats.octopodStartLife = new int[EnemyStats.octopodNumberOfAppearances];
-		help = xmlHelp.ElementAt<XElement>(2).Value.Split(';');
+		values = xmlHelp.ElementAt<XElement>(2).Value.Split(';');
 		for(int i = 0; i < EnemyStats.octopodNumberOfAppearances; i++) {
-			EnemyStats.octopodStartLife[i] = int.Parse(help[i]);
+			EnemyStats.octopodStartLife[i] = int.Parse(values[i]);
 		}
 		EnemyStats.octopodDamage = new float[EnemyStats.octopodNumberOfAppearances];
-		help = xmlHelp.ElementAt<XElement>(3).Value.Split(';');
+		values = xmlHelp.ElementAt<XElement>(3).Value.Split(';');
 		for(int i = 0; i < EnemyStats.octopodNumberOfAppearances; i++) {
-			EnemyStats.octopodDamage[i] = float.Parse(help[i], CultureInfo.InvariantCulture);
+			EnemyStats.octopodDamage[i] = float.Parse(values[i], CultureInfo.InvariantCulture);
 		}
 		EnemyStats.octopodNumberToSpawn = new string[EnemyStats.octopodNumberOfAppearances];
-		help = xmlHelp.ElementAt<XElement>(4).Value.Split(';');
+		values = xmlHelp.ElementAt<XElement>(4).Value.Split(';');
 		for(int i = 0; i < EnemyStats.octopodNumberOfAppearances; i++) {
-			EnemyStats.octopodNumberToSpawn[i] = help[i];
+			EnemyStats.octopodNumberToSpawn[i] = values[i];
 		}
 		EnemyStats.octopodMinionDamage = new float[EnemyStats.octopodNumberOfAppearances];
-		help = xmlHelp.ElementAt<XElement>(5).Value.Split(';');
+		values = xmlHelp.ElementAt<XElement>(5).Value.Split(';');
 		for(int i = 0; i < EnemyStats.octopodNumberOfAppearances; i++) {
-			EnemyStats.octopodMinionDamage[i] = float.Parse(help[i], CultureInfo.InvariantCulture);
+			EnemyStats.octopodMinionDamage[i] = float.Parse(values[i], CultureInfo.InvariantCulture);
 		}
 		EnemyStats.octopodMinionCoolDown = new float[EnemyStats.octopodNumberOfAppearances];
-		help = xmlHelp.ElementAt<XElement>(6).Value.Split(';');
+		values = xmlHelp.ElementAt<XElement>(6).Value.Split(';');
 		for(int i = 0; i < EnemyStats.octopodNumberOfAppearances; i++) {
-			EnemyStats.octopodMinionCoolDown[i] = float.Parse(help[i], CultureInfo.InvariantCulture);
+			EnemyStats.octopodMinionCoolDown[i] = float.Parse(values[i], CultureInfo.InvariantCulture);
 		}
 		EnemyStats.octopodMinionLife = new int[EnemyStats.octopodNumberOfAppearances];
-		help = xmlHelp.ElementAt<XElement>(7).Value.Split(';');
+		values = xmlHelp.ElementAt<XElement>(7).Value.Split(';');
 		for(int i = 0; i < EnemyStats.octopodNumberOfAppearances; i++) {
-			EnemyStats.octopodMinionLife[i] = int.Parse(help[i]);
+			EnemyStats.octopodMinionLife[i] = int.Parse(values[i]);
 		}
 		EnemyStats.octopodReward = new int[EnemyStats.octopodNumberOfAppearances];
-		help = xmlHelp.ElementAt<XElement>(8).Value.Split(';');
+		values = xmlHelp.ElementAt<XElement>(8).Value.Split(';');
 		for(int i = 0; i < EnemyStats.octopodNumberOfAppearances; i++) {
-			EnemyStats.octopodReward[i] = int.Parse(help[i]);
+			EnemyStats.octopodReward[i] = int.Parse(values[i]);
 		}
 
 		// Listeners are notified only after every array is filled. The sender and args are always

@@ -74,11 +74,11 @@ public class SuperWeapons : MonoBehaviour
         if (Onoff == 1)
         {
             save = new Material(btn.renderer.sharedMaterial);
-            Material test1 = new Material(btn.renderer.sharedMaterial);
+            Material faded = new Material(btn.renderer.sharedMaterial);
 
-            test1.color = new Color(save.color.r, save.color.g, save.color.b, 0.8f);
+            faded.color = new Color(save.color.r, save.color.g, save.color.b, 0.8f);
 
-            btn.renderer.sharedMaterial = test1;
+            btn.renderer.sharedMaterial = faded;
         }
         else if (save != null)
         {
@@ -214,13 +214,14 @@ public class SuperWeapons : MonoBehaviour
             renderer3.transform.collider.enabled = true;
         }
 
-        // gde counts the visible Clone and Fire buttons. It is only decreased and never read.
-        int gde = 2;
+        // visibleButtons counts the visible Clone and Fire buttons. It is only decreased and never
+        // read.
+        int visibleButtons = 2;
         // Clone shows only at cloneDmg 50 or more. ActivateSalvo sets 120, which turns its
         // collider back on.
         if (PlayerScript.cloneDmg < 50f)
         {
-            gde--;
+            visibleButtons--;
             renderer1.gameObject.SetActive(false);
         }
         else
@@ -232,7 +233,7 @@ public class SuperWeapons : MonoBehaviour
         // Fire shows only above iceDmg 4. ActivateBlast sets 120.
         if (PlayerScript.iceDmg <= 4)
         {
-            gde--;
+            visibleButtons--;
             renderer2.gameObject.SetActive(false);
         }
         else
