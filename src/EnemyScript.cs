@@ -1247,7 +1247,7 @@ public abstract class EnemyScript : MonoBehaviour {
 					// takes the charged ice damage twice.
 					if(myTransform.name.Contains("SecondsBossPrefab") && myTransform.collider.enabled)
 					{
-						lifePoints-=1*PlayerScript.iceDmg*PlayerScript.chargedBlast;
+						lifePoints-=PlayerScript.iceDmg*PlayerScript.chargedBlast;
 					}
 					if(myTransform.name.Contains("DoplerPrefab"))
 					{
@@ -1257,7 +1257,7 @@ public abstract class EnemyScript : MonoBehaviour {
 					    lifePoints-=lifePoints;
 					}else
 					{
-						lifePoints-=1*PlayerScript.iceDmg*PlayerScript.chargedBlast;
+						lifePoints-=PlayerScript.iceDmg*PlayerScript.chargedBlast;
 					}
 					
 						// The freeze is applied whether or not the enemy survives.
