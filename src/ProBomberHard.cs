@@ -184,19 +184,19 @@ public class ProBomberHard : EnemyScript {
       // survives, so a second hit in the same frame is ignored.
       if (destruction){
         destruction=false;
-        float temp = 1f;
+        float cloneFactor = 1f;
         if(PlayerScript.clone)
-          temp = PlayerScript.cloneDmg/100f;
+          cloneFactor = PlayerScript.cloneDmg/100f;
           destruction=false;
           if (who[1] == "Player"){
             // Range(1,100) on ints gives 1..99, so a critical chance of 99 or more always crits.
             int crit = Random.Range(1,100);
             if(PlayerScript.GetCritical() >= crit) {
-            	lifePoints -= PlayerScript.getDmg()*2*temp*PlayerScript.GetScater();
+            	lifePoints -= PlayerScript.getDmg()*2*cloneFactor*PlayerScript.GetScater();
               criticaltext.transform.position = myTransform.position;
               Instantiate(criticaltext);              
             }else {
-            	lifePoints -= (PlayerScript.getDmg()*temp*PlayerScript.GetScater());
+            	lifePoints -= (PlayerScript.getDmg()*cloneFactor*PlayerScript.GetScater());
             }
             crit = Random.Range(1,100);
             if(PlayerScript.GetStun() >=crit){
